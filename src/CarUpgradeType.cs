@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum CarUpgradeType
+{
+	Handling,
+	Acceleration,
+	Speed,
+	Robustness
+}

@@ -1,0 +1,14 @@
+using Base.Enums;
+
+namespace GameAnalyticsSDK
+{
+	/// <summary>
+	/// Gender user attribute
+	/// </summary>
+	public enum GAGender
+	{
+		Undefined,
+		male,
+		female
+	}
+}

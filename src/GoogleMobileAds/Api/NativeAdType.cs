@@ -1,0 +1,9 @@
+namespace GoogleMobileAds.Api
+{
+	#region interface NativeAdType
+	public enum NativeAdType
+	{
+		CustomTemplate
+	}
+	#endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum LevelType
+{
+	Race,
+	Duel,
+	Pursuit
+}

@@ -1,0 +1,7 @@
+public enum RoadChanel
+{
+	Red,
+	Green,
+	Blue,
+	Alpha
+}

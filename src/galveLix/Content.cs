@@ -1,0 +1,14 @@
+namespace galveLix
+{   
+    using UnityEngine;
+    using System;
+    
+    public class Content : MonoBehaviour
+    {
+        //--------------------------------------
+        // Variables
+        //--------------------------------------
+
+        public Action onCloseEvent;
+    }
+}

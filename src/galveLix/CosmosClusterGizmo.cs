@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace galveLix {
+	public class CosmosClusterGizmo : MonoBehaviour {
+
+
+
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace galveLix
+{
+	public class Fountain : MonoBehaviour {
+
+		public void Update () {
+			
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace galveLix
+{
+    public class IceBallAIBehaviour : AIBehaviour
+    {
+        protected override void updateInvoker()
+        {
+            Vector3 position = transform.position + _car.transform.forward * 15;
+            float value1 = Random.value * 0.5f;
+            float value2 = getObstacleRadiusInfluence(position, 15f);
+
+            if (value1 + value2 > 0.475f)
+            {
+                _car.ActivateActionBooster();
+            }
+        }
+    }
+}

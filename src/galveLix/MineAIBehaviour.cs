@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace galveLix
+{
+    public class MineAIBehaviour : AIBehaviour
+    {
+        protected override void updateInvoker()
+        {
+            Vector3 position = transform.position - transform.forward * 15;
+            float value = Random.value * 0.5f;
+            float value2 = getObstacleRadiusInfluence(position, 15);
+
+            if (value + value2 > 0.45f)
+            {
+                _car.ActivateActionBooster();
+            }
+        }
+    }
+}

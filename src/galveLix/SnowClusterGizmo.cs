@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace galveLix {
+    public class SnowClusterGizmo : MonoBehaviour {
+    }
+}
