@@ -103,7 +103,7 @@ public class RaceManager : MonoBehaviour
         tRacer.ai = car.GetComponent<AI>();
 
         tRacer.ai.difficult = difficult;
-        tRacer.ai.SetPath(_graphPath.GetLapPath());
+        tRacer.ai.SetPath(_graphPath.GetLapPath(false, false));
 		tRacer.ai.racer = tRacer;
         
 
@@ -287,7 +287,7 @@ public class RaceManager : MonoBehaviour
             racer.isLap = false;
             if (racer.lapComplited < lapsCount)
 			{
-				racer.ai.SetPath(_graphPath.GetLapPath());
+				racer.ai.SetPath(_graphPath.GetLapPath(false, false));
 				
 				racer.lapComplited++;
 				racer.distToEndLap = racer.ai.DistToEndLap();

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using litebox;
+using branoren;
 
 namespace galveLix
 {
@@ -94,7 +94,7 @@ namespace galveLix
             calculateProbabilities();
 
             (Level.instance as Showroom).showroomMenu.topBar.title =
-                litebox.LocaleManager.getString("booster_store_label");
+                branoren.LocaleManager.getString("booster_store_label");
 
             for(int i=0; i < 5; i++)
             {

@@ -28,7 +28,7 @@ namespace galveLix
             {
                 buyButton.Find("BeadsIcon").gameObject.SetActive(price < 0);
                 buyButton.Find("CoinsIcon").gameObject.SetActive(price > 0);
-                buyButton.Find("Text").GetComponent<Text>().text = litebox.NumberFormatter.format(Mathf.Abs(price));
+                buyButton.Find("Text").GetComponent<Text>().text = branoren.NumberFormatter.format(Mathf.Abs(price));
             }
         }
     }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using litebox;
+using branoren;
 
 namespace galveLix
 {
@@ -51,7 +51,7 @@ namespace galveLix
             base.open();
 
             (Level.instance as Showroom).showroomMenu.topBar.title =
-                litebox.LocaleManager.getString("booster_store_label");
+                branoren.LocaleManager.getString("booster_store_label");
 
             addItem("PositionAction", "description", 0);
             addItem("BombAction", "description", 500);

@@ -21,7 +21,7 @@ namespace galveLix
             {
                 _price = value;
 
-                transform.Find("Price").GetComponent<Text>().text = litebox.NumberFormatter.format(value);
+                transform.Find("Price").GetComponent<Text>().text = branoren.NumberFormatter.format(value);
 
                 if (SettingManager.data.beads < value)
                 {

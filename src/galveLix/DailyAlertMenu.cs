@@ -5,7 +5,7 @@
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -8,7 +8,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

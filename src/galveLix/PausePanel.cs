@@ -9,7 +9,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using galveLix.analytics;
 using galveLix.ads;
 using galveLix.message;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

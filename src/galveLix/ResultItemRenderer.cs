@@ -6,7 +6,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -5,7 +5,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using litebox;
+using branoren;
 
 namespace galveLix
 {

@@ -26,12 +26,12 @@ namespace galveLix
             base.open();
 
             (Level.instance as Showroom).showroomMenu.topBar.title = 
-                litebox.LocaleManager.getString("share_label");
+                branoren.LocaleManager.getString("share_label");
 
             Garage garage = (Level.instance as Showroom).showroomMenu.navigationBar.garage;
-            string vehicleName = litebox.LocaleManager.getString("vehicle_" + garage.garageSlot.prefabName);
+            string vehicleName = branoren.LocaleManager.getString("vehicle_" + garage.garageSlot.prefabName);
 
-            string textTemplate = litebox.LocaleManager.getString("mail_new_vehicle") +
+            string textTemplate = branoren.LocaleManager.getString("mail_new_vehicle") +
                     "\nhttp://vehicle-share.example";
             string text = string.Format(textTemplate, vehicleName);
             paparazzo.onCompleteEvent += onScreenshotReady;

@@ -17,7 +17,7 @@ namespace galveLix
             Text captionText = _captionTransform.Find("Text").GetComponent<Text>();
             Text valueText = _valueTransform.Find("Text").GetComponent<Text>();
 
-            captionText.text = litebox.LocaleManager.getString(caption);
+            captionText.text = branoren.LocaleManager.getString(caption);
             valueText.text = value;
         }
 
@@ -28,8 +28,8 @@ namespace galveLix
             Text valueText = _valueTransform.Find("Text").GetComponent<Text>();
 
             valueImage.texture = texture;
-            captionText.text = litebox.LocaleManager.getString(caption);
-            valueText.text = litebox.LocaleManager.getString(value);
+            captionText.text = branoren.LocaleManager.getString(caption);
+            valueText.text = branoren.LocaleManager.getString(value);
         }
 
         public void Awake()

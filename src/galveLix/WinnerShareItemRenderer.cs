@@ -19,7 +19,7 @@ namespace galveLix
 
         public string shareCaption
         {
-            get { return litebox.LocaleManager.getString("share_label"); }
+            get { return branoren.LocaleManager.getString("share_label"); }
         }
 
         public string shareText

@@ -406,7 +406,7 @@ namespace galveLix
             SoundPlayer.instance.play("ButtonClick");
         }
 
-        public virtual void open(int amount)
+        public virtual void open(int amount = 0)
         {
             base.open();
             

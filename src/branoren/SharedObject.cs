@@ -1,0 +1,78 @@
+/*
+ * A small persistent key-value store, like PlayerPrefs. Values live in one JSON object of
+ * strings in <Application.persistentDataPath>/SharedObject.json; every set writes the file, so
+ * what was stored is there after a restart. Subclasses (SettingManager) build on it.
+ */
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace branoren
+{
+	public class SharedObject
+	{
+		private const string FILE_NAME = "SharedObject.json";
+
+		private static readonly object _lock = new object();
+
+		public static bool hasKey(string key)
+		{
+			return read().ContainsKey(key);
+		}
+
+		public static string getString(string key, string defaultValue)
+		{
+			string value;
+			return read().TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static int getInt(string key, int defaultValue)
+		{
+			int value;
+			return int.TryParse(getString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+		}
+
+		public static void setString(string key, string value)
+		{
+			lock (_lock)
+			{
+				Dictionary<string, string> values = read();
+				values[key] = value;
+				write(values);
+			}
+		}
+
+		public static void setInt(string key, int value)
+		{
+			setString(key, value.ToString(CultureInfo.InvariantCulture));
+		}
+
+		private static string filePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
+		}
+
+		private static Dictionary<string, string> read()
+		{
+			lock (_lock)
+			{
+				string path = filePath;
+				if (!File.Exists(path)) return new Dictionary<string, string>();
+				return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path))
+					?? new Dictionary<string, string>();
+			}
+		}
+
+		private static void write(Dictionary<string, string> values)
+		{
+			string path = filePath;
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			string tmp = path + ".tmp";
+			File.WriteAllText(tmp, JsonConvert.SerializeObject(values, Formatting.Indented));
+			File.Move(tmp, path, true);
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// One start of the program: the game, the host and this assembly loaded anew, so every static of the
+	/// game starts as on a phone, with persistentDataPath in the given folder and the output captured.
+	/// </summary>
+	public static class Fresh
+	{
+		private class RunContext : AssemblyLoadContext
+		{
+			private readonly string dir = Path.GetDirectoryName(typeof(Fresh).Assembly.Location);
+
+			public RunContext() : base(true) { }
+
+			protected override Assembly Load(AssemblyName name)
+			{
+				string path = Path.Combine(dir, name.Name + ".dll");
+				bool own = name.Name == "Game" || name.Name == "Host" || name.Name == "Game.Tests" || name.Name == "Newtonsoft.Json";
+				return own && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+			}
+		}
+
+		public static string NewDataFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>Runs a static method of a test class (returning string) in a fresh start of the program.</summary>
+		public static string Call(string dataFolder, Type type, string method, params object[] args)
+		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataFolder);
+			var context = new RunContext();
+			TextWriter console = System.Console.Out;
+			var output = new StringWriter();
+			System.Console.SetOut(output);
+			try
+			{
+				Type fresh = context.LoadFromAssemblyPath(type.Assembly.Location).GetType(type.FullName);
+				object result = fresh.GetMethod(method).Invoke(null, args);
+				return result as string ?? output.ToString();
+			}
+			catch (TargetInvocationException e) { throw new Exception(output + "\n" + e.InnerException, e.InnerException); }
+			finally
+			{
+				System.Console.SetOut(console);
+				context.Unload();
+			}
+		}
+
+		/// <summary>Starts the host on a scene, feeds it a command script and returns all it printed.</summary>
+		public static string Host(string dataFolder, string scene, string script)
+		{
+			return Call(dataFolder, typeof(Fresh), nameof(RunHost), scene, script);
+		}
+
+		public static string RunHost(string scene, string script)
+		{
+			var output = new StringWriter();
+			TextWriter console = System.Console.Out;
+			System.Console.SetOut(output);
+			try { global::Host.Program.Run(scene, new StringReader(script)); }
+			finally { System.Console.SetOut(console); }
+			Assert.True(UnityEngine.Engine.exceptions.Count == 0, output.ToString());
+			return output.ToString();
+		}
+	}
+}
