@@ -102,7 +102,8 @@ namespace Host
 			var handler = go.GetComponent<IPointerClickHandler>();
 			if (handler == null) { System.Console.WriteLine("no button or toggle at " + path); return; }
 			if (!go.activeInHierarchy) { System.Console.WriteLine("not active: " + path); return; }
-			handler.OnPointerClick(new PointerEventData(null));
+			try { handler.OnPointerClick(new PointerEventData(null)); }
+			catch (Exception e) { Engine.Log(e); }
 			Engine.Frame();
 		}
 

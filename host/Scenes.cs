@@ -8,11 +8,19 @@ namespace Host
 	{
 		public static void Register()
 		{
+			Engine.AddScene("Lander", Lander);
 			Engine.AddScene("Garage", Garage);
-		}
-
-		private static void Garage()
-		{
+			Engine.AddScene("Loader", Loader);
+			Engine.AddScene("DailyBonus", DailyBonus);
+			Engine.AddScene("DailyAlert", DailyAlert);
+			foreach (Compaing compaing in DataManager.GetCompaings())
+				foreach (Cup cup in compaing.cups)
+					foreach (Track track in cup.tracks)
+						Engine.AddScene(track.scene_name, Race);
+			GaragePrefabs();
+			RacePrefabs();
+			FeaturePrefabs();
+			Engine.AddAsset("AudioMixer", Build.Blank<UnityEngine.Audio.AudioMixer>("AudioMixer"));
 		}
 	}
 }

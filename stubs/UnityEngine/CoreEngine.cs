@@ -28,6 +28,7 @@ namespace UnityEngine
 		internal static readonly List<string> sceneOrder = new List<string>();
 		private static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		internal static int activeScene = -1;
 		internal static int pendingScene = -1;
 		internal static AsyncOperation pendingOperation;
@@ -44,6 +45,9 @@ namespace UnityEngine
 
 		/// <summary>Registers a prefab under its Resources path; build creates it once, when first loaded.</summary>
 		public static void AddPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
+
+		/// <summary>Registers an asset that the scripts load by path without naming its type.</summary>
+		public static void AddAsset(string path, Object asset) { assets[path] = asset; }
 
 		internal static GameObject LoadPrefab(string path)
 		{
@@ -64,7 +68,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in sceneObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			sceneObjects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
-			sceneBuilders.Clear(); sceneOrder.Clear(); prefabBuilders.Clear(); prefabs.Clear(); exceptions.Clear();
+			sceneBuilders.Clear(); sceneOrder.Clear(); prefabBuilders.Clear(); prefabs.Clear(); assets.Clear(); exceptions.Clear();
 			activeScene = pendingScene = -1; pendingOperation = null; fixedAccumulator = 0f; deferDepth = 0;
 			Time.Reset();
 			Input.Reset();
@@ -240,7 +244,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Log(Exception e)
+		public static void Log(Exception e)
 		{
 			exceptions.Add(e);
 			System.Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);

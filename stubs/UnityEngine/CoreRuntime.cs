@@ -237,6 +237,8 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type type)
 		{
+			Object registered;
+			if (Engine.assets.TryGetValue(path, out registered) && type.IsInstanceOfType(registered)) return registered;
 			GameObject prefab = Engine.LoadPrefab(path);
 			if (prefab != null)
 				return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : (type.IsInstanceOfType(prefab) ? prefab : null);
@@ -416,6 +418,7 @@ namespace UnityEngine
 		{
 			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
 			{
+				if (IsEngineType(objectType) && objectType.IsValueType) return objectType.GetFields(BindingFlags.Instance | BindingFlags.Public).Cast<MemberInfo>().ToList();
 				return SerializedFields(objectType).Where(f => !typeof(Object).IsAssignableFrom(f.FieldType)).Cast<MemberInfo>().ToList();
 			}
 

@@ -19,6 +19,31 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] private Delegate[] m_Calls = new Delegate[0];
+		[SerializeField] private PersistentCall[] m_PersistentCalls = new PersistentCall[0];
+
+		/// <summary>
+		/// Wires a method of a target by name, as a scene file does; a copy made by Instantiate calls the copy of
+		/// the target. Without arguments, a one-parameter method gets the event's own argument (a Toggle's isOn).
+		/// </summary>
+		public void AddPersistentListener(Object target, string methodName, params object[] arguments)
+		{
+			Array.Resize(ref m_PersistentCalls, m_PersistentCalls.Length + 1);
+			m_PersistentCalls[m_PersistentCalls.Length - 1] = new PersistentCall { target = target, methodName = methodName, arguments = arguments };
+		}
+
+		protected void InvokePersistent(object eventArgument)
+		{
+			foreach (PersistentCall call in m_PersistentCalls)
+			{
+				if (call.target == null) continue;
+				object[] args = call.arguments.Length > 0 ? call.arguments : null;
+				var method = Engine.FindMethod(call.target.GetType(), call.methodName, call.arguments.Length);
+				if (method == null && args == null && eventArgument != null) { method = Engine.FindMethod(call.target.GetType(), call.methodName, 1); args = new[] { eventArgument }; }
+				if (method == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
+				try { method.Invoke(call.target, args); }
+				catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			}
+		}
 
 		protected Delegate[] calls { get { return m_Calls ?? new Delegate[0]; } }
 
@@ -44,6 +69,14 @@ namespace UnityEngine.Events
 	}
 
 	[Serializable]
+	public class PersistentCall
+	{
+		public Object target;
+		public string methodName;
+		public object[] arguments;
+	}
+
+	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
@@ -51,6 +84,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent(null);
 			foreach (Delegate call in calls)
 				((UnityAction)call)();
 		}
@@ -64,6 +98,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent(arg0);
 			foreach (Delegate call in calls)
 				((UnityAction<T0>)call)(arg0);
 		}
