@@ -34,6 +34,7 @@ namespace Host
 				System.Console.WriteLine("> " + line);
 				if (!Execute(line)) break;
 			}
+			Engine.Quit();
 		}
 
 		private static bool Execute(string line)

@@ -21,7 +21,7 @@ public class Garage : MonoBehaviour
 		if(GameSaver.GameSave.car!=string.Empty)
 		{
 			Console.trace ( "LOAD " + GameSaver.GameSave.car);
-			garageSlot = CarManager.Instance.FindPlayerCarSlotByCarName(GameSaver.GameSave.car);
+			garageSlot = CarManager.Instance.FindPlayerCarSlotByCarName(GameSaver.GameSave.car) ?? CarManager.Instance.FindCarSlotByCarName(GameSaver.GameSave.car);
 		}
 
 		if(garageSlot !=null)

@@ -199,7 +199,7 @@ namespace UnityEngine.Purchasing
 	}
 
 	/// <summary>
-	/// The store controller and its extensions. Product metadata are those of Unity's fake store.
+	/// The store controller and its extensions. Each product is listed at one plain price, titled by its id.
 	/// Purchases fail with PaymentDeclined unless a test has set testPaid.
 	/// </summary>
 	public class PurchasingManager : IStoreController, IExtensionProvider, IAppleExtensions, IGooglePlayConfiguration
@@ -218,7 +218,7 @@ namespace UnityEngine.Purchasing
 		{
 			this.listener = listener;
 			products = new ProductCollection(definitions
-				.Select(d => new Product(d, new ProductMetadata("$0.01", "Fake title for " + d.id, "Fake description", "USD", 0.01m)))
+				.Select(d => new Product(d, new ProductMetadata("$0.99", d.id, d.id, "USD", 0.99m)))
 				.ToArray());
 		}
 

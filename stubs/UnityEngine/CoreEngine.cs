@@ -81,6 +81,12 @@ namespace UnityEngine
 
 		public static void LoadScene(string name) { LoadScene(sceneOrder.IndexOf(name)); }
 
+		/// <summary>The player quits: every object is disabled and destroyed, as Unity does on quitting.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in roots) DestroyNow(go);
+		}
+
 		/// <summary>Loads a scene at once (the player's first scene).</summary>
 		public static void LoadScene(int index)
 		{
