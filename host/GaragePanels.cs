@@ -1,4 +1,5 @@
-// Stand-in for the Unity player: the Garage scene's panels (banks, battery, settings, share, multiplayer, leaderboard).
+// Stand-in for the Unity player: the Garage scene's panels (banks, battery, settings, share with its paparazzo, multiplayer),
+// the track list's leaderboard page and the showroom's achievements/leaderboards buttons.
 // Each panel holds what its scripts look up (names, components, field links, buttons and toggles wired to their
 // handlers by name), with blank art. The panels are saved closed: ShowroomMenu opens them.
 using branoren;
@@ -121,7 +122,7 @@ namespace Host
 			Transform t = multiplayer.transform;
 			var login = Build.UI("Login", t).AddComponent<LoginContent>();
 			Build.Button(login.transform, "LoginButton", login, "loginButtonClick");
-			var lobby = (LobbyContent)Build.UI("Lobby", t, typeof(InputInvalidator), typeof(LobbyContent)).GetComponent<LobbyContent>();
+			var lobby = Build.UI("Lobby", t, typeof(InputInvalidator), typeof(LobbyContent)).GetComponent<LobbyContent>();
 			foreach (string button in new[] { "quickGame", "invite", "inbox", "signOut" })
 				Build.Button(lobby.transform, char.ToUpper(button[0]) + button.Substring(1) + "Button", lobby, button + "ButtonClick");
 			var mode = Build.UI("Mode", t).AddComponent<ModeContent>();

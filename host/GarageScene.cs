@@ -162,7 +162,7 @@ namespace Host
 			view.trackName = Build.Label(t, "TrackName");
 			view.prize = Build.Label(t, "PrizeVal");
 			view.laps = Build.Label(t, "LapsVal");
-			Build.Picture(t, "Lock");
+			Build.Closed(Build.Picture(t, "Lock").gameObject);
 			view.avatar = Build.Path(t, "Avatar").gameObject;
 			view.userAvatar = Build.Path(t, "Avatar/UserAvatar").gameObject.AddComponent<RawImage>();
 			view.userName = Build.Label(t, "Avatar/UserName");

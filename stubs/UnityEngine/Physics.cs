@@ -425,6 +425,13 @@ namespace UnityEngine
                         if (ia > 0f) ra.velocity -= imp * ia;
                         if (ib > 0f) rbb.velocity += imp * ib;
                     }
+                    // As PhysX, penetration is also recovered with a separating velocity, so a body resting on another keeps a small one.
+                    if (sep < 0f)
+                    {
+                        float vs = Math.Min(-sep / step * 0.2f, 10f);
+                        if (ia > 0f) ra.velocity -= n * (vs * ia / sum);
+                        if (ib > 0f) rbb.velocity += n * (vs * ib / sum);
+                    }
                     if (isNew)
                     {
                         events.Add((a, new Collision { collider = b, impulse = -imp, relativeVelocity = rel,

@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using galveLix;
+using UnityEngine;
+using Xunit;
+using Environment = System.Environment;
+
+namespace Game.Tests
+{
+	/// <summary>The garage panels' jobs (banks, battery, settings, Facebook, achievements, share, multiplayer) through the host.</summary>
+	public class PanelTests
+	{
+		private const string P = "Showroom/GarageMenu/Panel/";
+		private const string Tab = P + "SettingsPanel/TabContents/";
+
+		private static string Garage(string script, string data = null)
+		{
+			return Fresh.Host(data ?? Fresh.NewDataFolder(), "Garage", "frames 5\n" + script + "\nquit\n");
+		}
+
+		[Fact]
+		public void BeadsPurchaseAnswersUnpaidAndCoinsAreBoughtForBeadsThroughTheConfirmation()
+		{
+			string output = Garage("click " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/Items\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\n"
+				+ "wait 1\nclick " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Items/CoinPack_1\ntext " + P + "TopBar/CarName\n"
+				+ "click " + P + "CoinsBankInsufficientFundsPanel/Content/OkButton\ntext " + P + "TopBar/CarName\nconsole beads 30\nwait 1\n"
+				+ "click " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Items/CoinPack_2\ntext " + P + "CoinsBankConfirmationPanel/Content\n"
+				+ "click " + P + "CoinsBankConfirmationPanel/Content/OkButton\ntext " + P + "CoinsBankGratitudePanel/Content/PurchaseText\nwait 5\ntext " + P + "TopBar");
+			Assert.Contains("BeadPack_4/Label: $0.99", output);
+			Assert.Contains("[Purchasing] purchase BeadPack_2: unpaid", output);
+			Assert.Contains("Purchase fails.", output);
+			Assert.Contains("CarName: Not enough beads", output);
+			Assert.Contains("CarName: Bank\n", output);
+			Assert.Contains("PurchaseText: Buy 1,200 coins?", output);
+			Assert.Contains("PurchaseText: You got 1,200 coins\nCoins: 1,200", output);
+			Assert.Contains("BeadsButton/Text: 20", output);
+			Assert.Contains("CoinsButton/Text: 1,200", output);
+		}
+
+		/// <summary>Returns null: the host's output. The store stand-in is switched to paid, as only a test may.</summary>
+		public static string PaidBeads()
+		{
+			UnityEngine.Purchasing.PurchasingManager.testPaid = true;
+			Host.Program.Run("Garage", new StringReader("frames 5\nclick " + P + "TopBar/BeadsButton\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\ntext "
+				+ P + "BeadsBankGratitudePanel/Content/PurchaseText\nwait 1\nclick " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/WarningText\nquit\n"));
+			Assert.Empty(Engine.exceptions);
+			return null;
+		}
+
+		[Fact]
+		public void APaidBeadsPurchaseEndsOnTheGratitudePanelAndClosesTheBankToMoreTests()
+		{
+			string output = Fresh.Call(Fresh.NewDataFolder(), typeof(PanelTests), nameof(PaidBeads));
+			Assert.Contains("PurchaseText: You got 25 beads\nBeads: 25", output);
+			Assert.Contains("WarningText: During Beta you cannot make more than one test in-app", output);
+		}
+
+		[Fact]
+		public void ARewardedAdGivesFreeCoinsOnceTheAdIsRequested()
+		{
+			string output = Garage("run AdMobRewardedTest\nclick " + P + "TopBar/CoinsButton\ntext " + P + "CoinsBankPanel/Content/Text\n"
+				+ "click " + P + "CoinsBankPanel/Content/AdsButton\nwait 1\ntext " + P + "CoinsBankGratitudePanel/Content/PurchaseText");
+			Assert.Contains("Watch a video and get 30 coins", output);
+			Assert.Contains("Get Free Coins!", output);
+			Assert.Contains("You got 30 coins\nCoins: 30", output);
+		}
+
+		[Fact]
+		public void TheChargePanelShowsTheBatteryAndChargesItForAnAdOrForBeads()
+		{
+			string output = Garage("console charge 0\nrun AdMobRewardedTest\nwait 5\nclick " + P + "ShowRoomPage/RaceButton\nclick " + P + "ShowRoomPage/ChargeButton\n"
+				+ "wait 1.1\ntext " + P + "ChargePanel\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName\n"
+				+ "console beads 20\nclick " + P + "TopBar/BackButton\nwait 1\nclick " + P + "ShowRoomPage/ChargeButton\nclick " + P + "ChargePanel/ChargePointButton\n"
+				+ "wait 1\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName");
+			Assert.Contains("not active: " + P + "ShowRoomPage/RaceButton", output);
+			Assert.Contains("LabelText: Charge the battery to race", output);
+			Assert.Matches("DelayText: Next charge in <color=#fff798>1[45]:[0-5][0-9]</color>", output);
+			Assert.Contains("CarName: Battery 0/10", output);
+			Assert.Contains("CarName: Bank", output);
+			Assert.Contains("Get One Free Charge!", output);
+			Assert.Contains("CarName: Battery 1/10", output);
+			Assert.Contains("CarName: Battery 10/10", output);
+		}
+
+		/// <summary>An empty battery saved 31 minutes ago.</summary>
+		public static string SeedCharge()
+		{
+			SettingManager.instance.init();
+			SettingManager.data.charge = 0;
+			SettingManager.instance.flush();
+			branoren.SharedObject.setString("chargeDateTime", DateTime.Now.AddMinutes(-31).ToString());
+			return "seeded";
+		}
+
+		[Fact]
+		public void TheBatteryGainsAUnitForEach15MinutesSinceTheSavedChargeTime()
+		{
+			string data = Fresh.NewDataFolder();
+			Fresh.Call(data, typeof(PanelTests), nameof(SeedCharge));
+			Assert.Contains("CarName: Battery 2/10", Garage("text " + P + "TopBar/CarName", data));
+		}
+
+		/// <summary>Returns null: the result is what the host printed, then the sound snapshot, quality and saved settings.</summary>
+		public static string Settings()
+		{
+			Host.Program.Run("Garage", new StringReader("frames 5\nclick " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Buttons_1/MusicToggle\n"
+				+ "click " + Tab + "General/Buttons_1/SoundEffectsToggle\nclick " + Tab + "General/Buttons_1/VisualEffectsToggle\n"
+				+ "click " + Tab + "General/Buttons_2/RateButton\nclick " + Tab + "General/Buttons_2/MailButton\nclick " + Tab + "General/Buttons_2/RestoreButton\n"
+				+ "wait 1\nclick " + P + "SettingsPanel/TabButtons/Controls\nclick " + Tab + "Controls/JoystickToggle\nclick " + P + "SettingsPanel/TabButtons/Languages\n"
+				+ "click " + Tab + "Languages/RussianToggle\ntext " + P + "SettingsPanel/TabButtons/Languages\nclick " + Tab + "Languages/UkrainianToggle\n"
+				+ "text " + P + "TopBar/BackButton\nclick " + Tab + "Languages/EnglishToggle\ntext " + P + "SettingsPanel/TabButtons/Languages\n"
+				+ "click " + P + "SettingsPanel/TabButtons/About\ntext " + Tab + "About\nclick " + P + "SettingsPanel/TabButtons/Everyplay\n"
+				+ "click " + Tab + "Everyplay/Buttons/FaceCameraToggle\nquit\n"));
+			Assert.Empty(Engine.exceptions);
+			System.Console.WriteLine(UnityEngine.Audio.AudioMixerSnapshot.current.name + " quality " + QualitySettings.GetQualityLevel() + " "
+				+ branoren.SharedObject.getString("data", ""));
+			return null;
+		}
+
+		[Fact]
+		public void SettingsAreSavedAndAppliedAndTheLanguageRelabelsTheScreen()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+			try
+			{
+				string output = Fresh.Call(Fresh.NewDataFolder(), typeof(PanelTests), nameof(Settings));
+				Assert.Contains("Silence quality 0", output);
+				Assert.Contains("\"soundEnabled\":false,\"musicEnabled\":false,\"fxEnabled\":false,\"control\":2", output);
+				Assert.Contains("[Etcetera] open the review page in the Play Store", output);
+				Assert.Contains("Application.OpenURL: http://api.feedback.example/feedback/form.php?appname=BlockyRacing", output);
+				Assert.Contains("[Purchasing] restore: nothing to restore", output);
+				Assert.Contains("Languages/Label: Язык", output);
+				Assert.Contains("BackButton/Label: Назад", output);
+				Assert.Contains("Languages/Label: Language", output);
+				Assert.Contains("About/Text: Blocky Racing\nVersion 1.0 (13)", output);
+				Assert.Contains("onFaceCamRecordingPermission(): False", output);
+			}
+			finally { Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
+		}
+
+		[Fact]
+		public void FacebookConnectsAndTheLeaderboardListsTheFriendsWithTheirProgress()
+		{
+			string server = ScoreServer.EnsureStarted();
+			using (var client = new HttpClient())
+				foreach (string score in new[] { "\"1002\",\"progress\":4,\"gold\":2", "\"1003\",\"progress\":2,\"gold\":1", "\"1004\",\"progress\":1,\"gold\":0" })
+					client.Send(new HttpRequestMessage(HttpMethod.Post, server + "score") { Content = new StringContent("{\"id\":" + score + ",\"silver\":1,\"copper\":0}", Encoding.UTF8) }).EnsureSuccessStatusCode();
+			Environment.SetEnvironmentVariable("FB_ACCOUNT", "1001");
+			Environment.SetEnvironmentVariable("FB_DATA", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Facebook/accounts.json")));
+			try
+			{
+				string output = Garage("click " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Facebook/ConnectButton\nclick " + Tab + "General/Facebook/DisconnectButton\n"
+					+ "tree " + Tab + "General/Facebook\nwait 1\nclick " + P + "TopBar/BackButton\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\n"
+					+ "click " + P + "ShowRoomPage/RaceButton\nclick " + P + "TracksPage/Scroll View/Viewport/Content/FacebookView(Clone)\nwait 1\n"
+					+ "click " + P + "TracksPage/PrevButton\ntext " + P + "TracksPage/LeaderboardPanel\n"
+					+ "click " + P + "TracksPage/LeaderboardPanel/CompetitorPanel/Viewport/Content/InviteItemRenderer");
+				Assert.Contains("FacebookContent::loginCompleteCallback(): True", output);
+				Assert.Contains("Facebook [FacebookContent]\n  ConnectButton", output);
+				Assert.Contains("RequestService::sendGetScore(): 3 of 3 friends have scores", output);
+				Assert.Contains("FacebookView::loginCompleteCallback(): True", output);
+				Assert.Contains("Winner_1/Name: Ben", output);
+				Assert.Contains("ItemRenderer(Clone)/Name: Ann", output);
+				Assert.Contains("app request \"Come and race with me in Blocky Racing!\" sent to 1002, 1003, 1004", output);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("FB_ACCOUNT", null);
+				Environment.SetEnvironmentVariable("FB_DATA", null);
+			}
+		}
+
+		[Fact]
+		public void AchievementsFromPurchasesAndUpgradesReachTheSocialPlatform()
+		{
+			string upgrade = "click " + P + "ShowRoomPage/AccelerationPanel/UpgradeButton\nwait 1\n";
+			string output = Garage("click " + P + "ShowRoomPage/GameCenterPanel/AchievementsButton\nclick " + P + "ShowRoomPage/GameCenterPanel/LeaderboardButton\n"
+				+ "console coins 1000\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\n" + upgrade + upgrade + upgrade + upgrade + upgrade);
+			Assert.Contains("Social: ShowAchievementsUI", output);
+			Assert.Contains("Social: ShowLeaderboardUI", output);
+			Assert.Contains("Social: ReportProgress " + GPGSConstants.achievement_collector + " 100", output);
+			Assert.Contains("Social: ReportProgress " + GPGSConstants.achievement_sprinter + " 100", output);
+		}
+
+		[Fact]
+		public void TheSharePanelSavesThePaparazzoShotAsPngAndSharesIt()
+		{
+			string data = Fresh.NewDataFolder();
+			string output = Garage("click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton", data);
+			Assert.Contains("[Etcetera] share \"Blocky Racing\" (Share): Look at my new vehicle in Blocky Racing: Formula One!", output);
+			byte[] png = File.ReadAllBytes(Path.Combine(data, "ShareScreenShot.png"));
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);
+		}
+
+		[Fact]
+		public void TheMultiplayerPanelOpensWithItsLogin()
+		{
+			string output = Garage("click " + P + "ShowRoomPage/MultiplayerButton\ntree " + P + "MultiplayerPanel\nclick " + P + "MultiplayerPanel/Login/LoginButton");
+			Assert.Contains("Multiplayer test", output);
+			Assert.Contains("MultiplayerPanel [Image, MultiplayerPanel]\n  Login [LoginContent]\n    LoginButton [Button, Image]\n>", output);
+			Assert.Contains("loginButtonClick()", output);
+		}
+	}
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using galveLix;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The track list, the Loader and the race on the placeholder track, driven through the host.</summary>
+	public class RaceTests
+	{
+		private const string P = "Showroom/GarageMenu/Panel/";
+		private const string Tiles = P + "TracksPage/Scroll View/Viewport/Content/";
+		private const string Hud = "GrandPrix/Level/RaceView/";
+
+		/// <summary>A new player gets the starter vehicle and opens the track list.</summary>
+		private const string ToTrackList = "wait 1\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\n";
+
+		/// <summary>Prints what a tile shows besides its texts: its medal, or its lock.</summary>
+		private class Probe : TextReader
+		{
+			private readonly Queue<string> _lines;
+			public Probe(string script) { _lines = new Queue<string>(script.Split('\n')); }
+
+			public override string ReadLine()
+			{
+				if (_lines.Count == 0) return null;
+				string line = _lines.Dequeue();
+				if (line == "#yaw")
+				{
+					Car car = UnityEngine.Object.FindObjectOfType<LevelRace>().playerCar;
+					System.Console.WriteLine("yaw " + Mathf.RoundToInt(car.transform.eulerAngles.y) + ", shown:");
+					foreach (Transform scheme in Host.Program.Find("ControlController").transform)
+						if (scheme.gameObject.activeSelf) System.Console.WriteLine("  " + scheme.name);
+				}
+				if (line == "#medals")
+					foreach (TrackView tile in Host.Program.Find(Tiles.TrimEnd('/')).GetComponentsInChildren<TrackView>())
+						System.Console.WriteLine("tile " + tile.track.name + ": " + (tile.transform.Find("Lock").gameObject.activeSelf ? "locked" : tile.medal.sprite.name));
+				return line;
+			}
+		}
+
+		public static string TrackList()
+		{
+			Host.Program.Run("Garage", new Probe(ToTrackList + "#medals\ntext " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
+				+ "text " + P + "TracksPage/CupName\nclick " + P + "TracksPage/PrevButton\nwait 0.5\nclick " + Tiles + "TrackView(Clone)\nwait 0.5\n"
+				+ "scene\ntext Loader\nwait 3\nscene\nquit"));
+			Assert.Empty(Engine.exceptions);
+			return null;
+		}
+
+		[Fact]
+		public void TheTrackListShowsCupsLocksAndMedalsAndATrackIsReachedThroughTheLoader()
+		{
+			string data = Fresh.NewDataFolder();
+			string first = Fresh.Call(data, typeof(RaceTests), nameof(TrackList));
+			Assert.Contains("tile 01-tutorial: medal_empty", first);
+			Assert.Contains("tile 02-summer_days: locked", first);
+			Assert.Contains("CupName: Derby Cup", first);
+			Assert.Contains("ShareData.loadedTrack = 01-tutorial", first);
+			Assert.Contains("scene: Loader", first);
+			Assert.Matches("Loader/Tip: [^\n]+", first);
+			Assert.Contains("requestInterstitial", first);
+			Assert.Contains("requestRewardedVideo", first);
+			Assert.Contains("scene: 01-tutorial", first);
+
+			// Two tracks won: their tiles wear gold, the next one opens.
+			Fresh.Host(data, "Garage", "wait 1\nconsole level 2\nquit");
+			string later = Fresh.Call(data, typeof(RaceTests), nameof(TrackList));
+			Assert.Contains("tile 02-summer_days: medal_1", later);
+			Assert.Contains("tile 03-country_road: medal_empty", later);
+			Assert.Contains("tile 04-sunny_hills: locked", later);
+		}
+
+		/// <summary>The race as a player who took the starter vehicle and picked the first track starts it.</summary>
+		public static string Steer()
+		{
+			GameSaver.GameSave.car = "FormulaOne";
+			CarManager.Instance.AddPlayerCar(CarManager.Instance.FindCarSlotByCarName("FormulaOne"));
+			ShareData.curSeason = CompaingControl.Instance.GetCupByNum(0, 0);
+			ShareData.loadedTrack = ShareData.curSeason.tracks[0];
+			SettingManager.instance.init();
+			var runs = new[] { new[] { "Touch", "Android", "drag 240 250 240 250" }, new[] { "Joystick", "IPhonePlayer", "drag 120 130 120 130" },
+				new[] { "SteeringWheel", "Android", Wheel(270) }, new[] { "SteeringWheel", "LinuxPlayer", "key a 10" } };
+			try
+			{
+				foreach (string[] run in runs)
+				{
+					SettingManager.data.control = (SettingData.ControlType)Enum.Parse(typeof(SettingData.ControlType), run[0]);
+					System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", run[1]);
+					System.Console.WriteLine("== " + run[0] + " on " + run[1]);
+					Host.Program.Run(ShareData.loadedTrack.scene_name, new Probe("wait 3.2\n" + run[2] + "\n#yaw\nquit"));
+					Assert.Empty(Engine.exceptions);
+				}
+			}
+			finally { System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
+			return null;
+		}
+
+		[Fact]
+		public void TheChosenSchemeSteersThePlayersCarAndTheKeyboardOffMobile()
+		{
+			string output = Fresh.Call(Fresh.NewDataFolder(), typeof(RaceTests), nameof(Steer));
+			string[] runs = output.Split("== ");
+			Assert.Equal(5, runs.Length);
+			foreach (string run in new[] { runs[1], runs[2], runs[3], runs[4] })
+			{
+				int yaw = int.Parse(System.Text.RegularExpressions.Regex.Match(run, "yaw (\\d+)").Groups[1].Value);
+				Assert.InRange(yaw, 300, 350);
+			}
+			Assert.Contains("shown:\n  Touch\n", runs[1]);
+			Assert.Contains("shown:\n  Joystick\n", runs[2]);
+			Assert.Contains("shown:\n  SteeringWheel\n", runs[3]);
+			Assert.Contains("shown:\n  Touch\n", runs[4]);
+		}
+
+		// ---- driving ---------------------------------------------------------------------------------
+
+		/// <summary>
+		/// A drag held on the steering wheel (centre 200,200) that sets the car's heading, in degrees from +z
+		/// toward +x: the wheel turns with the camera, which looks along 45 degrees.
+		/// </summary>
+		private static string Wheel(double heading)
+		{
+			double a = (heading - 45) * Math.PI / 180;
+			long x = (long)Math.Round(200 + 100 * Math.Sin(a), MidpointRounding.ToEven), y = (long)Math.Round(200 + 100 * Math.Cos(a), MidpointRounding.ToEven);
+			return "drag " + x + " " + y + " " + x + " " + y + "\n";
+		}
+
+		private class Driver
+		{
+			public readonly StringBuilder script = new StringBuilder();
+			private double _heading;
+
+			/// <summary>Six drags to a new heading, aimed 8 degrees past it (the car stops short when let go).</summary>
+			public void Turn(double heading)
+			{
+				double delta = ((heading - _heading + 540) % 360) - 180;
+				_heading = (heading + 360) % 360;
+				double aim = ((heading + (delta > 0 ? 8 : -8)) % 360 + 360) % 360;
+				for (int i = 0; i < 6; i++) script.Append(Wheel(aim));
+			}
+
+			public void Hold(double seconds)
+			{
+				for (; seconds > 1e-6; seconds -= 0.5) script.Append("wait " + Math.Min(0.5, seconds).ToString("0.00", CultureInfo.InvariantCulture) + "\n");
+			}
+
+			public void Add(string line) { script.Append(line + "\n"); }
+
+			/// <summary>
+			/// As the lights go green, turn round on the grid and drive the wrong way; then out east and round a
+			/// rectangle clear of the road (and the rocket launcher) for each lap: a closed route, so a lap
+			/// ends where it began.
+			/// </summary>
+			public static string Race(int laps)
+			{
+				var d = new Driver();
+				d.Add("wait 2.1");
+				for (int i = 0; i < 8; i++) d.script.Append(Wheel(195));
+				d._heading = 180;
+				d.Hold(1.6);
+				d.Add("text GrandPrix/GameMenu/Panel/NotificationToast");
+				d.Turn(90); d.Hold(1.8); d.Turn(0); d.Hold(6.2);
+				for (int lap = 0; lap < laps; lap++)
+				{
+					if (lap > 0) { d.Turn(0); d.Hold(7.5); d.Add("text " + Hud + "MiniMap\ntext " + Hud + "RaceInfo"); }
+					d.Turn(270); d.Hold(3.6); d.Turn(180); d.Hold(7.5); d.Turn(90); d.Hold(3.6);
+				}
+				d.Turn(0); d.Hold(5);
+				return d.script.ToString();
+			}
+		}
+
+		[Fact]
+		public void ARaceRunsToItsEndAndTheResultIsSaved()
+		{
+			string data = Fresh.NewDataFolder();
+			string output = Fresh.Host(data, "Garage", "wait 1\nclick " + P + "TopBar/SettingsButton\nwait 0.5\nclick " + P + "SettingsPanel/TabButtons/Controls\n"
+				+ "click " + P + "SettingsPanel/TabContents/Controls/SteeringWheelToggle\nwait 0.5\nclick " + P + "TopBar/BackButton\n" + ToTrackList
+				+ "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + Driver.Race(2)
+				+ "text " + Hud + "Panel/FinishMsg\nwait 4\ntext " + Hud + "Panel/Results\ntree GrandPrix/GameMenu/Panel/ResultTable\nquit");
+
+			Assert.Contains("START RACE!", output);
+			Assert.Contains("NotificationToast/Label: Wrong way!", output);
+			Assert.Contains("MiniMap/Laps: 2/2", output);
+			Assert.Contains("RaceInfo/Position: 3/3", output);
+			Assert.Contains("END RACE: 3", output);
+			Assert.Contains("FinishMsg/Text: You finished third!", output);
+			Assert.Contains("FinishMsg/Unlocked: New track unlocked!", output);
+			Assert.Contains("Row_2/Content/Name: Player", output);
+			Assert.Contains("ResultTable [ResultTable]", output);
+
+			var save = JsonUtility.FromJson<Save>(File.ReadAllText(Path.Combine(data, "data")));
+			TrackSaver track = save.tracks.Find(t => t.name == "01-tutorial");
+			Assert.Equal(3, track.finishPosition);
+			Assert.True(track.bestLapTime > 20f && track.raceTime > 2 * track.bestLapTime - 1f, track.bestLapTime + " " + track.raceTime);
+			Assert.Equal(1, save.progressTrack);
+		}
+	}
+}
