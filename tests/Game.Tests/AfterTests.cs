@@ -10,7 +10,29 @@ namespace Game.Tests
 	/// <summary>After the race, the other scenes, the console, reminders, scores and developer tools.</summary>
 	public class AfterTests
 	{
-		private const string Coins = "Showroom/GarageMenu/Panel/TopBar/CoinsButton";
+		private const string P = "Showroom/GarageMenu/Panel/";
+		private const string Coins = P + "TopBar/CoinsButton";
+		private const string Tiles = P + "TracksPage/Scroll View/Viewport/Content/";
+		private const string Results = "GrandPrix/GameMenu/Panel/";
+
+		/// <summary>The player takes the starter vehicle, steers with the wheel and opens the track list.</summary>
+		private const string ToTracks = "wait 1\nclick " + P + "TopBar/SettingsButton\nwait 0.5\nclick " + P + "SettingsPanel/TabButtons/Controls\n"
+			+ "click " + P + "SettingsPanel/TabContents/Controls/SteeringWheelToggle\nwait 0.5\nclick " + P + "TopBar/BackButton\nwait 1\n"
+			+ "click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\n";
+
+		/// <summary>The first track of the list, its two laps driven as RaceTests drives them, up to the result table.</summary>
+		private static string FirstTrack()
+		{
+			object laps = typeof(RaceTests).GetNestedType("Driver", BindingFlags.NonPublic).GetMethod("Race").Invoke(null, new object[] { 2 });
+			return "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + laps + "wait 6\n";
+		}
+
+		/// <summary>The host from the Garage with a seeded random (the profit screen offers its x1.5 at random).</summary>
+		public static string Seeded(string script)
+		{
+			UnityEngine.Random.InitState(1);
+			return Fresh.RunHost("Garage", script);
+		}
 
 		[Fact]
 		public void LanderOpensTheTitlePanel()
@@ -96,7 +118,7 @@ namespace Game.Tests
 		public void ConsoleCommands()
 		{
 			// The free starter vehicle is bought first, as the garage's buy button does.
-			const string page = "Showroom/GarageMenu/Panel/";
+			const string page = P;
 			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage",
 				"click " + page + "ShowRoomPage/BuyButton\nconsole ?\nconsole coins 500\nconsole beads 7\nconsole level 5\nconsole notify 1\n" +
 				"console send_score 1 2 3 4\nconsole bogus\nconsole clear\nconsole load Garage\nwait 1\ntext " + page + "TopBar\n" +
@@ -124,6 +146,45 @@ namespace Game.Tests
 			Assert.Contains("AdMobRewardedTest::adsStartInvoker(): True", output);
 			Assert.Contains("RequestService::sendPostScore(): {\"id\":\"57501\"", output);
 			Assert.Contains("Body [MeshRenderer, HaloMaterial]", output);
+		}
+
+		[Fact]
+		public void ResultsTableProfitAndBannerThenTheGarageCreditsTheWinningsOnceAndTheScoreIsPosted()
+		{
+			string data = Fresh.NewDataFolder();
+			System.Environment.SetEnvironmentVariable("FB_ACCOUNT", "1001");
+			System.Environment.SetEnvironmentVariable("FB_DATA", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Facebook/accounts.json")));
+			string output;
+			try
+			{
+				output = Fresh.Call(data, typeof(AfterTests), nameof(Seeded), ToTracks + "click " + Tiles + "FacebookView(Clone)\nwait 1\n" + FirstTrack()
+					+ "click " + Results + "ResultTable/Navigation/ShareButton\nclick " + Results + "ResultTable/Navigation/EveryplayButton\ntext " + Results + "NotificationToast\n"
+					+ "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\nclick " + Results + "ResultProfit/Navigation/DoubleButton\nwait 5\n"
+					+ "text " + Results + "ResultProfit/Table\nclick " + Results + "ResultProfit/Navigation/NextButton\nwait 3\n"
+					+ "click " + Results + "ResultBanner/Navigation/RemoveAdsButton\nclick " + Results + "ResultBanner/Navigation/NextButton\nwait 5\nscene\n"
+					+ "text " + Coins + "\nconsole send_score 5 2 1 0\n");
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("FB_ACCOUNT", null);
+				System.Environment.SetEnvironmentVariable("FB_DATA", null);
+			}
+			Assert.Matches("sendGetScore\\(\\): \\d of 3 friends have scores", output);
+			Assert.Contains("[Etcetera] share \"Blocky Racing\" (Share): I finished in position", output);
+			Assert.True(File.Exists(Path.Combine(data, "ShareScreenShot.png")));
+			Assert.Contains("NotificationToast/Label: Race recording is not available", output);
+			Assert.Contains("Table/Row_1/Content/NameText: Place", output);
+			Assert.Contains("Multiply wins by 1.5!", output);
+			string doubled = Regex.Match(output, "DescText: x1.5\n.*ValueText: (\\d+)").Groups[1].Value;
+			Assert.Contains("[Purchasing] purchase RemoveAds: unpaid", output);
+			Assert.Contains("Purchase fails.", output);
+			Assert.Contains("scene: Garage", output);
+			Assert.Contains("CoinsButton/Text: " + doubled, output);
+			Assert.Contains("sendPostScore(): {\"id\":\"1001\",\"progress\":1,", output.Split("END RACE")[1]);
+			Assert.Contains("sendPostScore(): {\"id\":\"1001\",\"progress\":5,\"gold\":2,\"silver\":1,\"copper\":0}", output);
+
+			// Credited once: the same after a restart.
+			Assert.Contains("CoinsButton/Text: " + doubled, Fresh.Host(data, "Garage", "wait 1\ntext " + Coins + "\n"));
 		}
 	}
 }

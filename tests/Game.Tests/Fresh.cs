@@ -10,7 +10,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// One start of the program: the game, the host and this assembly loaded anew, so every static of the
-	/// game starts as on a phone, with persistentDataPath in the given folder and the output captured.
+	/// game starts as on a phone, with persistentDataPath in the given folder, the random numbers seeded
+	/// alike on every run, and the output captured.
 	/// </summary>
 	public static class Fresh
 	{
@@ -46,6 +47,7 @@ namespace Game.Tests
 			try
 			{
 				Type fresh = context.LoadFromAssemblyPath(type.Assembly.Location).GetType(type.FullName);
+				context.LoadFromAssemblyName(new AssemblyName("Game")).GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { 1 });
 				object result = fresh.GetMethod(method).Invoke(null, args);
 				return result as string ?? output.ToString();
 			}

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using galveLix;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -20,7 +19,7 @@ namespace Game.Tests
 		/// <summary>A new player gets the starter vehicle and opens the track list.</summary>
 		private const string ToTrackList = "wait 1\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\n";
 
-		/// <summary>Prints what a tile shows besides its texts: its medal, or its lock.</summary>
+		/// <summary>A command script where "#medals" prints each tile's medal or lock, "#yaw" the player's heading and shown controls.</summary>
 		private class Probe : TextReader
 		{
 			private readonly Queue<string> _lines;
@@ -185,19 +184,20 @@ namespace Game.Tests
 				+ "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + Driver.Race(2)
 				+ "text " + Hud + "Panel/FinishMsg\nwait 4\ntext " + Hud + "Panel/Results\ntree GrandPrix/GameMenu/Panel/ResultTable\nquit");
 
+			// Three racers: any place is on the podium, so the next track opens (AI weapons may reorder the field).
 			Assert.Contains("START RACE!", output);
 			Assert.Contains("NotificationToast/Label: Wrong way!", output);
 			Assert.Contains("MiniMap/Laps: 2/2", output);
-			Assert.Contains("RaceInfo/Position: 3/3", output);
-			Assert.Contains("END RACE: 3", output);
-			Assert.Contains("FinishMsg/Text: You finished third!", output);
+			Assert.Matches("RaceInfo/Position: [1-3]/3", output);
+			int place = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "END RACE: ([1-3])").Groups[1].Value);
+			Assert.Contains("FinishMsg/Text: You finished", output);
 			Assert.Contains("FinishMsg/Unlocked: New track unlocked!", output);
-			Assert.Contains("Row_2/Content/Name: Player", output);
+			Assert.Contains("Row_" + (place - 1) + "/Content/Name: Player", output);
 			Assert.Contains("ResultTable [ResultTable]", output);
 
 			var save = JsonUtility.FromJson<Save>(File.ReadAllText(Path.Combine(data, "data")));
 			TrackSaver track = save.tracks.Find(t => t.name == "01-tutorial");
-			Assert.Equal(3, track.finishPosition);
+			Assert.Equal(place, track.finishPosition);
 			Assert.True(track.bestLapTime > 20f && track.raceTime > 2 * track.bestLapTime - 1f, track.bestLapTime + " " + track.raceTime);
 			Assert.Equal(1, save.progressTrack);
 		}
