@@ -51,7 +51,7 @@ namespace Host
 				case "drag": Drag(Vector(words, 1), Vector(words, 3), 10); break;
 				case "text": Text(rest); break;
 				case "tree": Tree(rest.Length == 0 ? null : Find(rest)); break;
-				case "console": branoren.MyConsole.instance.executeCommand(rest); Engine.Frame(); break;
+				case "console": Safely(() => branoren.MyConsole.instance.executeCommand(rest)); Engine.Frame(); break;
 				case "pause": Engine.Pause(true); Engine.Frame(); break;
 				case "resume": Engine.Pause(false); Engine.Frame(); break;
 				case "run": Tools.Run(rest); break;
@@ -60,6 +60,13 @@ namespace Host
 				default: System.Console.WriteLine("unknown command: " + words[0]); break;
 			}
 			return true;
+		}
+
+		/// <summary>Runs what a user's input sets off; a script's exception is logged, as the player does.</summary>
+		private static void Safely(Action action)
+		{
+			try { action(); }
+			catch (Exception e) { Engine.Log(e); }
 		}
 
 		private static Vector2 Vector(string[] words, int at) { return new Vector2(float.Parse(words[at]), float.Parse(words[at + 1])); }
@@ -103,8 +110,7 @@ namespace Host
 			var handler = go.GetComponent<IPointerClickHandler>();
 			if (handler == null) { System.Console.WriteLine("no button or toggle at " + path); return; }
 			if (!go.activeInHierarchy) { System.Console.WriteLine("not active: " + path); return; }
-			try { handler.OnPointerClick(new PointerEventData(null)); }
-			catch (Exception e) { Engine.Log(e); }
+			Safely(() => handler.OnPointerClick(new PointerEventData(null)));
 			Engine.Frame();
 		}
 

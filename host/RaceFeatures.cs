@@ -1,10 +1,8 @@
 // Stand-in for the Unity player: the race's pause menu, pads, weapon boxes, obstacles, and the booster and device prefabs.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using galveLix;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {
@@ -28,7 +26,6 @@ namespace Host
 
 			Transform quit = Build.UI("QuitConfirmation", pause).transform;
 			ConfirmationPanel quitPanel = quit.gameObject.AddComponent<ConfirmationPanel>();
-			Build.Label(quit, "Label", "Quit the race?");
 			Build.Button(quit, "QuitButton", quitPanel, "declineButtonClick");
 			Build.Button(quit, "ResumeButton", quitPanel, "acceptButtonClick");
 
@@ -39,10 +36,8 @@ namespace Host
 			Build.Picture(battery, "BatteryState");
 			Build.Label(battery, "ChargeText");
 			Build.Label(battery, "DelayText");
-			Build.Label(charge, "Label", "No charge left to replay.");
 			Build.Button(charge, "GarageButton", retirePanel, "declineButtonClick");
 			Transform again = Build.Path(retire, "Retire");
-			Build.Label(again, "Label", "Retire and start again?");
 			Build.Button(again, "RetireButton", retirePanel, "declineButtonClick");
 			Build.Button(retire, "ResumeButton", retirePanel, "acceptButtonClick");
 			Build.Set(retirePanel, "_chargeTransform", charge);
@@ -63,19 +58,20 @@ namespace Host
 			Transform features = Build.Obj("Features", level).transform;
 
 			// On the straight after the start line, where the grid drives first: each tutorial just
-			// before what it explains, then the pads, the weapon boxes, the obstacles and the oil.
+			// before what it explains, then the pads, the weapon boxes, the obstacles and the oil, all
+			// clear of the waypoints (every 20 m), where a wrecked car is put back on the road.
 			if (Engine.activeSceneName == DataManager.GetCompaings()[0].cups[0].tracks[0].scene_name)
 			{
-				Trigger(features, loop, "InputTutorial", 2f, typeof(InputTutorial));
+				Trigger(features, loop, "InputTutorial", 3f, typeof(InputTutorial));
 				Trigger(features, loop, "NitroTutorial", 7f, typeof(NitroTutorial));
-				Trigger(features, loop, "RepairTutorial", 17f, typeof(RepairTutorial));
+				Trigger(features, loop, "RepairTutorial", 14f, typeof(RepairTutorial));
 				Trigger(features, loop, "BoosterActionTutorial", 33f, typeof(BoosterActionTutorial));
 				Trigger(features, loop, "CrashTutorial", 45f, typeof(CrashTutorial));
 			}
-			Pad(features, loop, "NitroPad", 11f, typeof(BoosterSpeedUpController), new Color(1f, 0.6f, 0f));
-			Pad(features, loop, "RepairPad", 21f, typeof(BoosterRepairController), Color.green);
-			Pad(features, loop, "SlowDownPad", 27f, typeof(BoosterSpeedDownController), new Color(0.6f, 0f, 1f));
-			for (int i = 0; i < 3; i++) WeaponBox(features, loop, "WeaponBox_" + (i + 1), 39f, (i - 1) * 3.5f);
+			Pad(features, loop, "NitroPad", 10f, typeof(BoosterSpeedUpController), new Color(1f, 0.6f, 0f));
+			Pad(features, loop, "RepairPad", 25f, typeof(BoosterRepairController), Color.green);
+			Pad(features, loop, "SlowDownPad", 30f, typeof(BoosterSpeedDownController), new Color(0.6f, 0f, 1f));
+			for (int i = 0; i < 3; i++) WeaponBox(features, loop, "WeaponBox_" + (i + 1), 36f, (i - 1) * 3.5f);
 			Breakable(features, loop, "Snowman", 50f, -3f, typeof(SnowmanController), 3);
 			Breakable(features, loop, "GiftBox", 53f, 3f, typeof(GiftBoxController), 4);
 			OilSpot(features, loop, "Oil", 57f);
@@ -225,7 +221,8 @@ namespace Host
 			Particles(go.transform, "SplashParticles");
 			Oil oil = go.AddComponent<Oil>();
 			oil.isPositive = false;
-			oil.surface = new RoadSurface { traction = 0.1f, viscosity = 0.5f, skidmarksColor = new Color(0f, 0f, 0f, 0.5f), rate = 0f };
+			// A high viscosity takes the car's grip down at once, and the road's low one gives it back slowly.
+			oil.surface = new RoadSurface { traction = 0.1f, viscosity = 100f, skidmarksColor = new Color(0f, 0f, 0f, 0.5f), rate = 0f };
 		}
 
 		/// <summary>A turret beside the road: its Support turns, aiming 11 m out, and its Launcher holds the rockets it fires.</summary>

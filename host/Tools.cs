@@ -84,6 +84,7 @@ namespace Host
 			SceneManager.LoadScene(cup.tracks[0].scene_name);
 			for (int frame = 0; frame < 50 * cup.tracks.Length && (frame == 0 || Engine.activeSceneName != "Garage"); frame++) Engine.Frame();
 			GrandPrix.pendingTask = null;
+			Engine.Frame();
 		}
 	}
 }

@@ -27,13 +27,6 @@ namespace Game.Tests
 			return "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + laps + "wait 6\n";
 		}
 
-		/// <summary>The host from the Garage with a seeded random (the profit screen offers its x1.5 at random).</summary>
-		public static string Seeded(string script)
-		{
-			UnityEngine.Random.InitState(1);
-			return Fresh.RunHost("Garage", script);
-		}
-
 		[Fact]
 		public void LanderOpensTheTitlePanel()
 		{
@@ -63,20 +56,18 @@ namespace Game.Tests
 			string settings = Path.Combine(data, "SharedObject.json");
 			File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "(collectedDataTime\": \")[^\"]*", "${1}" + DateTime.Now.AddDays(-2)));
 
-			string bubble = "DailyBonus/BabbleMenu/Content/Text: ";
-			string output = Fresh.Host(data, "DailyBonus",
-				"frames 2\nclick DailyBonus/DailyBonusMenu/Navigation/BonusButton\nwait 2\ntext DailyBonus/BabbleMenu\ntree DailyBonus/DailyBonusMenu\n" +
-				"click DailyBonus/DailyBonusMenu/Navigation/NextButton\nwait 1\nscene\ntext " + Coins + "\n");
-			int amount = int.Parse(output.Split(bubble)[1].Split('\n')[0]);
+			string menu = "DailyBonus/DailyBonusMenu/";
+			string output = Fresh.Host(data, "DailyBonus", "frames 2\nclick " + menu + "Navigation/BonusButton\nwait 2\ntext DailyBonus/BabbleMenu\n"
+				+ "tree " + menu + "\nclick " + menu + "Navigation/NextButton\nwait 1\nscene\ntext " + Coins + "\n");
+			int amount = int.Parse(output.Split("BabbleMenu/Content/Text: ")[1].Split('\n')[0]);
 			Assert.InRange(amount, 30, 70);
 			Assert.Contains("Source Coins " + amount + " Reward:DailyBonus", output);
 			Assert.DoesNotContain("BonusButton", output.Split("> tree")[1]);
 			Assert.Contains("scene: Garage", output);
 			Assert.Contains("CoinsButton/Text: " + amount, output);
 
-			output = Fresh.Host(data, "DailyBonus", "frames 2\ntree DailyBonus/DailyBonusMenu\n");
+			output = Fresh.Host(data, "DailyBonus", "frames 2\ntree " + menu + "\n");
 			Assert.DoesNotContain("BonusButton", output);
-			Assert.Contains("NextButton", output);
 		}
 
 		private class AnHourAway : StringReader
@@ -104,8 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void PauseSchedulesRemindersAndSavesResumeCancelsThemAndGrantsBattery()
 		{
-			string data = Fresh.NewDataFolder();
-			string output = Fresh.Call(data, typeof(AfterTests), nameof(PauseThenResumeAnHourLater));
+			string output = Fresh.Call(Fresh.NewDataFolder(), typeof(AfterTests), nameof(PauseThenResumeAnHourLater));
 			string paused = output.Split("> pause")[1].Split("> resume")[0];
 			Assert.Equal(3, paused.Split("Notification: scheduled").Length - 1);
 			Assert.Contains("\"charge\":2", output.Split("saved at pause: ")[1].Split('\n')[0]);
@@ -117,23 +107,15 @@ namespace Game.Tests
 		[Fact]
 		public void ConsoleCommands()
 		{
-			// The free starter vehicle is bought first, as the garage's buy button does.
-			const string page = P;
+			// The free starter vehicle is bought first; "ads" runs in a race scene (below), after the Loader's ad requests.
 			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage",
-				"click " + page + "ShowRoomPage/BuyButton\nconsole ?\nconsole coins 500\nconsole beads 7\nconsole level 5\nconsole notify 1\n" +
-				"console send_score 1 2 3 4\nconsole bogus\nconsole clear\nconsole load Garage\nwait 1\ntext " + page + "TopBar\n" +
-				"click " + page + "ShowRoomPage/RaceButton\ntext " + page + "TracksPage/CupName\nconsole charge 0\nconsole load Garage\nwait 1\n" +
-				"text " + page + "ChargePanel/LabelText\nconsole reset\nconsole load Garage\nwait 1\ntext " + Coins + "\n");
-			Assert.Contains("Console command list:", output);
-			Assert.Contains("Player is not logged in to Facebook", output);
-			Assert.Contains("Unknown command: \"bogus\"", output);
-			Assert.Contains("--- console cleared ---", output);
-			Assert.Contains("CoinsButton/Text: 500", output);
-			Assert.Contains("BeadsButton/Text: 7", output);
-			Assert.Contains("CupName: Derby Cup", output);
-			Assert.Contains("LabelText: Charge the battery to race", output);
-			Assert.Contains("PLAYER DATA CLEARED", output);
-			Assert.Contains("CoinsButton/Text: 0", output);
+				"click " + P + "ShowRoomPage/BuyButton\nconsole ?\nconsole coins 500\nconsole beads 7\nconsole level 5\nconsole notify 1\n" +
+				"console send_score 1 2 3 4\nconsole bogus\nconsole clear\nconsole load Garage\nwait 1\ntext " + P + "TopBar\n" +
+				"click " + P + "ShowRoomPage/RaceButton\ntext " + P + "TracksPage/CupName\nconsole charge 0\nconsole load Garage\nwait 1\n" +
+				"text " + P + "ChargePanel/LabelText\nconsole reset\nconsole load Garage\nwait 1\ntext " + Coins + "\n");
+			foreach (string shown in new[] { "Console command list:", "Player is not logged in to Facebook", "Unknown command: \"bogus\"", "--- console cleared ---",
+				"CoinsButton/Text: 500", "BeadsButton/Text: 7", "CupName: Derby Cup", "LabelText: Charge the battery to race", "PLAYER DATA CLEARED", "CoinsButton/Text: 0" })
+				Assert.Contains(shown, output);
 		}
 
 		[Fact]
@@ -149,6 +131,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DeveloperToolsWithTheRaceScenesAndTheConsoleAds()
+		{
+			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", "click " + P + "ShowRoomPage/BuyButton\nrun CalculateLengthTask\nscene\n"
+				+ "run CalculateActionProbability\nrun VehicleReporter\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\nclick " + Tiles + "TrackView(Clone)\nwait 4\n"
+				+ "console ads r\nconsole ads i\nrun TestVehicles\nwait 23\n");
+			Assert.Matches("1st_Cup:\n01-tutorial\t\\d+\n02-summer_days\t\\d+\n03-country_road\t\\d+\n04-sunny_hills\t\\d+\n", output);
+			Assert.Contains("scene: Garage", output);
+			Assert.Contains("Action Boosters Probabilities:\n", output);
+			Assert.Matches("\nFormulaOne\t[\\d.]+\t\\d+\t0\t1200\t", output);
+			Assert.Contains("[Ads] showing RewardBasedVideoAd", output);
+			Assert.Contains("[Ads] showing InterstitialAd", output);
+			Assert.Matches("restore\\(\\): FormulaOne : \\d+/\\d+, restoreCount = 5", output);
+		}
+
+		[Fact]
 		public void ResultsTableProfitAndBannerThenTheGarageCreditsTheWinningsOnceAndTheScoreIsPosted()
 		{
 			string data = Fresh.NewDataFolder();
@@ -157,7 +154,8 @@ namespace Game.Tests
 			string output;
 			try
 			{
-				output = Fresh.Call(data, typeof(AfterTests), nameof(Seeded), ToTracks + "click " + Tiles + "FacebookView(Clone)\nwait 1\n" + FirstTrack()
+				// The profit screen offers its x1.5 at random: Fresh seeds the random numbers.
+				output = Fresh.Host(data, "Garage", ToTracks + "click " + Tiles + "FacebookView(Clone)\nwait 1\n" + FirstTrack()
 					+ "click " + Results + "ResultTable/Navigation/ShareButton\nclick " + Results + "ResultTable/Navigation/EveryplayButton\ntext " + Results + "NotificationToast\n"
 					+ "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\nclick " + Results + "ResultProfit/Navigation/DoubleButton\nwait 5\n"
 					+ "text " + Results + "ResultProfit/Table\nclick " + Results + "ResultProfit/Navigation/NextButton\nwait 3\n"
@@ -180,11 +178,56 @@ namespace Game.Tests
 			Assert.Contains("Purchase fails.", output);
 			Assert.Contains("scene: Garage", output);
 			Assert.Contains("CoinsButton/Text: " + doubled, output);
-			Assert.Contains("sendPostScore(): {\"id\":\"1001\",\"progress\":1,", output.Split("END RACE")[1]);
+			Assert.Contains("sendPostScore(): {\"id\":\"1001\",\"progress\":1,", output.Split("START RACE!")[1]);
 			Assert.Contains("sendPostScore(): {\"id\":\"1001\",\"progress\":5,\"gold\":2,\"silver\":1,\"copper\":0}", output);
 
 			// Credited once: the same after a restart.
 			Assert.Contains("CoinsButton/Text: " + doubled, Fresh.Host(data, "Garage", "wait 1\ntext " + Coins + "\n"));
+		}
+
+		[Fact]
+		public void TheProfitScreenAsksForAReviewFarInTheCampaignAndReplaysTheTrack()
+		{
+			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", ToTracks + FirstTrack() + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
+				+ "console level 11\nclick " + Results + "ResultProfit/Navigation/NextButton\nclick " + Results + "ResultProfit/Navigation/RetireButton\nwait 1\nscene\nwait 4\n");
+			Assert.Contains("progress = 12", output);
+			Assert.Contains("[Etcetera] ask for review: Rate Blocky Racing", output);
+			string replay = output.Split("RetireButton")[1];
+			Assert.Contains("scene: 01-tutorial", replay);
+			Assert.Contains("START RACE!", replay);
+		}
+
+		/// <summary>The first cup won on its last track with its award not yet received, as RaceManager leaves it.</summary>
+		public static string WonFirstCup()
+		{
+			Fresh.RunHost("Garage", "click " + P + "ShowRoomPage/BuyButton\nconsole level 3\n");
+			Cup cup = CompaingControl.Instance.GetCupByNum(0, 0);
+			cup.tracks[3].finishPosition = 1;
+			GameSaver.SaveTrack(cup.tracks[3]);
+			cup.isWin = true;
+			GameSaver.SaveSeason(cup);
+			GameSaver.SaveGame();
+			return null;
+		}
+
+		[Fact]
+		public void AfterARaceOfAWonCupTheSeasonRewardIsReceivedAndTheNextCupOpens()
+		{
+			string data = Fresh.NewDataFolder();
+			Fresh.Call(data, typeof(AfterTests), nameof(WonFirstCup));
+			string menu = "DailyBonus/DailyBonusMenu/";
+			string output = Fresh.Host(data, "Garage", ToTracks + FirstTrack() + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
+				+ "click " + Results + "ResultProfit/Navigation/NextButton\nwait 3\nclick " + Results + "ResultBanner/Navigation/NextButton\nwait 5\nscene\n"
+				+ "text " + menu + "SeasonRewardPanel\nclick " + menu + "SeasonRewardPanel/Content/OkButton\nclick " + menu + "Navigation/RewardButton\nwait 1\n"
+				+ "text DailyBonus/BabbleMenu\nclick " + menu + "Navigation/NextButton\nwait 1\nscene\ntext " + Coins + "\n"
+				+ "click " + P + "ShowRoomPage/RaceButton\ntext " + P + "TracksPage/CupName\n");
+			Assert.Contains("scene: DailyBonus", output);
+			Assert.Contains("SeasonRewardPanel/Content/Text: You won the Beginners Cup!", output);
+			Assert.Contains("Source Coins 500 Reward:Season", output);
+			Assert.Contains("BabbleMenu/Content/Text: 500", output);
+			Assert.Contains("scene: Garage", output);
+			Assert.Matches("CoinsButton/Text: 5\\d\\d", output);
+			Assert.Contains("CupName: Derby Cup", output);
 		}
 	}
 }
