@@ -22,6 +22,7 @@ namespace Host
 		public static void Run(string firstScene, TextReader input)
 		{
 			Engine.Reset();
+			if (System.Environment.GetEnvironmentVariable("HOST_SOUNDS") == "1") AudioSource.print = true;
 			ScoreServer.EnsureStarted();
 			Scenes.Register();
 			Engine.LoadScene(firstScene);
@@ -90,13 +91,23 @@ namespace Host
 			});
 		}
 
-		/// <summary>The object at a path of names from a root of the active scene, active or not.</summary>
+		/// <summary>
+		/// The object at a path of names from a root of the active scene, active or not; "Name[N]" is the
+		/// N-th (from 0) of the children that share that name, as the copies of a tile do.
+		/// </summary>
 		public static GameObject Find(string path)
 		{
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject root in Engine.roots.Where(r => r.name == parts[0]))
 			{
-				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+				Transform t = root.transform;
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					string name = parts[i];
+					int index = 0, open = name.LastIndexOf('[');
+					if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index)) name = name.Substring(0, open);
+					t = t.Cast<Transform>().Where(c => c.name == name).Skip(index).FirstOrDefault();
+				}
 				if (t != null) return t.gameObject;
 			}
 			System.Console.WriteLine("not found: " + path);
