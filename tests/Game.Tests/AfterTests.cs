@@ -23,7 +23,7 @@ namespace Game.Tests
 		/// <summary>The first track of the list, its two laps driven as RaceTests drives them, up to the result table.</summary>
 		private static string FirstTrack()
 		{
-			object laps = typeof(RaceTests).GetNestedType("Driver", BindingFlags.NonPublic).GetMethod("Race").Invoke(null, new object[] { 2 });
+			string laps = RaceTests.Driver.Race(2);
 			return "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + laps + "wait 6\n";
 		}
 

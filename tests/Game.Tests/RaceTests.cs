@@ -130,7 +130,7 @@ namespace Game.Tests
 			return "drag " + x + " " + y + " " + x + " " + y + "\n";
 		}
 
-		private class Driver
+		internal class Driver
 		{
 			public readonly StringBuilder script = new StringBuilder();
 			private double _heading;
