@@ -181,7 +181,7 @@ namespace Host
 			Build.Toggle(everyplay, "Buttons/FaceCameraToggle", everyplayContent, "faceCameraButtonClick", null);
 
 			Transform about = contents.Find("About");
-			Build.Set(about.gameObject.AddComponent<AboutContent>(), "_text", Build.Label(about, "Text", "Blocky Racing\nVersion {0} ({1})"));
+			Build.Set(about.gameObject.AddComponent<AboutContent>(), "_text", Build.Label(about, "Text", "Version {0} ({1})"));
 		}
 
 		/// <summary>Share: the preview of the paparazzo's shot and the share button; the paparazzo with its cameras.</summary>

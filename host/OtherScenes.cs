@@ -13,8 +13,8 @@ namespace Host
 			Build.Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
 			GameObject menu = Build.UI("LanderMenu", null, typeof(LanderMenu));
 			Transform title = Build.UI("TitlePanel", menu.transform, typeof(TitlePanel)).transform;
-			Build.Label(title, "Line_1/Text", "Blocky");
-			Build.Label(title, "Line_2/Text", "Racing");
+			Build.Label(title, "Line_1/Text", "Racing");
+			Build.Label(title, "Line_2/Text", "Game");
 		}
 
 		/// <summary>

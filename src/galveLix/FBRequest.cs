@@ -9,7 +9,7 @@ namespace galveLix
 	{
 		public static void mobileInvite()
 		{
-			FB.AppRequest("Come and race with me in Blocky Racing!", null, null, null, null, "invite", "Invite friends", inviteCallback);
+			FB.AppRequest("Come and race with me!", null, null, null, null, "invite", "Invite friends", inviteCallback);
 		}
 
 		private static void inviteCallback(IAppRequestResult result)

@@ -11,7 +11,7 @@ namespace galveLix
 	{
 		public static void share()
 		{
-			FB.ShareLink(new Uri("http://www.site.example"), "Blocky Racing", "Race my friends and me in Blocky Racing!", null, shareCallback);
+			FB.ShareLink(new Uri("http://www.site.example"), "Race with me", "Race my friends and me!", null, shareCallback);
 		}
 
 		private static void shareCallback(IShareResult result)

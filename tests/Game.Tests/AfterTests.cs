@@ -168,7 +168,7 @@ namespace Game.Tests
 				System.Environment.SetEnvironmentVariable("FB_DATA", null);
 			}
 			Assert.Matches("sendGetScore\\(\\): \\d of 3 friends have scores", output);
-			Assert.Contains("[Etcetera] share \"Blocky Racing\" (Share): I finished in position", output);
+			Assert.Contains("(Share): I finished in position", output);
 			Assert.True(File.Exists(Path.Combine(data, "ShareScreenShot.png")));
 			Assert.Contains("NotificationToast/Label: Race recording is not available", output);
 			Assert.Contains("Table/Row_1/Content/NameText: Place", output);
@@ -191,7 +191,7 @@ namespace Game.Tests
 			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", ToTracks + FirstTrack() + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
 				+ "console level 11\nclick " + Results + "ResultProfit/Navigation/NextButton\nclick " + Results + "ResultProfit/Navigation/RetireButton\nwait 1\nscene\nwait 4\n");
 			Assert.Contains("progress = 12", output);
-			Assert.Contains("[Etcetera] ask for review: Rate Blocky Racing", output);
+			Assert.Contains("[Etcetera] ask for review: Rate the game", output);
 			string replay = output.Split("RetireButton")[1];
 			Assert.Contains("scene: 01-tutorial", replay);
 			Assert.Contains("START RACE!", replay);

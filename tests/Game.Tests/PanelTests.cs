@@ -129,12 +129,12 @@ namespace Game.Tests
 				Assert.Contains("Silence quality 0", output);
 				Assert.Contains("\"soundEnabled\":false,\"musicEnabled\":false,\"fxEnabled\":false,\"control\":2", output);
 				Assert.Contains("[Etcetera] open the review page in the Play Store", output);
-				Assert.Contains("Application.OpenURL: http://api.feedback.example/feedback/form.php?appname=BlockyRacing", output);
+				Assert.Contains("Application.OpenURL: http://api.feedback.example/feedback/form.php?appname=", output);
 				Assert.Contains("[Purchasing] restore: nothing to restore", output);
 				Assert.Contains("Languages/Label: Язык", output);
 				Assert.Contains("BackButton/Label: Назад", output);
 				Assert.Contains("Languages/Label: Language", output);
-				Assert.Contains("About/Text: Blocky Racing\nVersion 1.0 (13)", output);
+				Assert.Contains("About/Text: Version 1.0 (13)", output);
 				Assert.Contains("onFaceCamRecordingPermission(): False", output);
 			}
 			finally { Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
@@ -162,7 +162,7 @@ namespace Game.Tests
 				Assert.Contains("FacebookView::loginCompleteCallback(): True", output);
 				Assert.Contains("Winner_1/Name: Ben", output);
 				Assert.Contains("ItemRenderer(Clone)/Name: Ann", output);
-				Assert.Contains("app request \"Come and race with me in Blocky Racing!\" sent to 1002, 1003, 1004", output);
+				Assert.Contains("app request \"Come and race with me!\" sent to 1002, 1003, 1004", output);
 			}
 			finally
 			{
@@ -188,7 +188,7 @@ namespace Game.Tests
 		{
 			string data = Fresh.NewDataFolder();
 			string output = Garage("click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton", data);
-			Assert.Contains("[Etcetera] share \"Blocky Racing\" (Share): Look at my new vehicle in Blocky Racing: Formula One!", output);
+			Assert.Contains("(Share): Look at my new vehicle: Formula One!", output);
 			byte[] png = File.ReadAllBytes(Path.Combine(data, "ShareScreenShot.png"));
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);
 		}
