@@ -143,7 +143,7 @@ namespace Host
 			foreach (string tab in new[] { "General", "Controls", "Languages", "Everyplay", "About" })
 			{
 				Toggle toggle = Build.Toggle(tabs, tab, settings, "tabButtonClick", tabGroup);
-				Build.Label(toggle.transform, "Label", tab);
+				if (tab != "Everyplay") Build.Label(toggle.transform, "Label", tab); // SettingsPanel.applyLocale names the other tabs
 				Build.Set(toggle, "m_IsOn", tab == "General");
 				Build.Path(contents, tab);
 			}
@@ -170,8 +170,8 @@ namespace Host
 			Transform languages = contents.Find("Languages");
 			var languageContent = languages.gameObject.AddComponent<LanguageContent>();
 			ToggleGroup languageGroup = languages.gameObject.AddComponent<ToggleGroup>();
-			foreach (var (language, locale, label) in new[] { (SystemLanguage.English, "_en-en", "English"), (SystemLanguage.Russian, "_ru-ru", "Русский"), (SystemLanguage.Ukrainian, "_uk", "Українська") })
-				Build.Label(Build.Toggle(languages, language + "Toggle", languageContent, "localeButtonClick", languageGroup, locale).transform, "Label", label);
+			foreach (var (language, locale) in new[] { (SystemLanguage.English, "_en-en"), (SystemLanguage.Russian, "_ru-ru"), (SystemLanguage.Ukrainian, "_uk") })
+				Build.Toggle(languages, language + "Toggle", languageContent, "localeButtonClick", languageGroup, locale);
 
 			Transform everyplay = contents.Find("Everyplay");
 			var everyplayContent = everyplay.gameObject.AddComponent<EveryplayContent>();
@@ -214,7 +214,6 @@ namespace Host
 			Transform t = leaderboard.transform;
 			leaderboard.defaultAvatar = Build.Blank<Texture2D>("DefaultAvatar");
 			Build.Button(t, "ConnectPanel/ConnectButton", leaderboard, "connectButtonClick");
-			Build.Label(t, "ConnectPanel/ConnectButton/Label", "Facebook");
 			for (int i = 1; i <= 3; i++) Competitor(t, "WinnerPanel/Winner_" + i).userPositionText.text = i.ToString();
 			var competitors = Build.Path(t, "CompetitorPanel").gameObject.AddComponent<CompetitorPanel>();
 			Competitor(competitors.transform, "Viewport/Content/ItemRenderer");

@@ -4,7 +4,6 @@ using System;
 using galveLix;
 using UnityEngine;
 using UnityEngine.UI;
-using Environment = galveLix.Environment;
 
 namespace Host
 {
@@ -32,17 +31,9 @@ namespace Host
 			// The leaderboard page of the track list (built with the garage panels, or an empty page).
 			view.trackListVew.leaderBoardPanel = Build.Path(view.trackListVew.transform, "LeaderboardPanel");
 
-			GameObject sounds = Build.Obj("SoundPlayer", null, typeof(SoundPlayer));
-			foreach (string id in GarageSounds) Build.Sound(sounds.transform, id);
-
-			Build.UI("ScreenOverlay", null, typeof(Image), typeof(branoren.ScreenOverlay));
-
-			var environment = Build.Obj("Environment", null, typeof(Environment)).GetComponent<Environment>();
-			environment.soundAndMusic = Build.Blank<UnityEngine.Audio.AudioMixerSnapshot>("SoundAndMusic");
-			environment.soundOnly = Build.Blank<UnityEngine.Audio.AudioMixerSnapshot>("SoundOnly");
-			environment.musicOnly = Build.Blank<UnityEngine.Audio.AudioMixerSnapshot>("MusicOnly");
-			environment.silence = Build.Blank<UnityEngine.Audio.AudioMixerSnapshot>("Silence");
-			level.GetComponent<Showroom>().environment = environment;
+			Sounds(GarageSounds);
+			Overlay();
+			level.GetComponent<Showroom>().environment = LevelEnvironment();
 		}
 
 		/// <summary>Balances, title, back and settings; the buttons call TopBar's handlers by name.</summary>
@@ -142,7 +133,6 @@ namespace Host
 			{
 				GameObject tile = Build.UI("FacebookView", null, typeof(FacebookView), typeof(Image), typeof(Button));
 				tile.GetComponent<FacebookView>().button = tile.GetComponent<Button>();
-				Build.Label(tile.transform, "Label", "Facebook");
 				return tile;
 			});
 			return list;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity player: the Lander, DailyBonus and DailyAlert scenes.
 using galveLix;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {
@@ -10,11 +9,10 @@ namespace Host
 		/// <summary>The title intro: LanderMenu opens its TitlePanel, whose two lines slide in.</summary>
 		private static void Lander()
 		{
-			Build.Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
 			GameObject menu = Build.UI("LanderMenu", null, typeof(LanderMenu));
 			Transform title = Build.UI("TitlePanel", menu.transform, typeof(TitlePanel)).transform;
-			Build.Label(title, "Line_1/Text", "Racing");
-			Build.Label(title, "Line_2/Text", "Game");
+			Build.Path(title, "Line_1");
+			Build.Path(title, "Line_2");
 		}
 
 		/// <summary>
@@ -23,7 +21,8 @@ namespace Host
 		/// </summary>
 		private static void DailyBonus()
 		{
-			AfterBasics("ButtonClick", "RaceFinish");
+			Overlay();
+			Sounds("ButtonClick", "RaceFinish");
 			Transform level = Build.Obj("DailyBonus", null, typeof(galveLix.DailyBonus)).transform;
 
 			Transform menu = Build.UI("DailyBonusMenu", level, typeof(DailyBonusMenu)).transform;
@@ -54,7 +53,8 @@ namespace Host
 		/// </summary>
 		private static void DailyAlert()
 		{
-			AfterBasics("ButtonClick");
+			Overlay();
+			Sounds("ButtonClick");
 			Transform level = Build.Obj("DailyAlert", null, typeof(galveLix.DailyAlert)).transform;
 			Transform menu = Build.UI("DailyAlertMenu", level, typeof(DailyAlertMenu)).transform;
 			Build.Button(menu, "Navigation/NextButton", menu.GetComponent<DailyAlertMenu>(), "nextButtonClick");
@@ -63,15 +63,6 @@ namespace Host
 			Build.Set(panel, "_title", Build.Label(alert, "Title/Text"));
 			Build.Set(panel, "_message", Build.Label(alert, "Message/Text"));
 			Build.Button(alert, "OkButton", panel, "okButtonClick");
-		}
-
-		/// <summary>What the menu scenes hold besides their level: a camera, the screen overlay and the sounds they play.</summary>
-		private static void AfterBasics(params string[] sounds)
-		{
-			Build.Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-			Build.UI("ScreenOverlay", null, typeof(Image), typeof(branoren.ScreenOverlay));
-			Transform player = Build.Obj("SoundPlayer", null, typeof(SoundPlayer)).transform;
-			foreach (string sound in sounds) Build.Sound(player, sound);
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace Host
 		/// <summary>The Loader scene: a tip line and the title that slides in; the Loader loads the target after 3 s.</summary>
 		private static void Loader()
 		{
-			Build.UI("ScreenOverlay", null, typeof(Image), typeof(branoren.ScreenOverlay));
+			Overlay();
 			GameObject root = Build.UI("Loader", null, typeof(galveLix.Loader));
 			var title = Build.Closed(Build.UI("TitlePanel", root.transform, typeof(TitlePanel)));
 			Build.Picture(title.transform, "Line_1");
@@ -58,8 +58,9 @@ namespace Host
 		/// </summary>
 		private static void Race()
 		{
-			Build.UI("ScreenOverlay", null, typeof(Image), typeof(branoren.ScreenOverlay));
-			RaceSounds();
+			Overlay();
+			Sounds("ButtonClick", "BoosterSpin", "WrongWay", "RaceFinish", "TrafficLight_1", "TrafficLight_2", "TrafficLight_3",
+				"ItemShow", "CurrencyAdd", "CreatePreview");
 
 			// The path comes first: GraphPath.Start builds its segments, which LevelRace.Start reads
 			// when it spawns the racers (Start runs in scene order).
@@ -77,6 +78,7 @@ namespace Host
 
 			GameObject root = Build.Obj("GrandPrix", null, typeof(GrandPrix));
 			GameMenu(root.transform);
+			root.GetComponent<GrandPrix>().environment = LevelEnvironment();
 
 			GameObject level = Build.Obj("Level", root.transform, typeof(LevelRace), typeof(RaceManager), typeof(LevelInfo));
 			path.transform.SetParent(level.transform, false);
@@ -92,7 +94,6 @@ namespace Host
 			info.levelRect = new Rect(-TrackRadius - margin, -TrackStraight / 2f - TrackRadius - margin,
 				2f * (TrackRadius + margin), TrackStraight + 2f * (TrackRadius + margin));
 			info.infoMap = new Texture2D(64, 64) { name = "InfoMap" };
-			info.miniMapTexture = Build.Blank<Texture2D>("MiniMap");
 			info.redChanelSurface = new RoadSurface { roadChanel = RoadChanel.Red, skidmarksColor = new Color(0f, 0f, 0f, 0.5f) };
 			info.greenChanelSurface = new RoadSurface { roadChanel = RoadChanel.Green };
 			info.blueChanelSurface = new RoadSurface { roadChanel = RoadChanel.Blue };
@@ -116,20 +117,11 @@ namespace Host
 			RaceView(level.transform);
 			TrackFeatures(level.transform);
 
-			GameObject camera = Build.Obj("Main Camera", null, typeof(Camera), typeof(AudioListener), typeof(CameraControl));
-			camera.tag = "MainCamera";
+			Build.Obj("Main Camera", null, typeof(Camera), typeof(AudioListener), typeof(CameraControl));
 			Controls();
 			Build.Obj("RoadController", null, typeof(RoadController));
 			Build.Obj("Skidmarks", null, typeof(Skidmarks));
 			Build.Obj("VehicleParticleManager", null, typeof(VehicleParticleManager));
-		}
-
-		private static void RaceSounds()
-		{
-			GameObject sounds = Build.Obj("SoundPlayer", null, typeof(SoundPlayer));
-			foreach (string id in new[] { "ButtonClick", "ButtonClickDisabled", "BoosterSpin", "WrongWay", "RaceFinish",
-				"TrafficLight_1", "TrafficLight_2", "TrafficLight_3", "ItemShow", "CurrencyAdd", "CreatePreview" })
-				Build.Sound(sounds.transform, id);
 		}
 
 		/// <summary>GameMenu and its Panel: the pause menu, the two toasts, the result panels.</summary>
@@ -304,8 +296,6 @@ namespace Host
 			Build.Obj("Backlights", body.transform);
 			if (bodyType == typeof(BigFootController) || bodyType == typeof(SnowScooterController) || bodyType == typeof(BobsleighController))
 				Build.Set(body.GetComponent(bodyType), "snowParticles", Build.Obj("SnowParticles", body.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
-			if (bodyType == typeof(FlyingSaucerController))
-				body.GetComponent<FlyingSaucerController>().colors = new[] { Color.red, Color.green, Color.blue };
 			return car;
 		}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity player: the race's result panels (table, profit, banner).
 using galveLix;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 namespace Host
@@ -10,8 +9,7 @@ namespace Host
 	{
 		/// <summary>
 		/// Under GameMenu/Panel: ResultTable (share preview, share, Everyplay, next), ResultProfit (rows of
-		/// winnings; double, charge, retire, next) and ResultBanner (remove ads, next); the level's Environment
-		/// if the scene has none yet. The paparazzo whose picture the table shares is GameMenu's prefab (the
+		/// winnings; double, charge, retire, next) and ResultBanner (remove ads, next). The paparazzo whose picture the table shares is GameMenu's prefab (the
 		/// race scene's).
 		/// </summary>
 		public static void ResultPanels(Transform panel)
@@ -50,18 +48,6 @@ namespace Host
 			var resultBanner = banner.GetComponent<ResultBanner>();
 			ResultButton(banner, "Navigation/RemoveAdsButton", resultBanner, "removeAdsButtonClick");
 			ResultButton(banner, "Navigation/NextButton", resultBanner, "nextButtonClick");
-
-			// The level's Environment, whose mixer snapshots the profit screen's x1.5 silences and restores.
-			Level level = panel.GetComponentInParent<Level>();
-			if (level != null && level.environment == null)
-			{
-				var environment = Build.Obj("Environment", null, typeof(galveLix.Environment)).GetComponent<galveLix.Environment>();
-				environment.soundAndMusic = Build.Blank<AudioMixerSnapshot>("SoundAndMusic");
-				environment.soundOnly = Build.Blank<AudioMixerSnapshot>("SoundOnly");
-				environment.musicOnly = Build.Blank<AudioMixerSnapshot>("MusicOnly");
-				environment.silence = Build.Blank<AudioMixerSnapshot>("Silence");
-				level.environment = environment;
-			}
 		}
 
 		/// <summary>A result button that springs open with its Active highlight.</summary>

@@ -13,7 +13,6 @@ namespace branoren
 {
 	public class MyConsole
 	{
-		private static readonly object _lock = new object();
 		private static Action<string[]> _executeCommandCallback;
 
 		public static readonly MyConsole instance = new MyConsole();
@@ -78,10 +77,7 @@ namespace branoren
 			{
 				prefix = "[" + DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture) + "] " + prefix;
 			}
-			lock (_lock)
-			{
-				System.Console.Out.WriteLine(prefix + text);
-			}
+			System.Console.Out.WriteLine(prefix + text);
 		}
 	}
 }

@@ -16,8 +16,6 @@ namespace branoren
 	{
 		private const string FILE_NAME = "SharedObject.json";
 
-		private static readonly object _lock = new object();
-
 		public static bool hasKey(string key)
 		{
 			return read().ContainsKey(key);
@@ -37,12 +35,9 @@ namespace branoren
 
 		public static void setString(string key, string value)
 		{
-			lock (_lock)
-			{
-				Dictionary<string, string> values = read();
-				values[key] = value;
-				write(values);
-			}
+			Dictionary<string, string> values = read();
+			values[key] = value;
+			write(values);
 		}
 
 		public static void setInt(string key, int value)
@@ -57,22 +52,16 @@ namespace branoren
 
 		private static Dictionary<string, string> read()
 		{
-			lock (_lock)
-			{
-				string path = filePath;
-				if (!File.Exists(path)) return new Dictionary<string, string>();
-				return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path))
-					?? new Dictionary<string, string>();
-			}
+			string path = filePath;
+			if (!File.Exists(path)) return new Dictionary<string, string>();
+			return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path));
 		}
 
 		private static void write(Dictionary<string, string> values)
 		{
 			string path = filePath;
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			string tmp = path + ".tmp";
-			File.WriteAllText(tmp, JsonConvert.SerializeObject(values, Formatting.Indented));
-			File.Move(tmp, path, true);
+			File.WriteAllText(path, JsonConvert.SerializeObject(values, Formatting.Indented));
 		}
 	}
 }

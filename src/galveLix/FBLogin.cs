@@ -50,7 +50,7 @@ namespace galveLix
 				{
 					Console.error("FBLogin::PromptForLogin(): " + result.Error);
 				}
-				else if (result.Cancelled || !FB.IsLoggedIn)
+				else if (result.Cancelled)
 				{
 					Console.trace("FBLogin::PromptForLogin(): login cancelled");
 				}

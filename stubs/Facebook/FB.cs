@@ -10,7 +10,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -20,13 +19,12 @@ namespace Facebook.Unity
 
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
 		string Error { get; }
 		IDictionary<string, object> ResultDictionary { get; }
-		string RawResult { get; }
 		bool Cancelled { get; }
 	}
 
@@ -54,15 +52,11 @@ namespace Facebook.Unity
 	{
 		public static AccessToken CurrentAccessToken { get; internal set; }
 
-		public string TokenString { get; private set; }
 		public string UserId { get; private set; }
-		public IEnumerable<string> Permissions { get; private set; }
 
-		internal AccessToken(string tokenString, string userId, IEnumerable<string> permissions)
+		internal AccessToken(string userId)
 		{
-			TokenString = tokenString;
 			UserId = userId;
-			Permissions = permissions;
 		}
 	}
 
@@ -70,7 +64,6 @@ namespace Facebook.Unity
 	{
 		public string Error { get; private set; }
 		public IDictionary<string, object> ResultDictionary { get; private set; }
-		public string RawResult { get; private set; }
 		public bool Cancelled { get; private set; }
 		public Texture2D Texture { get; set; }
 		public string RequestID { get; set; }
@@ -79,19 +72,17 @@ namespace Facebook.Unity
 
 		public static Result Ok(Dictionary<string, object> dictionary)
 		{
-			return new Result { ResultDictionary = dictionary, RawResult = JsonConvert.SerializeObject(dictionary) };
+			return new Result { ResultDictionary = dictionary };
 		}
 
 		public static Result Fail(string error)
 		{
-			var dictionary = new Dictionary<string, object> { { "error", error } };
-			return new Result { Error = error, ResultDictionary = dictionary, RawResult = JsonConvert.SerializeObject(dictionary) };
+			return new Result { Error = error };
 		}
 
 		public static Result Cancel()
 		{
-			var dictionary = new Dictionary<string, object> { { "cancelled", true } };
-			return new Result { Cancelled = true, ResultDictionary = dictionary, RawResult = JsonConvert.SerializeObject(dictionary) };
+			return new Result { Cancelled = true };
 		}
 	}
 
@@ -119,11 +110,7 @@ namespace Facebook.Unity
 		{
 			Result result;
 			string account = System.Environment.GetEnvironmentVariable("FB_ACCOUNT");
-			if (!IsInitialized)
-			{
-				result = Result.Fail("FB.Init() has not been called");
-			}
-			else if (string.IsNullOrEmpty(account))
+			if (string.IsNullOrEmpty(account))
 			{
 				result = Result.Cancel();
 			}
@@ -142,15 +129,9 @@ namespace Facebook.Unity
 				else
 				{
 					_accounts = accounts;
-					List<string> granted = permissions == null ? new List<string>() : permissions.ToList();
-					AccessToken.CurrentAccessToken = new AccessToken("standin-token-" + account, account, granted);
+					AccessToken.CurrentAccessToken = new AccessToken(account);
 					Debug.Log("Facebook: logged in as " + accounts.Find(account).name + " (" + account + ")");
-					result = Result.Ok(new Dictionary<string, object>
-					{
-						{ "user_id", account },
-						{ "access_token", AccessToken.CurrentAccessToken.TokenString },
-						{ "granted_permissions", granted.Cast<object>().ToList() }
-					});
+					result = Result.Ok(new Dictionary<string, object> { { "user_id", account } });
 				}
 			}
 			if (callback != null) callback(result);
@@ -162,16 +143,12 @@ namespace Facebook.Unity
 			_accounts = null;
 		}
 
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
 			Result result;
 			if (!IsLoggedIn)
 			{
 				result = Result.Fail("An active access token must be used to query information about the current user.");
-			}
-			else if (method != HttpMethod.GET)
-			{
-				result = Result.Fail("The Facebook stand-in answers GET queries only");
 			}
 			else
 			{
@@ -180,7 +157,7 @@ namespace Facebook.Unity
 			if (callback != null) callback(result);
 		}
 
-		/// <summary>Sends the request to the listed friends, or to every friend when none is listed.</summary>
+		/// <summary>Sends the request to every friend (the game lists no recipients).</summary>
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
 			Result result;
@@ -190,10 +167,7 @@ namespace Facebook.Unity
 			}
 			else
 			{
-				IEnumerable<string> recipients = to ?? _accounts.FriendsOf(AccessToken.CurrentAccessToken.UserId).Select(f => f.id);
-				if (excludeIds != null) recipients = recipients.Except(excludeIds);
-				if (maxRecipients.HasValue) recipients = recipients.Take(maxRecipients.Value);
-				List<string> list = recipients.ToList();
+				List<string> list = _accounts.FriendsOf(AccessToken.CurrentAccessToken.UserId).Select(f => f.id).ToList();
 				string requestId = "request_" + (++_serial);
 				Debug.Log("Facebook: app request \"" + message + "\" sent to " + string.Join(", ", list));
 				result = Result.Ok(new Dictionary<string, object> { { "request", requestId }, { "to", list.Cast<object>().ToList() } });
@@ -255,8 +229,8 @@ namespace Facebook.Unity
 					{
 						id = (string)entry["id"],
 						name = name,
-						firstName = (string)entry["first_name"] ?? (space < 0 ? name : name.Substring(0, space)),
-						lastName = (string)entry["last_name"] ?? (space < 0 ? "" : name.Substring(space + 1)),
+						firstName = space < 0 ? name : name.Substring(0, space),
+						lastName = space < 0 ? "" : name.Substring(space + 1),
 						friends = (entry["friends"] ?? new JArray()).Select(f => (string)f).ToList()
 					});
 				}
@@ -321,11 +295,7 @@ namespace Facebook.Unity
 					if (entry.Error != null) return entry;
 					data.Add(entry.ResultDictionary);
 				}
-				return Result.Ok(new Dictionary<string, object>
-				{
-					{ "data", data },
-					{ "summary", new Dictionary<string, object> { { "total_count", (long)friends.Count } } }
-				});
+				return Result.Ok(new Dictionary<string, object> { { "data", data } });
 			}
 			if (edge == "picture" && segments.Length == 2)
 			{
@@ -347,24 +317,20 @@ namespace Facebook.Unity
 		{
 			return new Dictionary<string, object>
 			{
-				{ "height", (long)height },
-				{ "is_silhouette", false },
-				{ "url", "https://graph.facebook.example/" + user.id + "/picture?width=" + width + "&height=" + height },
-				{ "width", (long)width }
+				{ "url", "https://graph.facebook.example/" + user.id + "/picture?width=" + width + "&height=" + height }
 			};
 		}
 
-		/// <summary>The user's fields named in "id,first_name,picture.width(120).height(120)" (default: id,name).</summary>
+		/// <summary>The user's fields named in "id,first_name,picture.width(120).height(120)".</summary>
 		private static Result Fields(User user, string fields)
 		{
 			var dictionary = new Dictionary<string, object>();
-			foreach (string field in (string.IsNullOrEmpty(fields) ? "id,name" : fields).Split(','))
+			foreach (string field in fields.Split(','))
 			{
 				string name = Regex.Match(field, @"^\s*(\w+)").Groups[1].Value;
 				switch (name)
 				{
 					case "id": dictionary["id"] = user.id; break;
-					case "name": dictionary["name"] = user.name; break;
 					case "first_name": dictionary["first_name"] = user.firstName; break;
 					case "last_name": dictionary["last_name"] = user.lastName; break;
 					case "picture":
@@ -377,7 +343,6 @@ namespace Facebook.Unity
 					default: return Result.Fail("(#100) Tried accessing nonexisting field (" + name + ") on node type (User)");
 				}
 			}
-			if (!dictionary.ContainsKey("id")) dictionary["id"] = user.id;
 			return Result.Ok(dictionary);
 		}
 	}

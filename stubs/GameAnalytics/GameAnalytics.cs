@@ -1,19 +1,13 @@
-// Stand-in for the GameAnalytics SDK (GameAnalyticsSDK.GameAnalytics): each event is recorded in `events` and
-// printed; nothing is sent. The enums GAErrorSeverity, GAProgressionStatus and GAResourceFlowType are
-// src/GameAnalyticsSDK's.
-using System.Collections.Generic;
+// Stand-in for the GameAnalytics SDK (GameAnalyticsSDK.GameAnalytics): each event is printed; nothing is
+// sent. The enums GAErrorSeverity, GAProgressionStatus and GAResourceFlowType are src/GameAnalyticsSDK's.
 using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
 	public static class GameAnalytics
 	{
-		/// <summary>Every event, in order, as one line.</summary>
-		public static readonly List<string> events = new List<string>();
-
 		private static void record(string line)
 		{
-			events.Add(line);
 			Debug.Log("[GameAnalytics] " + line);
 		}
 

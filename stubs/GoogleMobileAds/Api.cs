@@ -82,42 +82,31 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	/// <summary>A view on the screen: Show and Hide only change whether it is visible.</summary>
-	public abstract class StandInAdView : StandInAd
+	/// <summary>The game only declares a banner field; nothing creates one.</summary>
+	public class BannerView
 	{
-		public bool visible { get; private set; }
+	}
+
+	/// <summary>A view on the screen; there is no screen, so Show only prints and Hide does nothing.</summary>
+	public class NativeExpressAdView : StandInAd
+	{
+		public NativeExpressAdView(string adUnitId, AdSize adSize, AdPosition position)
+		{
+			this.adUnitId = adUnitId;
+		}
 
 		public void Show()
 		{
-			visible = true;
 			Debug.Log("[Ads] " + GetType().Name + " " + adUnitId + " visible");
 		}
 
 		public void Hide()
 		{
-			visible = false;
 		}
 
 		public void Destroy()
 		{
-			visible = false;
 			loaded = false;
-		}
-	}
-
-	public class BannerView : StandInAdView
-	{
-		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
-		{
-			this.adUnitId = adUnitId;
-		}
-	}
-
-	public class NativeExpressAdView : StandInAdView
-	{
-		public NativeExpressAdView(string adUnitId, AdSize adSize, AdPosition position)
-		{
-			this.adUnitId = adUnitId;
 		}
 	}
 

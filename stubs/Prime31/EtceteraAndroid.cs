@@ -1,19 +1,14 @@
 // Stand-in for Prime31's Etcetera plugin for Android (Prime31.EtceteraAndroid, EtceteraAndroidManager): what
-// would open or be shared is recorded in `calls` and printed; no dialog is shown, so no answer event fires.
+// would open or be shared is printed; no dialog is shown, so no answer event fires.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Prime31
 {
 	public static class EtceteraAndroid
 	{
-		/// <summary>Every call, in order, as one line.</summary>
-		public static readonly List<string> calls = new List<string>();
-
 		private static void record(string line)
 		{
-			calls.Add(line);
 			Debug.Log("[Etcetera] " + line);
 		}
 

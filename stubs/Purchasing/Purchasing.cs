@@ -9,17 +9,13 @@ using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, NonConsumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { }
 
-	public enum PurchaseFailureReason
-	{
-		PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-		UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-	}
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
 	public interface IPurchasingModule { }
 	public interface IStoreConfiguration { }
@@ -101,7 +97,7 @@ namespace UnityEngine.Purchasing
 		public string isoCurrencyCode { get; private set; }
 		public decimal localizedPrice { get; private set; }
 
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		public ProductMetadata(string priceString, string title, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
 			localizedTitle = title;
@@ -165,7 +161,7 @@ namespace UnityEngine.Purchasing
 		{
 		}
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(IPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
@@ -182,7 +178,6 @@ namespace UnityEngine.Purchasing
 			{
 				if (pair.Key == GooglePlay.Name) storeId = pair.Value;
 			}
-			definitions.RemoveAll(d => d.id == id);
 			definitions.Add(new ProductDefinition(id, storeId));
 			return this;
 		}
@@ -218,7 +213,7 @@ namespace UnityEngine.Purchasing
 		{
 			this.listener = listener;
 			products = new ProductCollection(definitions
-				.Select(d => new Product(d, new ProductMetadata("$0.99", d.id, d.id, "USD", 0.99m)))
+				.Select(d => new Product(d, new ProductMetadata("$0.99", d.id, "USD", 0.99m)))
 				.ToArray());
 		}
 

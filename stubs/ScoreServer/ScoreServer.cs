@@ -6,7 +6,6 @@
 //        (only the ids that have a score, in the order asked)
 // Its address is the setting SCORE_SERVER (e.g. http://127.0.0.1:5000/). EnsureStarted() starts it
 // in-process on a free loopback port and sets SCORE_SERVER, unless the setting is already there.
-// SCORE_DATA may name a JSON file of scores in the /scores answer's shape to start with.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,14 +31,6 @@ public static class ScoreServer
 			string address = System.Environment.GetEnvironmentVariable("SCORE_SERVER");
 			if (!string.IsNullOrEmpty(address)) return address;
 
-			string seed = System.Environment.GetEnvironmentVariable("SCORE_DATA");
-			if (!string.IsNullOrEmpty(seed))
-			{
-				foreach (JToken entry in JObject.Parse(File.ReadAllText(seed))["scores"] ?? new JArray())
-				{
-					Store((JObject)entry);
-				}
-			}
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;

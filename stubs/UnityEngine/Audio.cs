@@ -7,12 +7,11 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
 
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
@@ -21,13 +20,7 @@ namespace UnityEngine
         public AudioClip()
         {
             samples = 44100;
-            channels = 1;
             frequency = 44100;
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
         }
     }
 
@@ -41,7 +34,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float spatialBlend;
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
         public float minDistance = 1f;
@@ -49,12 +41,11 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup;
 
         private bool _playing;
-        private bool _paused;
         private float _delay;
         private float _position;
 
         // Playing from Play until Stop, or until a clip that does not loop reaches its end.
-        public bool isPlaying { get { return _playing && !_paused; } }
+        public bool isPlaying { get { return _playing; } }
 
         public float time
         {
@@ -73,28 +64,15 @@ namespace UnityEngine
             if (clip == null || !enabled || !gameObject.activeInHierarchy)
                 return;
             _playing = true;
-            _paused = false;
             _delay = delay;
             _position = 0f;
             Record(clip);
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null && enabled && gameObject.activeInHierarchy)
-                Record(clip);
-        }
-
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _position = 0f;
-        }
-
-        public void Pause()
-        {
-            _paused = _playing;
         }
 
         private void Record(AudioClip played)
@@ -108,7 +86,7 @@ namespace UnityEngine
         // Playback runs on real (unscaled) time, as Unity's audio does, and stops with the source.
         private void Update()
         {
-            if (!_playing || _paused || AudioListener.pause)
+            if (!_playing || AudioListener.pause)
                 return;
             if (clip == null)
             {
@@ -166,7 +144,7 @@ namespace UnityEngine.Audio
             int slash = path.LastIndexOf('/');
             if (slash > 0)
                 Group(path.Substring(0, slash));
-            AudioMixerGroup added = new AudioMixerGroup { name = path.Substring(slash + 1), path = path, audioMixer = this };
+            AudioMixerGroup added = new AudioMixerGroup { name = path.Substring(slash + 1), path = path };
             _groups.Add(added);
             return added;
         }
@@ -184,7 +162,6 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; internal set; }
         internal string path;
     }
 
@@ -192,8 +169,6 @@ namespace UnityEngine.Audio
     {
         // The snapshot most recently transitioned to, over all mixers.
         public static AudioMixerSnapshot current { get; private set; }
-
-        public AudioMixer audioMixer { get; set; }
 
         public void TransitionTo(float timeToReach)
         {

@@ -287,7 +287,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, routine = routine };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
@@ -320,7 +320,6 @@ namespace UnityEngine
 				object current = top.Current;
 				if (current is IEnumerator nested) { co.stack.Push(nested); continue; }
 				if (current is WaitForSeconds w) w.until = Time.time + w.seconds;
-				if (current is WaitForSecondsRealtime wr) wr.until = Time.unscaledTime + wr.seconds;
 				co.wait = current;
 				return;
 			}

@@ -22,7 +22,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal bool stopped, done;
@@ -34,7 +33,6 @@ namespace UnityEngine
 			{
 				case null: return true;
 				case WaitForSeconds w: return Time.time >= w.until;
-				case WaitForSecondsRealtime w: return Time.unscaledTime >= w.until;
 				case Coroutine c: return c.done || c.stopped;
 				case AsyncOperation op: return op.isDone;
 				case CustomYieldInstruction y: return !y.keepWaiting;
@@ -57,19 +55,9 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		internal float seconds, until;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 		public bool allowSceneActivation = true;
 	}
 
@@ -82,7 +70,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; private set; }
 
@@ -142,11 +129,9 @@ namespace UnityEngine
 
 		public static string version { get { return "1.0"; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static int targetFrameRate = -1;
 
 		public static void OpenURL(string url) { System.Console.WriteLine("Application.OpenURL: " + url); }
-		public static void Quit() { System.Console.WriteLine("Application.Quit"); }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -200,8 +185,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return current.touches[index]; }
 		public static Vector3 mousePosition { get { return lastMouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && current.touches.Any(t => t.phase != TouchPhase.Ended); }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && current.touches.Any(t => t.phase == TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && current.touches.Any(t => t.phase == TouchPhase.Ended); }
 
 		public static string KeyName(KeyCode key)
 		{
@@ -217,11 +200,8 @@ namespace UnityEngine
 		}
 
 		public static bool GetKey(string name) { return current.keys.Contains(name.ToLowerInvariant()); }
-		public static bool GetKey(KeyCode key) { return GetKey(KeyName(key)); }
 		public static bool GetKeyDown(string name) { return GetKey(name) && !previous.keys.Contains(name.ToLowerInvariant()); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(KeyName(key)); }
-		public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && previous.keys.Contains(KeyName(key)); }
-		public static bool anyKeyDown { get { return current.keys.Any(k => !previous.keys.Contains(k)); } }
 	}
 
 	public static class Resources
@@ -271,8 +251,6 @@ namespace UnityEngine
 			if (asset != null) loaded[key] = asset;
 			return asset;
 		}
-
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public class TextAsset : Object
@@ -457,38 +435,29 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
 	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
 	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		internal int index;
 		public int buildIndex { get { return index; } }
-		public string name { get { return index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : null; } }
-		public bool isLoaded { get { return index == Engine.activeScene; } }
 	}
-
 
 	public static class SceneManager
 	{
-		public static int sceneCountInBuildSettings { get { return Engine.sceneOrder.Count; } }
 		public static Scene GetActiveScene() { return new Scene { index = Engine.activeScene }; }
 
 		private static int IndexOf(string name)

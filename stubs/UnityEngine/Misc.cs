@@ -19,7 +19,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Print(message); }
         public static void LogError(object message) { Print(message); }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
     }
 
@@ -35,7 +34,7 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill }
 
     public class GUIStyle
     {
@@ -69,15 +68,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "PC"; } }
-        // Stable for this machine, like Unity's hash of the hardware ids.
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(System.Environment.MachineName));
-                return Convert.ToHexString(hash).ToLowerInvariant();
-            }
-        }
     }
 
     public static class QualitySettings
@@ -131,13 +121,11 @@ namespace UnityEngine
         private class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
-            public string userName { get { return authenticated ? "Player" : string.Empty; } }
-            public string id { get { return authenticated ? "1" : "0"; } }
 
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
-                Record("Authenticate " + userName);
+                Record("Authenticate Player");
                 if (callback != null)
                     callback(true);
             }
@@ -147,13 +135,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
@@ -169,36 +151,14 @@ namespace UnityEngine.iOS
         public string alertBody { get; set; }
     }
 
-    // Scheduled notifications are kept until their fire date passes; then they count as delivered
-    // (localNotifications) until cleared. Each call prints one line "Notification: ...".
+    // Scheduled notifications are kept until cancelled. Each call prints one line "Notification: ...".
     public static class NotificationServices
     {
         private static readonly List<LocalNotification> _scheduled = new List<LocalNotification>();
-        private static readonly List<LocalNotification> _delivered = new List<LocalNotification>();
 
         private static void Print(string line)
         {
             System.Console.Out.WriteLine("Notification: " + line);
-        }
-
-        private static void Deliver()
-        {
-            DateTime now = DateTime.Now;
-            foreach (LocalNotification notification in _scheduled.FindAll(n => n.fireDate <= now))
-            {
-                _scheduled.Remove(notification);
-                _delivered.Add(notification);
-            }
-        }
-
-        public static LocalNotification[] scheduledLocalNotifications
-        {
-            get { Deliver(); return _scheduled.ToArray(); }
-        }
-
-        public static LocalNotification[] localNotifications
-        {
-            get { Deliver(); return _delivered.ToArray(); }
         }
 
         public static void ScheduleLocalNotification(LocalNotification notification)
@@ -212,13 +172,6 @@ namespace UnityEngine.iOS
         {
             Print("cancelled all (" + _scheduled.Count + ")");
             _scheduled.Clear();
-        }
-
-        public static void ClearLocalNotifications()
-        {
-            Deliver();
-            Print("cleared delivered (" + _delivered.Count + ")");
-            _delivered.Clear();
         }
     }
 }

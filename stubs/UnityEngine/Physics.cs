@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
         public override string ToString() { return "Origin: " + origin + ", Dir: " + direction; }
     }
 
@@ -30,16 +29,12 @@ namespace UnityEngine
     {
         public Vector3 point, normal;
         public float distance;
-        public Collider collider;
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
-        public float separation;
+        public Collider thisCollider;
     }
 
     public class Collision
@@ -47,9 +42,6 @@ namespace UnityEngine
         public Vector3 impulse, relativeVelocity;
         public Collider collider;
         public ContactPoint[] contacts;
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public GameObject gameObject { get { Rigidbody rb = rigidbody; return rb != null ? rb.gameObject : collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { GameObject go = gameObject; return go != null ? go.transform : null; } }
     }
 
     public class Rigidbody : Component
@@ -66,9 +58,7 @@ namespace UnityEngine
 
         public Rigidbody() { Physics.bodies.Add(this); }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public Vector3 worldCenterOfMass { get { return transform.position + transform.rotation * centerOfMass; } }
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
@@ -78,17 +68,10 @@ namespace UnityEngine
         {
             switch (mode) { case ForceMode.Force: _t += t; break; case ForceMode.Acceleration: _ta += t; break; case ForceMode.Impulse: _ti += t; break; default: _dw += t; break; }
         }
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * f, mode); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
-        public void AddForceAtPosition(Vector3 f, Vector3 pos, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(f, mode);
-            AddTorque(Vector3.Cross(pos - worldCenterOfMass, f), mode);
-        }
         public void MovePosition(Vector3 p) { _movePos = p; _hasPos = true; }
         public void MoveRotation(Quaternion q) { _moveRot = q; _hasRot = true; }
         public void WakeUp() { }
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
 
         // Inverse inertia applied to a world vector: inertia of a solid box around this body's colliders.
         Vector3 InvInertia(Quaternion q, Vector3 w)
@@ -207,7 +190,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int DefaultRaycastLayers = -5;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
         const float ContactOffset = 0.01f;
@@ -233,11 +216,6 @@ namespace UnityEngine
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit h;
-            return Raycast(ray.origin, ray.direction, out h, maxDistance, layerMask);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
@@ -252,7 +230,7 @@ namespace UnityEngine
                 if (RayShape(c.WorldShape(), origin, d, out t, out n) && t <= maxDistance && (!found || t < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t };
                 }
             }
             return found;
@@ -435,9 +413,9 @@ namespace UnityEngine
                     if (isNew)
                     {
                         events.Add((a, new Collision { collider = b, impulse = -imp, relativeVelocity = rel,
-                            contacts = new[] { new ContactPoint { point = p, normal = -n, thisCollider = a, otherCollider = b, separation = sep } } }));
+                            contacts = new[] { new ContactPoint { point = p, normal = -n, thisCollider = a } } }));
                         events.Add((b, new Collision { collider = a, impulse = imp, relativeVelocity = -rel,
-                            contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = b, otherCollider = a, separation = sep } } }));
+                            contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = b } } }));
                     }
                 }
             }

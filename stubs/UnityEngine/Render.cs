@@ -9,7 +9,7 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -22,23 +22,10 @@ namespace UnityEngine
         public int cullingMask = -1;
         public RenderTexture targetTexture;
 
-        // The first enabled, active camera tagged "MainCamera"; else the first enabled, active camera.
+        // The first enabled, active camera tagged "MainCamera"; null when there is none (as in Unity).
         public static Camera main
         {
-            get
-            {
-                Camera first = null;
-                foreach (Camera camera in Object.FindObjectsOfType<Camera>())
-                {
-                    if (camera == null || !camera.enabled || !camera.gameObject.activeInHierarchy)
-                        continue;
-                    if (camera.CompareTag("MainCamera"))
-                        return camera;
-                    if (first == null)
-                        first = camera;
-                }
-                return first;
-            }
+            get { return Array.Find(Object.FindObjectsOfType<Camera>(), camera => camera.CompareTag("MainCamera")); }
         }
 
         // Nothing is drawn.
@@ -65,18 +52,6 @@ namespace UnityEngine
             get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return _materials.Length > 0 ? _materials[0] : null; }
-            set { sharedMaterials = new Material[] { value }; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])_materials.Clone(); }
-            set { _materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
-
         // As in Unity, the first use makes this renderer its own copy of each shared material.
         public Material material
         {
@@ -85,7 +60,6 @@ namespace UnityEngine
                 Material[] all = materials;
                 return all.Length > 0 ? all[0] : null;
             }
-            set { sharedMaterial = value; }
         }
 
         public Material[] materials
@@ -101,7 +75,6 @@ namespace UnityEngine
                 _materials = own;
                 return (Material[])own.Clone();
             }
-            set { sharedMaterials = value; }
         }
     }
 
@@ -113,7 +86,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
         private readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 
         internal Renderer owner;
@@ -127,7 +99,6 @@ namespace UnityEngine
             name = source.name;
             _colors = new Dictionary<string, Color>(source._colors);
             _floats = new Dictionary<string, float>(source._floats);
-            _textures = new Dictionary<string, Texture>(source._textures);
             _offsets = new Dictionary<string, Vector2>(source._offsets);
         }
 
@@ -137,13 +108,7 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        // A colour never set reads white, a float 0, a texture null, an offset zero.
+        // A colour never set reads white, a float 0.
         public Color GetColor(string name)
         {
             Color value;
@@ -160,24 +125,10 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { _floats[name] = value; }
 
-        public Texture GetTexture(string name)
-        {
-            Texture value;
-            return _textures.TryGetValue(name, out value) ? value : null;
-        }
-
-        public void SetTexture(string name, Texture value) { _textures[name] = value; }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            Vector2 value;
-            return _offsets.TryGetValue(name, out value) ? value : new Vector2(0f, 0f);
-        }
-
         public void SetTextureOffset(string name, Vector2 value) { _offsets[name] = value; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -348,7 +299,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
     }
 
     public class Mesh : Object
@@ -420,10 +370,6 @@ namespace UnityEngine
         {
             foreach (ParticleSystem system in Family(withChildren))
                 system._playing = false;
-        }
-
-        public void Clear(bool withChildren = true)
-        {
         }
 
         private IEnumerable<ParticleSystem> Family(bool withChildren)

@@ -8,7 +8,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	/// <summary>
 	/// Listeners live in a serialized array that is replaced, never changed in place, on every add or remove: a clone made
@@ -61,11 +60,6 @@ namespace UnityEngine.Events
 		{
 			m_Calls = Array.FindAll(calls, c => !c.Equals(call));
 		}
-
-		public void RemoveAllListeners()
-		{
-			m_Calls = new Delegate[0];
-		}
 	}
 
 	[Serializable]
@@ -93,25 +87,13 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-
-		public void Invoke(T0 arg0)
-		{
-			InvokePersistent(arg0);
-			foreach (Delegate call in calls)
-				((UnityAction<T0>)call)(arg0);
-		}
+		public void Invoke(T0 arg0) { InvokePersistent(arg0); }
 	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
+	public interface IPointerClickHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
 	}
@@ -136,7 +118,6 @@ namespace UnityEngine.UI
 		[SerializeField] private Color m_Color = Color.white;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Text : Graphic

@@ -10,22 +10,12 @@ namespace Game.Tests
 	/// <summary>After the race, the other scenes, the console, reminders, scores and developer tools.</summary>
 	public class AfterTests
 	{
-		private const string P = "Showroom/GarageMenu/Panel/";
+		private const string P = Scripts.Panel;
 		private const string Coins = P + "TopBar/CoinsButton";
-		private const string Tiles = P + "TracksPage/Scroll View/Viewport/Content/";
 		private const string Results = "GrandPrix/GameMenu/Panel/";
 
-		/// <summary>The player takes the starter vehicle, steers with the wheel and opens the track list.</summary>
-		private const string ToTracks = "wait 1\nclick " + P + "TopBar/SettingsButton\nwait 0.5\nclick " + P + "SettingsPanel/TabButtons/Controls\n"
-			+ "click " + P + "SettingsPanel/TabContents/Controls/SteeringWheelToggle\nwait 0.5\nclick " + P + "TopBar/BackButton\nwait 1\n"
-			+ "click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\n";
-
-		/// <summary>The first track of the list, its two laps driven as RaceTests drives them, up to the result table.</summary>
-		private static string FirstTrack()
-		{
-			string laps = RaceTests.Driver.Race(2);
-			return "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + laps + "wait 6\n";
-		}
+		/// <summary>The steering wheel chosen, the first track raced up to the result table.</summary>
+		private static readonly string ToResults = Scripts.ToTracks + Scripts.FirstTrack() + "wait 6\n";
 
 		[Fact]
 		public void LanderOpensTheTitlePanel()
@@ -70,24 +60,13 @@ namespace Game.Tests
 			Assert.DoesNotContain("BonusButton", output);
 		}
 
-		private class AnHourAway : StringReader
-		{
-			public AnHourAway(string script) : base(script) { }
-
-			public override string ReadLine()
-			{
-				string line = base.ReadLine();
-				if (line != "resume") return line;
-				System.Console.WriteLine("saved at pause: " + branoren.SharedObject.getString("data", null));
-				typeof(SettingManager).GetField("_chargeDateTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SettingManager.instance, DateTime.Now.AddHours(-1));
-				return line;
-			}
-		}
-
 		public static string PauseThenResumeAnHourLater()
 		{
-			Host.Program.Run("Garage", new AnHourAway("console charge 2\npause\nresume\n"));
-			Assert.Empty(UnityEngine.Engine.exceptions);
+			Scripts.Run("Garage", "console charge 2\npause", (Action)(() =>
+			{
+				System.Console.WriteLine("saved at pause: " + branoren.SharedObject.getString("data", null));
+				typeof(SettingManager).GetField("_chargeDateTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SettingManager.instance, DateTime.Now.AddHours(-1));
+			}), "resume");
 			System.Console.WriteLine("charge " + SettingManager.data.charge);
 			return null;
 		}
@@ -134,7 +113,7 @@ namespace Game.Tests
 		public void DeveloperToolsWithTheRaceScenesAndTheConsoleAds()
 		{
 			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", "click " + P + "ShowRoomPage/BuyButton\nrun CalculateLengthTask\nscene\n"
-				+ "run CalculateActionProbability\nrun VehicleReporter\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\nclick " + Tiles + "TrackView(Clone)\nwait 4\n"
+				+ "run CalculateActionProbability\nrun VehicleReporter\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\nclick " + Scripts.Tiles + "TrackView(Clone)\nwait 4\n"
 				+ "console ads r\nconsole ads i\nrun TestVehicles\nwait 23\n");
 			Assert.Matches("1st_Cup:\n01-tutorial\t\\d+\n02-summer_days\t\\d+\n03-country_road\t\\d+\n04-sunny_hills\t\\d+\n", output);
 			Assert.Contains("scene: Garage", output);
@@ -155,7 +134,7 @@ namespace Game.Tests
 			try
 			{
 				// The profit screen offers its x1.5 at random: Fresh seeds the random numbers.
-				output = Fresh.Host(data, "Garage", ToTracks + "click " + Tiles + "FacebookView(Clone)\nwait 1\n" + FirstTrack()
+				output = Fresh.Host(data, "Garage", Scripts.ToTracks + "click " + Scripts.Tiles + "FacebookView(Clone)\nwait 1\n" + Scripts.FirstTrack() + "wait 6\n"
 					+ "click " + Results + "ResultTable/Navigation/ShareButton\nclick " + Results + "ResultTable/Navigation/EveryplayButton\ntext " + Results + "NotificationToast\n"
 					+ "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\nclick " + Results + "ResultProfit/Navigation/DoubleButton\nwait 5\n"
 					+ "text " + Results + "ResultProfit/Table\nclick " + Results + "ResultProfit/Navigation/NextButton\nwait 3\n"
@@ -188,7 +167,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheProfitScreenAsksForAReviewFarInTheCampaignAndReplaysTheTrack()
 		{
-			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", ToTracks + FirstTrack() + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
+			string output = Fresh.Host(Fresh.NewDataFolder(), "Garage", ToResults + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
 				+ "console level 11\nclick " + Results + "ResultProfit/Navigation/NextButton\nclick " + Results + "ResultProfit/Navigation/RetireButton\nwait 1\nscene\nwait 4\n");
 			Assert.Contains("progress = 12", output);
 			Assert.Contains("[Etcetera] ask for review: Rate the game", output);
@@ -216,7 +195,7 @@ namespace Game.Tests
 			string data = Fresh.NewDataFolder();
 			Fresh.Call(data, typeof(AfterTests), nameof(WonFirstCup));
 			string menu = "DailyBonus/DailyBonusMenu/";
-			string output = Fresh.Host(data, "Garage", ToTracks + FirstTrack() + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
+			string output = Fresh.Host(data, "Garage", ToResults + "click " + Results + "ResultTable/Navigation/NextButton\nwait 6\n"
 				+ "click " + Results + "ResultProfit/Navigation/NextButton\nwait 3\nclick " + Results + "ResultBanner/Navigation/NextButton\nwait 5\nscene\n"
 				+ "text " + menu + "SeasonRewardPanel\nclick " + menu + "SeasonRewardPanel/Content/OkButton\nclick " + menu + "Navigation/RewardButton\nwait 1\n"
 				+ "text DailyBonus/BabbleMenu\nclick " + menu + "Navigation/NextButton\nwait 1\nscene\ntext " + Coins + "\n"

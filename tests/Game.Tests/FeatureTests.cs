@@ -13,18 +13,6 @@ namespace Game.Tests
 	/// and the racers watched under short names (P the player, A, B, C the rivals).</summary>
 	public class FeatureTests
 	{
-		/// <summary>A command script with set-ups between its lines (an Action runs when the host reads on).</summary>
-		private class Script : TextReader
-		{
-			private readonly Queue<object> steps;
-			public Script(IEnumerable<object> steps) { this.steps = new Queue<object>(steps); }
-			public override string ReadLine()
-			{
-				while (steps.Count > 0 && steps.Peek() is Action) ((Action)steps.Dequeue())();
-				return steps.Count > 0 ? (string)steps.Dequeue() : null;
-			}
-		}
-
 		/// <summary>The race scene as the Garage and the track list leave it (the starter vehicle bought, the track picked).</summary>
 		private static string Play(string scene, params object[] steps)
 		{
@@ -37,13 +25,11 @@ namespace Game.Tests
 			ShareData.loadedTrack = CompaingControl.Instance.GetTrackByName(scene, out cup);
 			ShareData.curSeason = cup;
 			AudioSource.print = true;
-			Host.Program.Run(scene, new Script(steps));
-			Assert.True(Engine.exceptions.Count == 0, string.Join("\n", Engine.exceptions));
-			return null;
+			return Scripts.Run(scene, steps);
 		}
 
 		private static string Run(string method, params object[] args) { return Fresh.Call(Fresh.NewDataFolder(), typeof(FeatureTests), method, args); }
-		public static string Commands(string scene, string script) { return Play(scene, script.Split('\n')); }
+		public static string Commands(string scene, string script) { return Play(scene, script); }
 
 		private static Action Do(Action a) { return a; }
 		private static void Say(string text) { System.Console.WriteLine("# " + text); }

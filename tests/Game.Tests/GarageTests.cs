@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,8 +12,8 @@ namespace Game.Tests
 	/// <summary>The Garage scene's jobs, driven through the host as a user drives the showroom.</summary>
 	public class GarageTests
 	{
-		private const string Page = "Showroom/GarageMenu/Panel/ShowRoomPage/";
-		private const string Bar = "Showroom/GarageMenu/Panel/TopBar/";
+		private const string Page = Scripts.Panel + "ShowRoomPage/";
+		private const string Bar = Scripts.Panel + "TopBar/";
 
 		/// <summary>Leaves settings as a finished race would (coins, winnings, tutorial), for the next start to read.</summary>
 		public static string Seed(int coins, int winning, bool raceFinished)
@@ -25,54 +26,35 @@ namespace Game.Tests
 			return "seeded";
 		}
 
-		/// <summary>A command script where a "#probe" line prints what the screen shows but the host cannot: bar widths, platform angle.</summary>
-		private class Script : TextReader
+		/// <summary>Prints what the screen shows but the host cannot: bar widths, platform angle.</summary>
+		private static void Probe()
 		{
-			private readonly Queue<string> _lines;
-			public Script(string script) { _lines = new Queue<string>(script.Split('\n')); }
-
-			public override string ReadLine()
-			{
-				if (_lines.Count == 0) return null;
-				string line = _lines.Dequeue();
-				if (line == "#probe")
-				{
-					Transform page = Host.Program.Find(Page.TrimEnd('/')).transform;
-					System.Console.WriteLine("probe: weight " + Widths(page.Find("WeightPanel/ProgressBar")).First()
-						+ ", speed bar " + string.Join(" ", Widths(page.Find("SpeedPanel/ProgressBar")))
-						+ ", platform " + Mathf.RoundToInt(Host.Program.Find("Showroom/CarPlatform").transform.localEulerAngles.y));
-				}
-				return line;
-			}
-
-			private static IEnumerable<string> Widths(Transform bar)
-			{
-				return bar.GetComponentsInChildren<LayoutElement>().Select(e => e.flexibleWidth.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
-			}
+			Transform page = Host.Program.Find(Page.TrimEnd('/')).transform;
+			System.Console.WriteLine("probe: weight " + Widths(page.Find("WeightPanel/ProgressBar")).First()
+				+ ", speed bar " + string.Join(" ", Widths(page.Find("SpeedPanel/ProgressBar")))
+				+ ", platform " + Mathf.RoundToInt(Host.Program.Find("Showroom/CarPlatform").transform.localEulerAngles.y));
 		}
 
-		/// <summary>Returns null: the result is what the host printed.</summary>
+		private static IEnumerable<string> Widths(Transform bar)
+		{
+			return bar.GetComponentsInChildren<LayoutElement>().Select(e => e.flexibleWidth.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		public static string Browse()
 		{
-			Host.Program.Run("Garage", new Script("wait 1\n#probe\nclick " + Page + "NextButton\nwait 0.3\ntext " + Page + "CarName\ntext " + Page
-				+ "BuyButton\n#probe\nclick " + Page + "PrevButton\nwait 0.3\ntext " + Page + "CarName\ndrag 300 300 900 300\nwait 0.5\n#probe\nquit"));
-			Assert.Empty(Engine.exceptions);
-			return null;
-		}
-
-		private static string Start(string data, params string[] commands)
-		{
-			return Fresh.Host(data, "Garage", "wait 1\n" + string.Join("\n", commands) + "\npause\nquit\n");
+			Action probe = Probe;
+			return Scripts.Run("Garage", "wait 1", probe, "click " + Page + "NextButton", "wait 0.3", "text " + Page + "CarName", "text " + Page + "BuyButton", probe,
+				"click " + Page + "PrevButton", "wait 0.3", "text " + Page + "CarName", "drag 300 300 900 300", "wait 0.5", probe, "quit");
 		}
 
 		[Fact]
 		public void FirstStartCreatesSettingsAndSaveAndASecondStartRestoresThem()
 		{
 			string data = Fresh.NewDataFolder();
-			Assert.Contains("Create SaveGame", Start(data, "console coins 500"));
+			Assert.Contains("Create SaveGame", Scripts.Garage(data, "console coins 500"));
 			Assert.True(File.Exists(Path.Combine(data, "SharedObject.json")) && File.Exists(Path.Combine(data, "data")));
 
-			string second = Start(data, "text " + Bar + "CoinsButton");
+			string second = Scripts.Garage(data, "text " + Bar + "CoinsButton");
 			Assert.DoesNotContain("Create SaveGame", second);
 			Assert.Contains("CoinsButton/Text: 500", second);
 		}
@@ -93,11 +75,11 @@ namespace Game.Tests
 		public void BuyingPaysCoinsOrBeadsKeepsTheVehicleAndShortFundsOpenTheBank()
 		{
 			string data = Fresh.NewDataFolder();
-			string buy = Start(data, "click " + Page + "BuyButton", "click " + Page + "NextButton", "wait 0.3",
-				"click " + Page + "BuyButton", "text Showroom/GarageMenu/Panel/CoinsBankPanel/Content",
+			string buy = Scripts.Garage(data, "click " + Page + "BuyButton", "click " + Page + "NextButton", "wait 0.3",
+				"click " + Page + "BuyButton", "text " + Scripts.Panel + "CoinsBankPanel/Content",
 				"console coins 600", "click " + Bar + "BackButton", "click " + Page + "BuyButton", "wait 5", "text " + Bar + "CoinsButton",
 				"click " + Page + "PrevButton", "wait 0.3", "click " + Page + "PrevButton", "wait 0.3", "text " + Page + "CarName",
-				"console beads 100", "click " + Page + "BuyButton", "tree Showroom/GarageMenu/Panel/BeadsBankPanel",
+				"console beads 100", "click " + Page + "BuyButton", "tree " + Scripts.Panel + "BeadsBankPanel",
 				"console beads 400", "wait 0.7", "click " + Bar + "BackButton", "click " + Page + "BuyButton", "wait 5", "text " + Bar + "BeadsButton");
 			Assert.Contains("CoinsBankPanel/Content/Text: Watch a video", buy);
 			Assert.Contains("CoinsButton/Text: 100", buy);
@@ -105,7 +87,7 @@ namespace Game.Tests
 			Assert.Contains("BeadsBankPanel [", buy);
 			Assert.Contains("BeadsButton/Text: 100", buy);
 
-			string again = Start(data, "text " + Page + "CarName", "tree " + Page.TrimEnd('/'));
+			string again = Scripts.Garage(data, "text " + Page + "CarName", "tree " + Page.TrimEnd('/'));
 			Assert.Contains("CarName: Flying Saucer", again);
 			Assert.Contains("RaceButton", again);
 			Assert.DoesNotContain("BuyButton", again);
@@ -115,15 +97,15 @@ namespace Game.Tests
 		public void EachUpgradeGoesToMaxPayingEachStepAndIsSaved()
 		{
 			string data = Fresh.NewDataFolder();
-			Start(data, "click " + Page + "BuyButton", "console coins 1200");
+			Scripts.Garage(data, "click " + Page + "BuyButton", "console coins 1200");
 			var clicks = new List<string>();
 			foreach (string kind in new[] { "Acceleration", "Handling", "Speed", "Robustness" })
 				clicks.AddRange(Enumerable.Repeat("click " + Page + kind + "Panel/UpgradeButton", 6));
-			string upgraded = Start(data, clicks.Concat(new[] { "text " + Page + "SpeedPanel/UpgradeButton", "text " + Bar + "CoinsButton" }).ToArray());
+			string upgraded = Scripts.Garage(data, clicks.Concat(new[] { "text " + Page + "SpeedPanel/UpgradeButton", "text " + Bar + "CoinsButton" }).ToArray());
 			Assert.Contains("SpeedPanel/UpgradeButton/Price: MAX", upgraded);
 			Assert.Contains("CoinsButton/Text: 0", upgraded);
 
-			string again = Start(data, "text " + Page);
+			string again = Scripts.Garage(data, "text " + Page);
 			foreach (string kind in new[] { "Acceleration", "Handling", "Speed", "Robustness" })
 				Assert.Contains(kind + "Panel/UpgradeButton/Price: MAX", again);
 		}
@@ -151,13 +133,13 @@ namespace Game.Tests
 		public void PurchaseAndUpgradeToastsShowAndComplete()
 		{
 			string data = Fresh.NewDataFolder();
-			string toast = "text Showroom/GarageMenu/Panel/TutorialToast";
-			string purchase = Start(data, "wait 1", toast, "click " + Page + "BuyButton", toast);
+			string toast = "text " + Scripts.Panel + "TutorialToast";
+			string purchase = Scripts.Garage(data, "wait 1", toast, "click " + Page + "BuyButton", toast);
 			Assert.Contains("TutorialToast/Label: <color=#FFFFFF>Buy a new vehicle", purchase);
 			Assert.Contains("TutorialToast/Label (inactive): <color=#FFFFFF>Buy a new vehicle", purchase);
 
 			Fresh.Call(data, typeof(GarageTests), nameof(Seed), 20, 0, true);
-			string upgrade = Start(data, "wait 1", toast, "click " + Page + "SpeedPanel/UpgradeButton", toast);
+			string upgrade = Scripts.Garage(data, "wait 1", toast, "click " + Page + "SpeedPanel/UpgradeButton", toast);
 			Assert.Contains("TutorialToast/Label: <color=#FFFFFF>Upgrade your vehicle", upgrade);
 			Assert.Contains("TutorialToast/Label (inactive): <color=#FFFFFF>Upgrade your vehicle", upgrade);
 		}

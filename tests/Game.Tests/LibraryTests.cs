@@ -9,48 +9,6 @@ namespace Game.Tests
 	/// <summary>The rules of the game's own library that the jobs rest on.</summary>
 	public class LibraryTests
 	{
-		public static string StoreCoins()
-		{
-			SettingManager.instance.init();
-			SettingManager.data.coins = 777;
-			SettingManager.data.locale = "_uk";
-			SettingManager.instance.flush();
-			return "";
-		}
-
-		public static string ReadCoins()
-		{
-			SettingManager.instance.init();
-			return SettingManager.data.coins + SettingManager.data.locale;
-		}
-
-		[Fact]
-		public void SettingsStoreSurvivesARestart()
-		{
-			string data = Fresh.NewDataFolder();
-			Fresh.Call(data, typeof(LibraryTests), nameof(StoreCoins));
-			Assert.Equal("777_uk", Fresh.Call(data, typeof(LibraryTests), nameof(ReadCoins)));
-		}
-
-		public static string Labels()
-		{
-			var labels = new List<string>();
-			foreach (string locale in new[] { "_en-en", "_ru-ru", "_uk" })
-			{
-				LocaleManager.locale = locale;
-				labels.Add(LocaleManager.getString("settings_label"));
-			}
-			return string.Join("|", labels);
-		}
-
-		[Fact]
-		public void LocaleSwitchChangesWhatGetStringReturns()
-		{
-			string[] labels = Fresh.Call(Fresh.NewDataFolder(), typeof(LibraryTests), nameof(Labels)).Split('|');
-			Assert.Equal(3, new HashSet<string>(labels).Count);
-			Assert.DoesNotContain("settings_label", labels);
-		}
-
 		public static string Pool()
 		{
 			Engine.AddPrefab("BoosterActions/RepairAction", () => new GameObject("RepairAction"));

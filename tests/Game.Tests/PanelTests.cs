@@ -12,18 +12,13 @@ namespace Game.Tests
 	/// <summary>The garage panels' jobs (banks, battery, settings, Facebook, achievements, share, multiplayer) through the host.</summary>
 	public class PanelTests
 	{
-		private const string P = "Showroom/GarageMenu/Panel/";
+		private const string P = Scripts.Panel;
 		private const string Tab = P + "SettingsPanel/TabContents/";
-
-		private static string Garage(string script, string data = null)
-		{
-			return Fresh.Host(data ?? Fresh.NewDataFolder(), "Garage", "frames 5\n" + script + "\nquit\n");
-		}
 
 		[Fact]
 		public void BeadsPurchaseAnswersUnpaidAndCoinsAreBoughtForBeadsThroughTheConfirmation()
 		{
-			string output = Garage("click " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/Items\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\n"
+			string output = Scripts.Garage(Fresh.NewDataFolder(), "click " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/Items\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\n"
 				+ "wait 1\nclick " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Items/CoinPack_1\ntext " + P + "TopBar/CarName\n"
 				+ "click " + P + "CoinsBankInsufficientFundsPanel/Content/OkButton\ntext " + P + "TopBar/CarName\nconsole beads 30\nwait 1\n"
 				+ "click " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Items/CoinPack_2\ntext " + P + "CoinsBankConfirmationPanel/Content\n"
@@ -43,10 +38,8 @@ namespace Game.Tests
 		public static string PaidBeads()
 		{
 			UnityEngine.Purchasing.PurchasingManager.testPaid = true;
-			Host.Program.Run("Garage", new StringReader("frames 5\nclick " + P + "TopBar/BeadsButton\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\ntext "
-				+ P + "BeadsBankGratitudePanel/Content/PurchaseText\nwait 1\nclick " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/WarningText\nquit\n"));
-			Assert.Empty(Engine.exceptions);
-			return null;
+			return Scripts.Run("Garage", "frames 5\nclick " + P + "TopBar/BeadsButton\nclick " + P + "BeadsBankPanel/Items/BeadPack_2\ntext "
+				+ P + "BeadsBankGratitudePanel/Content/PurchaseText\nwait 1\nclick " + P + "TopBar/BeadsButton\ntext " + P + "BeadsBankPanel/WarningText\nquit");
 		}
 
 		[Fact]
@@ -60,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARewardedAdGivesFreeCoinsOnceTheAdIsRequested()
 		{
-			string output = Garage("run AdMobRewardedTest\nclick " + P + "TopBar/CoinsButton\ntext " + P + "CoinsBankPanel/Content/Text\n"
+			string output = Scripts.Garage(Fresh.NewDataFolder(), "run AdMobRewardedTest\nclick " + P + "TopBar/CoinsButton\ntext " + P + "CoinsBankPanel/Content/Text\n"
 				+ "click " + P + "CoinsBankPanel/Content/AdsButton\nwait 1\ntext " + P + "CoinsBankGratitudePanel/Content/PurchaseText");
 			Assert.Contains("Watch a video and get 30 coins", output);
 			Assert.Contains("Get Free Coins!", output);
@@ -70,7 +63,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheChargePanelShowsTheBatteryAndChargesItForAnAdOrForBeads()
 		{
-			string output = Garage("console charge 0\nrun AdMobRewardedTest\nwait 5\nclick " + P + "ShowRoomPage/RaceButton\nclick " + P + "ShowRoomPage/ChargeButton\n"
+			string output = Scripts.Garage(Fresh.NewDataFolder(), "console charge 0\nrun AdMobRewardedTest\nwait 5\nclick " + P + "ShowRoomPage/RaceButton\nclick " + P + "ShowRoomPage/ChargeButton\n"
 				+ "wait 1.1\ntext " + P + "ChargePanel\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName\n"
 				+ "console beads 20\nclick " + P + "TopBar/BackButton\nwait 1\nclick " + P + "ShowRoomPage/ChargeButton\nclick " + P + "ChargePanel/ChargePointButton\n"
 				+ "wait 1\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName");
@@ -99,21 +92,20 @@ namespace Game.Tests
 		{
 			string data = Fresh.NewDataFolder();
 			Fresh.Call(data, typeof(PanelTests), nameof(SeedCharge));
-			Assert.Contains("CarName: Battery 2/10", Garage("text " + P + "TopBar/CarName", data));
+			Assert.Contains("CarName: Battery 2/10", Scripts.Garage(data, "text " + P + "TopBar/CarName"));
 		}
 
 		/// <summary>Returns null: the result is what the host printed, then the sound snapshot, quality and saved settings.</summary>
 		public static string Settings()
 		{
-			Host.Program.Run("Garage", new StringReader("frames 5\nclick " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Buttons_1/MusicToggle\n"
+			Scripts.Run("Garage", "frames 5\nclick " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Buttons_1/MusicToggle\n"
 				+ "click " + Tab + "General/Buttons_1/SoundEffectsToggle\nclick " + Tab + "General/Buttons_1/VisualEffectsToggle\n"
 				+ "click " + Tab + "General/Buttons_2/RateButton\nclick " + Tab + "General/Buttons_2/MailButton\nclick " + Tab + "General/Buttons_2/RestoreButton\n"
 				+ "wait 1\nclick " + P + "SettingsPanel/TabButtons/Controls\nclick " + Tab + "Controls/JoystickToggle\nclick " + P + "SettingsPanel/TabButtons/Languages\n"
 				+ "click " + Tab + "Languages/RussianToggle\ntext " + P + "SettingsPanel/TabButtons/Languages\nclick " + Tab + "Languages/UkrainianToggle\n"
 				+ "text " + P + "TopBar/BackButton\nclick " + Tab + "Languages/EnglishToggle\ntext " + P + "SettingsPanel/TabButtons/Languages\n"
 				+ "click " + P + "SettingsPanel/TabButtons/About\ntext " + Tab + "About\nclick " + P + "SettingsPanel/TabButtons/Everyplay\n"
-				+ "click " + Tab + "Everyplay/Buttons/FaceCameraToggle\nquit\n"));
-			Assert.Empty(Engine.exceptions);
+				+ "click " + Tab + "Everyplay/Buttons/FaceCameraToggle\nquit");
 			System.Console.WriteLine(UnityEngine.Audio.AudioMixerSnapshot.current.name + " quality " + QualitySettings.GetQualityLevel() + " "
 				+ branoren.SharedObject.getString("data", ""));
 			return null;
@@ -151,7 +143,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("FB_DATA", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Facebook/accounts.json")));
 			try
 			{
-				string output = Garage("click " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Facebook/ConnectButton\nclick " + Tab + "General/Facebook/DisconnectButton\n"
+				string output = Scripts.Garage(Fresh.NewDataFolder(), "click " + P + "TopBar/SettingsButton\nclick " + Tab + "General/Facebook/ConnectButton\nclick " + Tab + "General/Facebook/DisconnectButton\n"
 					+ "tree " + Tab + "General/Facebook\nwait 1\nclick " + P + "TopBar/BackButton\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\n"
 					+ "click " + P + "ShowRoomPage/RaceButton\nclick " + P + "TracksPage/Scroll View/Viewport/Content/FacebookView(Clone)\nwait 1\n"
 					+ "click " + P + "TracksPage/PrevButton\ntext " + P + "TracksPage/LeaderboardPanel\n"
@@ -175,7 +167,7 @@ namespace Game.Tests
 		public void AchievementsFromPurchasesAndUpgradesReachTheSocialPlatform()
 		{
 			string upgrade = "click " + P + "ShowRoomPage/AccelerationPanel/UpgradeButton\nwait 1\n";
-			string output = Garage("click " + P + "ShowRoomPage/GameCenterPanel/AchievementsButton\nclick " + P + "ShowRoomPage/GameCenterPanel/LeaderboardButton\n"
+			string output = Scripts.Garage(Fresh.NewDataFolder(), "click " + P + "ShowRoomPage/GameCenterPanel/AchievementsButton\nclick " + P + "ShowRoomPage/GameCenterPanel/LeaderboardButton\n"
 				+ "console coins 1000\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\n" + upgrade + upgrade + upgrade + upgrade + upgrade);
 			Assert.Contains("Social: ShowAchievementsUI", output);
 			Assert.Contains("Social: ShowLeaderboardUI", output);
@@ -187,7 +179,7 @@ namespace Game.Tests
 		public void TheSharePanelSavesThePaparazzoShotAsPngAndSharesIt()
 		{
 			string data = Fresh.NewDataFolder();
-			string output = Garage("click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton", data);
+			string output = Scripts.Garage(data, "click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton");
 			Assert.Contains("(Share): Look at my new vehicle: Formula One!", output);
 			byte[] png = File.ReadAllBytes(Path.Combine(data, "ShareScreenShot.png"));
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);
@@ -196,7 +188,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMultiplayerPanelOpensWithItsLogin()
 		{
-			string output = Garage("click " + P + "ShowRoomPage/MultiplayerButton\ntree " + P + "MultiplayerPanel\nclick " + P + "MultiplayerPanel/Login/LoginButton");
+			string output = Scripts.Garage(Fresh.NewDataFolder(), "click " + P + "ShowRoomPage/MultiplayerButton\ntree " + P + "MultiplayerPanel\nclick " + P + "MultiplayerPanel/Login/LoginButton");
 			Assert.Contains("Multiplayer test", output);
 			Assert.Contains("MultiplayerPanel [Image, MultiplayerPanel]\n  Login [LoginContent]\n    LoginButton [Button, Image]\n>", output);
 			Assert.Contains("loginButtonClick()", output);

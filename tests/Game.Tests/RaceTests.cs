@@ -12,44 +12,31 @@ namespace Game.Tests
 	/// <summary>The track list, the Loader and the race on the placeholder track, driven through the host.</summary>
 	public class RaceTests
 	{
-		private const string P = "Showroom/GarageMenu/Panel/";
-		private const string Tiles = P + "TracksPage/Scroll View/Viewport/Content/";
+		private const string P = Scripts.Panel;
+		private const string Tiles = Scripts.Tiles;
 		private const string Hud = "GrandPrix/Level/RaceView/";
 
-		/// <summary>A new player gets the starter vehicle and opens the track list.</summary>
-		private const string ToTrackList = "wait 1\nclick " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/RaceButton\nwait 1\n";
-
-		/// <summary>A command script where "#medals" prints each tile's medal or lock, "#yaw" the player's heading and shown controls.</summary>
-		private class Probe : TextReader
+		/// <summary>Prints the player's heading and the shown controls.</summary>
+		private static void Yaw()
 		{
-			private readonly Queue<string> _lines;
-			public Probe(string script) { _lines = new Queue<string>(script.Split('\n')); }
+			Car car = UnityEngine.Object.FindObjectOfType<LevelRace>().playerCar;
+			System.Console.WriteLine("yaw " + Mathf.RoundToInt(car.transform.eulerAngles.y) + ", shown:");
+			foreach (Transform scheme in Host.Program.Find("ControlController").transform)
+				if (scheme.gameObject.activeSelf) System.Console.WriteLine("  " + scheme.name);
+		}
 
-			public override string ReadLine()
-			{
-				if (_lines.Count == 0) return null;
-				string line = _lines.Dequeue();
-				if (line == "#yaw")
-				{
-					Car car = UnityEngine.Object.FindObjectOfType<LevelRace>().playerCar;
-					System.Console.WriteLine("yaw " + Mathf.RoundToInt(car.transform.eulerAngles.y) + ", shown:");
-					foreach (Transform scheme in Host.Program.Find("ControlController").transform)
-						if (scheme.gameObject.activeSelf) System.Console.WriteLine("  " + scheme.name);
-				}
-				if (line == "#medals")
-					foreach (TrackView tile in Host.Program.Find(Tiles.TrimEnd('/')).GetComponentsInChildren<TrackView>())
-						System.Console.WriteLine("tile " + tile.track.name + ": " + (tile.transform.Find("Lock").gameObject.activeSelf ? "locked" : tile.medal.sprite.name));
-				return line;
-			}
+		/// <summary>Prints each tile's medal or lock.</summary>
+		private static void Medals()
+		{
+			foreach (TrackView tile in Host.Program.Find(Tiles.TrimEnd('/')).GetComponentsInChildren<TrackView>())
+				System.Console.WriteLine("tile " + tile.track.name + ": " + (tile.transform.Find("Lock").gameObject.activeSelf ? "locked" : tile.medal.sprite.name));
 		}
 
 		public static string TrackList()
 		{
-			Host.Program.Run("Garage", new Probe(ToTrackList + "#medals\ntext " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
+			return Scripts.Run("Garage", Scripts.ToTracks, (Action)Medals, "text " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
 				+ "text " + P + "TracksPage/CupName\nclick " + P + "TracksPage/PrevButton\nwait 0.5\nclick " + Tiles + "TrackView(Clone)\nwait 0.5\n"
-				+ "scene\ntext Loader\nwait 3\nscene\nquit"));
-			Assert.Empty(Engine.exceptions);
-			return null;
+				+ "scene\ntext Loader\nwait 3\nscene\nquit");
 		}
 
 		[Fact]
@@ -92,8 +79,7 @@ namespace Game.Tests
 					SettingManager.data.control = (SettingData.ControlType)Enum.Parse(typeof(SettingData.ControlType), run[0]);
 					System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", run[1]);
 					System.Console.WriteLine("== " + run[0] + " on " + run[1]);
-					Host.Program.Run(ShareData.loadedTrack.scene_name, new Probe("wait 3.2\n" + run[2] + "\n#yaw\nquit"));
-					Assert.Empty(Engine.exceptions);
+					Scripts.Run(ShareData.loadedTrack.scene_name, "wait 3.2\n" + run[2], (Action)Yaw, "quit");
 				}
 			}
 			finally { System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
@@ -179,9 +165,7 @@ namespace Game.Tests
 		public void ARaceRunsToItsEndAndTheResultIsSaved()
 		{
 			string data = Fresh.NewDataFolder();
-			string output = Fresh.Host(data, "Garage", "wait 1\nclick " + P + "TopBar/SettingsButton\nwait 0.5\nclick " + P + "SettingsPanel/TabButtons/Controls\n"
-				+ "click " + P + "SettingsPanel/TabContents/Controls/SteeringWheelToggle\nwait 0.5\nclick " + P + "TopBar/BackButton\n" + ToTrackList
-				+ "click " + Tiles + "TrackView(Clone)\nwait 4.0\n" + Driver.Race(2)
+			string output = Fresh.Host(data, "Garage", Scripts.ToTracks + Scripts.FirstTrack()
 				+ "text " + Hud + "Panel/FinishMsg\nwait 4\ntext " + Hud + "Panel/Results\ntree GrandPrix/GameMenu/Panel/ResultTable\nquit");
 
 			// Three racers: any place is on the podium, so the next track opens (AI weapons may reorder the field).
