@@ -1,8 +1,9 @@
 /*
  * Drives a race scene on top of Level. Its child "GameMenu" holds the race UI and its child "Level"
  * the LevelRace that spawns the racers (the pause panel's countdown starts the race through it).
- * Start fills the weapon box actions and pools (ActionFactory.create) before any box can be hit,
- * and hands the level to a pending developer Task. pauseGame asks the pause panel to pause or
+ * Start spends one battery unit (never below 0) and saves the settings, fills the weapon box
+ * actions and pools (ActionFactory.create) before any box can be hit, and hands the level to a
+ * pending developer Task. pauseGame asks the pause panel to pause or
  * resume and reads true while time is stopped, so input waits through the resume countdown. At
  * the player's finish the pause panel goes away.
  */
@@ -56,6 +57,8 @@ namespace galveLix
 		public override void Start()
 		{
 			base.Start();
+			SettingManager.data.charge = Mathf.Clamp(SettingManager.data.charge - 1, 0, 10);
+			SettingManager.instance.flush();
 			ActionFactory.create();
 
 			if (pendingTask != null)

@@ -141,9 +141,13 @@ namespace Game.Tests
 		public void RetireReplaysWhileChargeRemainsElseGoesToTheGarage()
 		{
 			string retire = "click " + Menu + "PauseButton\nclick " + Menu + "TrafficLights/ButtonLine/RetireButton\ntree " + Menu + "RetireConfirmation\nclick " + Menu + "RetireConfirmation/";
-			string output = Run(nameof(Commands), "03-country_road", "wait 3\n" + retire + "Retire/RetireButton\nwait 5\nscene\nconsole charge 0\n" + retire + "Charge/GarageButton\nwait 5\nscene");
+			// The last unit goes on the replay, which leaves the battery empty.
+			string output = Run(nameof(Commands), "03-country_road", "wait 3\nconsole charge 1\n" + retire + "Retire/RetireButton\nwait 5\nscene\n" + retire + "Charge/GarageButton\nwait 5\nscene\n"
+				+ "text " + Scripts.Panel + "TopBar/CarName\nclick " + Scripts.Panel + "TopBar/BackButton\nwait 1\ntree " + Scripts.Panel + "ShowRoomPage");
 			Assert.Matches("RetireConfirmation \\[RetireConfirmationPanel\\]\\n  Retire(.|\\n)*START RACE(.|\\n)*scene: 03-country_road", output);
 			Assert.Matches("RetireConfirmation \\[RetireConfirmationPanel\\]\\n  Charge(.|\\n)*scene: Garage", output);
+			Assert.Contains("TopBar/CarName: Battery 0/10", output);
+			Assert.Matches("NextButton \\[Button, Image\\]\\n  ChargeButton", output);
 		}
 
 		[Fact]

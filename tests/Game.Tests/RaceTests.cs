@@ -184,6 +184,8 @@ namespace Game.Tests
 			Assert.Equal(place, track.finishPosition);
 			Assert.True(track.bestLapTime > 20f && track.raceTime > 2 * track.bestLapTime - 1f, track.bestLapTime + " " + track.raceTime);
 			Assert.Equal(1, save.progressTrack);
+			var shared = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(data, "SharedObject.json")));
+			Assert.Equal(9, JsonUtility.FromJson<SettingData>(shared["data"]).charge);
 		}
 	}
 }
