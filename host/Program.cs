@@ -145,7 +145,7 @@ namespace Host
 		private static void Tree(Transform t, int depth, StringBuilder sb)
 		{
 			if (!t.gameObject.activeInHierarchy) return;
-			string components = string.Join(", ", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name));
+			string components = string.Join(", ", t.GetComponents<Component>().Skip(1).Select(c => c is Image image && image.sprite != null ? "Image " + image.sprite.name : c.GetType().Name));
 			sb.Append(new string(' ', depth * 2)).Append(t.name).Append(components.Length > 0 ? " [" + components + "]" : "").Append('\n');
 			foreach (Transform child in t) Tree(child, depth + 1, sb);
 		}

@@ -49,7 +49,8 @@ namespace Host
 		/// <summary>
 		/// What a track holds beside the road and the racers: pads, weapon boxes, destructible
 		/// obstacles, oil and a rocket launcher along the loop of Level/Path, the in-race tutorial
-		/// triggers on the campaign's first track, and the pool the weapons and vehicle parts use.
+		/// triggers on the campaign's first track (the booster's beside the boxes), and the pool the
+		/// weapons and vehicle parts use.
 		/// </summary>
 		public static void TrackFeatures(Transform level)
 		{
@@ -60,18 +61,24 @@ namespace Host
 			// On the straight after the start line, where the grid drives first: each tutorial just
 			// before what it explains, then the pads, the weapon boxes, the obstacles and the oil, all
 			// clear of the waypoints (every 20 m), where a wrecked car is put back on the road.
-			if (Engine.activeSceneName == DataManager.GetCompaings()[0].cups[0].tracks[0].scene_name)
+			// The weapon boxes and the booster tutorial only where ControlController shows the action button.
+			string scene = Engine.activeSceneName;
+			bool actionButton = scene != "01-tutorial" && scene != "02-summer_days";
+			if (scene == DataManager.GetCompaings()[0].cups[0].tracks[0].scene_name)
 			{
 				Trigger(features, loop, "InputTutorial", 3f, typeof(InputTutorial));
 				Trigger(features, loop, "NitroTutorial", 7f, typeof(NitroTutorial));
 				Trigger(features, loop, "RepairTutorial", 14f, typeof(RepairTutorial));
-				Trigger(features, loop, "BoosterActionTutorial", 33f, typeof(BoosterActionTutorial));
 				Trigger(features, loop, "CrashTutorial", 45f, typeof(CrashTutorial));
 			}
 			Pad(features, loop, "NitroPad", 10f, typeof(BoosterSpeedUpController), new Color(1f, 0.6f, 0f));
 			Pad(features, loop, "RepairPad", 25f, typeof(BoosterRepairController), Color.green);
 			Pad(features, loop, "SlowDownPad", 30f, typeof(BoosterSpeedDownController), new Color(0.6f, 0f, 1f));
-			for (int i = 0; i < 3; i++) WeaponBox(features, loop, "WeaponBox_" + (i + 1), 36f, (i - 1) * 3.5f);
+			if (actionButton)
+			{
+				Trigger(features, loop, "BoosterActionTutorial", 33f, typeof(BoosterActionTutorial));
+				for (int i = 0; i < 3; i++) WeaponBox(features, loop, "WeaponBox_" + (i + 1), 36f, (i - 1) * 3.5f);
+			}
 			Breakable(features, loop, "Snowman", 50f, -3f, typeof(SnowmanController), 3);
 			Breakable(features, loop, "GiftBox", 53f, 3f, typeof(GiftBoxController), 4);
 			OilSpot(features, loop, "Oil", 57f);

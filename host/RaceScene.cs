@@ -86,8 +86,16 @@ namespace Host
 			GameObject ground = Build.Obj("Ground", level.transform, typeof(BoxCollider));
 			ground.layer = GroundLayer;
 			var box = ground.GetComponent<BoxCollider>();
-			box.size = new Vector3(1000f, 1f, 1000f);
-			box.center = new Vector3(0f, -0.5f, 0f);
+			// Thick, so that a car thrown high (a bomb, an electric ray) still lands on it rather than falling through in one step.
+			box.size = new Vector3(1000f, 20f, 1000f);
+			box.center = new Vector3(0f, -10f, 0f);
+			// A low wall round the ground keeps a car that leaves the road on it.
+			for (int i = 0; i < 4; i++)
+			{
+				var wall = Build.Obj("Wall_" + i, level.transform, typeof(BoxCollider)).GetComponent<BoxCollider>();
+				wall.size = i < 2 ? new Vector3(1000f, 2f, 1f) : new Vector3(1f, 2f, 1000f);
+				wall.center = i < 2 ? new Vector3(0f, 1f, i == 0 ? 500f : -500f) : new Vector3(i == 2 ? 500f : -500f, 1f, 0f);
+			}
 
 			var info = level.GetComponent<LevelInfo>();
 			float margin = 60f;

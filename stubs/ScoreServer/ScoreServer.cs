@@ -5,7 +5,8 @@
 //   GET  /scores?ids=1001,1002                                                    -> {"scores":[{...},...]}
 //        (only the ids that have a score, in the order asked)
 // Its address is the setting SCORE_SERVER (e.g. http://127.0.0.1:5000/). EnsureStarted() starts it
-// in-process on a free loopback port and sets SCORE_SERVER, unless the setting is already there.
+// in-process on a free loopback port, prints its address and sets SCORE_SERVER, unless the setting is
+// already there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,7 @@ public static class ScoreServer
 			_listener.Start();
 			new Thread(Serve) { IsBackground = true, Name = "ScoreServer" }.Start();
 			System.Environment.SetEnvironmentVariable("SCORE_SERVER", address);
+			System.Console.WriteLine("Score server started at " + address);
 			return address;
 		}
 	}

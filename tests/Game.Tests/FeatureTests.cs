@@ -94,6 +94,7 @@ namespace Game.Tests
 			Assert.Matches("# P [23]./36(.|\\n)*# P repaired 3./36", output);
 			Assert.Contains("# P slowed", output);
 			Assert.Matches("Audio: BoosterSpin: BoosterSpin\\n# P got (\\w+)(.|\\n)*# action button: action_\\1 for \\1", output);
+			Assert.Contains("Progression Complete Tutorial:BoosterPractise", output);
 		}
 
 		public static string Damage()
@@ -105,7 +106,8 @@ namespace Game.Tests
 				Do(() => { Say("grip " + P.curSurfaceTraction + ", snowman broken " + snowman.Find("Broken").gameObject.activeSelf); snowman.gameObject.SetActive(false); snowman.gameObject.SetActive(true); }),
 				"tree GrandPrix/Level/Features/Snowman",
 				Do(() => { Hold(); P.transform.position = new Vector3(0f, 3f, 0f); P.transform.rotation = Quaternion.AngleAxis(180f, Vector3.forward); }), "wait 4",
-				Do(() => Say("P upright " + (P.transform.up.y > 0.9f) + " on the road at x " + Mathf.Round(P.transform.position.x))));
+				Do(() => Say("P upright " + (P.transform.up.y > 0.9f) + " on the road at x " + Mathf.Round(P.transform.position.x))),
+				Do(() => P._rigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.VelocityChange)), "wait 13", Do(() => Say("P thrown as by a bomb, landed " + (Mathf.Abs(P.transform.position.y) < 0.5f))));
 		}
 
 		[Fact]
@@ -120,6 +122,7 @@ namespace Game.Tests
 			Assert.Matches("# grip 0\\.[0-2].*, snowman broken True", output);
 			Assert.Matches("Snowman \\[BoxCollider, SnowmanController\\]\\n  HitSound.*\\n  Solid", output);
 			Assert.Contains("# P upright True on the road at x 40", output);
+			Assert.Contains("# P thrown as by a bomb, landed True", output);
 		}
 
 		private const string Menu = "GrandPrix/GameMenu/Panel/PausePanel/";
@@ -154,10 +157,13 @@ namespace Game.Tests
 		public void TutorialsOnTheFirstTrack()
 		{
 			string output = Run(nameof(Commands), "01-tutorial", "wait 2.4\n" + string.Concat(Enumerable.Repeat("frames 5\ntext GrandPrix/GameMenu/Panel/TutorialToast\n", 40)));
-			foreach (string slide in new[] { "Input", "Nitro", "Repair", "Booster", "Crash" }) Assert.Contains("Progression Complete Tutorial:" + slide + "Practise", output);
+			foreach (string slide in new[] { "Input", "Nitro", "Repair", "Crash" }) Assert.Contains("Progression Complete Tutorial:" + slide + "Practise", output);
 			foreach (string toast in new[] { "Touch the left or right side of the screen to steer", "Drive over the nitro pads to speed up",
-				"Drive over the repair pad to fix your vehicle", "Pick up a box and press the action button", "Crashes break your vehicle apart" })
+				"Drive over the repair pad to fix your vehicle", "Crashes break your vehicle apart" })
 				Assert.Contains("TutorialToast/Label: <color=#FFFFFF>" + toast, output);
+			// No action button here, so no boxes and no booster tutorial (the third track's, in the pads test).
+			Assert.DoesNotContain("BoosterPractise", output);
+			Assert.DoesNotContain("BoosterSpin", output);
 		}
 
 		/// <summary>The player gets a weapon as from a box, waits for the action button's spin and presses Space where the racers are.</summary>

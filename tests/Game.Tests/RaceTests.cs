@@ -25,16 +25,9 @@ namespace Game.Tests
 				if (scheme.gameObject.activeSelf) System.Console.WriteLine("  " + scheme.name);
 		}
 
-		/// <summary>Prints each tile's medal or lock.</summary>
-		private static void Medals()
-		{
-			foreach (TrackView tile in Host.Program.Find(Tiles.TrimEnd('/')).GetComponentsInChildren<TrackView>())
-				System.Console.WriteLine("tile " + tile.track.name + ": " + (tile.transform.Find("Lock").gameObject.activeSelf ? "locked" : tile.medal.sprite.name));
-		}
-
 		public static string TrackList()
 		{
-			return Scripts.Run("Garage", Scripts.ToTracks, (Action)Medals, "text " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
+			return Scripts.Run("Garage", Scripts.ToTracks, "tree " + Tiles + "\ntext " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
 				+ "text " + P + "TracksPage/CupName\nclick " + P + "TracksPage/PrevButton\nwait 0.5\nclick " + Tiles + "TrackView(Clone)\nwait 0.5\n"
 				+ "scene\ntext Loader\nwait 3\nscene\nquit");
 		}
@@ -44,8 +37,8 @@ namespace Game.Tests
 		{
 			string data = Fresh.NewDataFolder();
 			string first = Fresh.Call(data, typeof(RaceTests), nameof(TrackList));
-			Assert.Contains("tile 01-tutorial: medal_empty", first);
-			Assert.Contains("tile 02-summer_days: locked", first);
+			Assert.Contains("01-tutorial]\n    Medal [Image medal_empty]", first);
+			Assert.Contains("02-summer_days]\n    TrackName [Text]\n    Lock [Image]", first);
 			Assert.Contains("CupName: Derby Cup", first);
 			Assert.Contains("ShareData.loadedTrack = 01-tutorial", first);
 			Assert.Contains("scene: Loader", first);
@@ -57,9 +50,9 @@ namespace Game.Tests
 			// Two tracks won: their tiles wear gold, the next one opens.
 			Fresh.Host(data, "Garage", "wait 1\nconsole level 2\nquit");
 			string later = Fresh.Call(data, typeof(RaceTests), nameof(TrackList));
-			Assert.Contains("tile 02-summer_days: medal_1", later);
-			Assert.Contains("tile 03-country_road: medal_empty", later);
-			Assert.Contains("tile 04-sunny_hills: locked", later);
+			Assert.Contains("02-summer_days]\n    Medal [Image medal_1]", later);
+			Assert.Contains("03-country_road]\n    Medal [Image medal_empty]", later);
+			Assert.Contains("04-sunny_hills]\n    TrackName [Text]\n    Lock [Image]", later);
 		}
 
 		/// <summary>The race as a player who took the starter vehicle and picked the first track starts it.</summary>
