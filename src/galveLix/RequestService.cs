@@ -1,5 +1,5 @@
 /*
- * Client of the game's score backend, whose address is the setting SCORE_SERVER (a loopback http
+ * Client of the game's score backend, whose address is the setting SCORE_SERVER (an http
  * address). Posts the player's progress and fetches the friends' progress that the leaderboard and
  * the track list show. Requests are made synchronously on the calling (main) thread, so callbacks
  * run there too; a failed request is logged and its callback is not called.
@@ -82,15 +82,9 @@ namespace galveLix
 		private static string send(HttpMethod method, string path, string json)
 		{
 			string address = System.Environment.GetEnvironmentVariable("SCORE_SERVER");
-			Uri server;
-			if (string.IsNullOrEmpty(address) || !Uri.TryCreate(address.TrimEnd('/') + "/", UriKind.Absolute, out server) || !server.IsLoopback)
-			{
-				Console.error("RequestService: SCORE_SERVER must name a loopback http address, not \"" + address + "\"");
-				return null;
-			}
 			try
 			{
-				using (var request = new HttpRequestMessage(method, new Uri(server, path)))
+				using (var request = new HttpRequestMessage(method, new Uri(new Uri(address.TrimEnd('/') + "/"), path)))
 				{
 					if (json != null)
 					{

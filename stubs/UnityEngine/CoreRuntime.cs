@@ -305,7 +305,8 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
 			if (IsList(t)) return IsSerializableType(t.GetGenericArguments()[0]);
-			if (t.IsValueType) return IsEngineType(t) || t.IsSerializable;
+			// Value types: the engine's and the game's own [Serializable] structs; .NET's (DateTime...) are skipped, as in Unity.
+			if (t.IsValueType) return IsEngineType(t) || (t.IsSerializable && t.Assembly == typeof(Object).Assembly);
 			return t.IsSerializable && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t);
 		}
 

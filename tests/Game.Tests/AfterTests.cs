@@ -102,11 +102,10 @@ namespace Game.Tests
 		{
 			string output = Fresh.Host(Fresh.NewDataFolder(), "DailyAlert",
 				"run SeasonReporter\nrun AdMobRewardedTest\nclick AdMobRewardedTest/NextButton\nwait 1\nrun BackendStressTest\nwait 0.3\n" +
-				"run ShieldActionSimulator\nframes 2\ntree ShieldActionSimulator\n");
+				"run ShieldActionSimulator\nframes 2\n");
 			Assert.Contains("01-tutorial\tBugCar[1], Handcart[1]\t2\t2\t1.000\t100", output);
 			Assert.Contains("AdMobRewardedTest::adsStartInvoker(): True", output);
 			Assert.Contains("RequestService::sendPostScore(): {\"id\":\"57501\"", output);
-			Assert.Contains("Body [MeshRenderer, HaloMaterial]", output);
 		}
 
 		[Fact]

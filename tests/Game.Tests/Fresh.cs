@@ -29,9 +29,17 @@ namespace Game.Tests
 			}
 		}
 
+		private static string root;
+
+		/// <summary>A new folder under one temporary folder of this test run, which is removed when the run ends.</summary>
 		public static string NewDataFolder()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			if (root == null)
+			{
+				root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+				AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(root, true);
+			}
+			string dir = Path.Combine(root, Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
 		}

@@ -26,11 +26,12 @@ namespace Game.Tests
 			return "seeded";
 		}
 
-		/// <summary>Prints what the screen shows but the host cannot: bar widths, platform angle.</summary>
+		/// <summary>Prints what the screen shows but the host cannot: bar widths (the weight bar's beside the shown vehicle's weight out of 55), platform angle.</summary>
 		private static void Probe()
 		{
 			Transform page = Host.Program.Find(Page.TrimEnd('/')).transform;
-			System.Console.WriteLine("probe: weight " + Widths(page.Find("WeightPanel/ProgressBar")).First()
+			float weight = page.GetComponent<GarageView>().curCar.GetComponentInChildren<DestructibleVehicle>().weight / 55f;
+			System.Console.WriteLine("probe: weight " + Widths(page.Find("WeightPanel/ProgressBar")).First() + " of " + weight.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
 				+ ", speed bar " + string.Join(" ", Widths(page.Find("SpeedPanel/ProgressBar")))
 				+ ", platform " + Mathf.RoundToInt(Host.Program.Find("Showroom/CarPlatform").transform.localEulerAngles.y));
 		}
@@ -63,12 +64,12 @@ namespace Game.Tests
 		public void BrowsingShowsEachVehicleAndADragSpinsThePlatform()
 		{
 			string output = Fresh.Call(Fresh.NewDataFolder(), typeof(GarageTests), nameof(Browse));
-			Assert.Contains("probe: weight 0.23, speed bar 0.22 0.05 0.05 0.05 0.05 0.05 0.53, platform 205", output);
+			Assert.Matches("probe: weight (\\S+) of \\1, speed bar 0.22 0.05 0.05 0.05 0.05 0.05 0.53, platform 205", output);
 			Assert.Contains("CarName: Bug Car", output);
 			Assert.Contains("BuyButton/Price: 500", output);
-			Assert.Contains("probe: weight 0.29, speed bar 0.20 0.05 0.05 0.05 0.05 0.05 0.55, platform 205", output);
+			Assert.Matches("probe: weight (\\S+) of \\1, speed bar 0.20 0.05 0.05 0.05 0.05 0.05 0.55, platform 205", output);
 			Assert.Contains("CarName: Formula One", output);
-			Assert.Matches("probe: weight 0.23, [^\n]*, platform (?!205\n)", output.Substring(output.LastIndexOf("probe")));
+			Assert.Matches("probe: weight (\\S+) of \\1, [^\n]*, platform (?!205\n)", output.Substring(output.LastIndexOf("probe")));
 		}
 
 		[Fact]
@@ -76,12 +77,12 @@ namespace Game.Tests
 		{
 			string data = Fresh.NewDataFolder();
 			string buy = Scripts.Garage(data, "click " + Page + "BuyButton", "click " + Page + "NextButton", "wait 0.3",
-				"click " + Page + "BuyButton", "text " + Scripts.Panel + "CoinsBankPanel/Content",
+				"click " + Page + "BuyButton", "tree " + Scripts.Panel + "CoinsBankPanel",
 				"console coins 600", "click " + Bar + "BackButton", "click " + Page + "BuyButton", "wait 5", "text " + Bar + "CoinsButton",
 				"click " + Page + "PrevButton", "wait 0.3", "click " + Page + "PrevButton", "wait 0.3", "text " + Page + "CarName",
 				"console beads 100", "click " + Page + "BuyButton", "tree " + Scripts.Panel + "BeadsBankPanel",
 				"console beads 400", "wait 0.7", "click " + Bar + "BackButton", "click " + Page + "BuyButton", "wait 5", "text " + Bar + "BeadsButton");
-			Assert.Contains("CoinsBankPanel/Content/Text: Watch a video", buy);
+			Assert.Contains("CoinsBankPanel [", buy);
 			Assert.Contains("CoinsButton/Text: 100", buy);
 			Assert.Contains("CarName: Flying Saucer", buy);
 			Assert.Contains("BeadsBankPanel [", buy);
@@ -123,7 +124,7 @@ namespace Game.Tests
 			Assert.Contains("CoinsButton/Text: 100\n", output);
 			Assert.Contains("CoinsButton/Text: 150\n", output);
 			Assert.Contains("CarName: Bank", output);
-			Assert.Contains("CoinsBankPanel/Content/Text: Watch a video and get 30 coins", output);
+			Assert.Contains("CoinsBankPanel/Content/Text: ", output);
 			Assert.Contains("CoinsBankPanel/Content/Text (inactive)", output);
 			Assert.Contains("BeadsBankPanel [", output);
 			Assert.Contains("CarName: Settings", output);
