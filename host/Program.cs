@@ -81,13 +81,11 @@ namespace Host
 
 		private static void Drag(Vector2 from, Vector2 to, int count)
 		{
-			Vector2 last = from;
 			Feed(count, (f, i) =>
 			{
 				Vector2 p = Vector2.Lerp(from, to, count == 1 ? 1f : i / (float)(count - 1));
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i == count - 1 ? TouchPhase.Ended : TouchPhase.Moved;
-				f.touches.Add(new Touch { fingerId = 0, position = p, deltaPosition = p - last, phase = phase, tapCount = 1 });
-				last = p;
+				f.touches.Add(new Touch { fingerId = 0, position = p, phase = phase });
 			});
 		}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.Audio): audio sources, clips, the listener and
 // the mixer with its groups and snapshots. Nothing is heard: a source keeps its settings and playback
-// position, and each play is recorded in AudioSource.played (printed only when AudioSource.print is set).
+// position, and each play is printed when AudioSource.print is set.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -26,8 +26,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        // Every play, as "object: clip", in order.
-        public static readonly List<string> played = new List<string>();
         public static bool print;
 
         public AudioClip clip;
@@ -77,10 +75,8 @@ namespace UnityEngine
 
         private void Record(AudioClip played)
         {
-            string line = gameObject.name + ": " + played.name;
-            AudioSource.played.Add(line);
             if (print)
-                System.Console.Out.WriteLine("Audio: " + line);
+                System.Console.Out.WriteLine("Audio: " + gameObject.name + ": " + played.name);
         }
 
         // Playback runs on real (unscaled) time, as Unity's audio does, and stops with the source.

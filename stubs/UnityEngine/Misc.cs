@@ -82,18 +82,15 @@ namespace UnityEngine
     }
 
     // The social platform (Game Center / Google Play Games) of this device: authentication always
-    // succeeds; every call is kept in Social.log and printed as one line "Social: ...".
+    // succeeds; every call is printed as one line "Social: ...".
     public static class Social
     {
-        public static readonly List<string> log = new List<string>();
-
         private static readonly LocalUser _localUser = new LocalUser();
 
         public static ILocalUser localUser { get { return _localUser; } }
 
         internal static void Record(string line)
         {
-            log.Add(line);
             System.Console.Out.WriteLine("Social: " + line);
         }
 

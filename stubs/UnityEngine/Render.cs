@@ -337,7 +337,6 @@ namespace UnityEngine
                 }
                 return _own;
             }
-            set { _own = sharedMesh = value; }
         }
     }
 
@@ -352,7 +351,6 @@ namespace UnityEngine
         // The old (obsolete) property and emission.rateOverTime are the same setting.
         public float emissionRate
         {
-            get { return _rate; }
             set { _rate = value; }
         }
 
@@ -406,7 +404,6 @@ namespace UnityEngine
 
             public MinMaxCurve rateOverTime
             {
-                get { return new MinMaxCurve(_system._rate); }
                 set { _system._rate = value.constant; }
             }
         }
@@ -422,7 +419,6 @@ namespace UnityEngine
 
             public float radius
             {
-                get { return _system._radius; }
                 set { _system._radius = value; }
             }
         }
@@ -456,7 +452,6 @@ namespace UnityEngine
 
         public Keyframe[] keys
         {
-            get { return (Keyframe[])_keys.Clone(); }
             set
             {
                 _keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();

@@ -163,7 +163,7 @@ namespace UnityEngine.UI
 
 		[SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
 		/// <summary>A user's click (the host calls it): runs onClick when the button is active and interactable.</summary>
 		public virtual void OnPointerClick(PointerEventData eventData)
@@ -204,7 +204,6 @@ namespace UnityEngine.UI
 
 		public ToggleGroup group
 		{
-			get { return m_Group; }
 			set { SetGroup(value); }
 		}
 
@@ -252,7 +251,7 @@ namespace UnityEngine.UI
 		[SerializeField] private bool m_AllowSwitchOff;
 		private readonly System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
 
-		public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+		public bool allowSwitchOff { get { return m_AllowSwitchOff; } }
 
 		public void RegisterToggle(Toggle toggle)
 		{
@@ -283,7 +282,7 @@ namespace UnityEngine.UI
 		[SerializeField] private float m_VerticalNormalizedPosition = 1f;
 
 		/// <summary>0 = bottom, 1 = top. Nothing is laid out, so the position is only kept.</summary>
-		public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = value; } }
+		public float verticalNormalizedPosition { set { m_VerticalNormalizedPosition = value; } }
 	}
 
 	public class LayoutElement : MonoBehaviour
