@@ -8,12 +8,11 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
-    public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness = 0f;
-        public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average, bounceCombine = PhysicMaterialCombine.Average;
+        public float dynamicFriction = 0.6f, staticFriction = 0.6f;
+
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -21,7 +20,13 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
         public override string ToString() { return "Origin: " + origin + ", Dir: " + direction; }
     }
 
@@ -50,61 +55,120 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic = false;
         public Vector3 velocity, angularVelocity, centerOfMass;
         public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
-        // Pending per step: force/accel/impulse/velocity change (linear and angular), MovePosition/MoveRotation.
-        [NonSerialized] Vector3 _f, _a, _i, _dv, _t, _ta, _ti, _dw, _movePos;
-        [NonSerialized] Quaternion _moveRot;
-        [NonSerialized] bool _hasPos, _hasRot;
-        [NonSerialized] internal Vector3 _min, _max; [NonSerialized] internal bool _hasExt;
+        // Pending for the next step: what AddForce/AddTorque gave, by mode, and MovePosition/MoveRotation.
+        [NonSerialized] Vector3 _force, _acceleration, _impulse, _velocityChange;
+        [NonSerialized] Vector3 _torque, _angularAcceleration, _angularImpulse, _angularVelocityChange;
+        [NonSerialized] Vector3 _movePosition;
+        [NonSerialized] Quaternion _moveRotation;
+        [NonSerialized] bool _hasMovePosition, _hasMoveRotation;
+        // The box around the body's solid colliders, in the body's frame (Physics.Simulate sets it each step).
+        [NonSerialized] internal Vector3 _boundsMin, _boundsMax;
+        [NonSerialized] internal bool _hasBounds;
 
         public Rigidbody() { Physics.bodies.Add(this); }
 
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Quaternion rotation { get { return transform.rotation; } }
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode) { case ForceMode.Force: _f += f; break; case ForceMode.Acceleration: _a += f; break; case ForceMode.Impulse: _i += f; break; default: _dv += f; break; }
+            switch (mode)
+            {
+                case ForceMode.Force:
+                    _force += force;
+                    break;
+                case ForceMode.Acceleration:
+                    _acceleration += force;
+                    break;
+                case ForceMode.Impulse:
+                    _impulse += force;
+                    break;
+                default:
+                    _velocityChange += force;
+                    break;
+            }
         }
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
+
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            switch (mode) { case ForceMode.Force: _t += t; break; case ForceMode.Acceleration: _ta += t; break; case ForceMode.Impulse: _ti += t; break; default: _dw += t; break; }
+            switch (mode)
+            {
+                case ForceMode.Force:
+                    _torque += torque;
+                    break;
+                case ForceMode.Acceleration:
+                    _angularAcceleration += torque;
+                    break;
+                case ForceMode.Impulse:
+                    _angularImpulse += torque;
+                    break;
+                default:
+                    _angularVelocityChange += torque;
+                    break;
+            }
         }
-        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
-        public void MovePosition(Vector3 p) { _movePos = p; _hasPos = true; }
-        public void MoveRotation(Quaternion q) { _moveRot = q; _hasRot = true; }
+
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
+
+        public void MovePosition(Vector3 position)
+        {
+            _movePosition = position;
+            _hasMovePosition = true;
+        }
+
+        public void MoveRotation(Quaternion rotation)
+        {
+            _moveRotation = rotation;
+            _hasMoveRotation = true;
+        }
+
         public void WakeUp() { }
 
         // Inverse inertia applied to a world vector: inertia of a solid box around this body's colliders.
-        Vector3 InvInertia(Quaternion q, Vector3 w)
+        Vector3 InverseInertia(Quaternion orientation, Vector3 value)
         {
-            Vector3 d = _hasExt ? _max - _min : Vector3.one;
-            float m = Mathf.Max(mass, 1e-7f) / 12f, dx = d.x * d.x, dy = d.y * d.y, dz = d.z * d.z;
-            Vector3 l = Quaternion.Inverse(q) * w;
-            l = new Vector3(l.x / Mathf.Max(m * (dy + dz), 1e-7f), l.y / Mathf.Max(m * (dx + dz), 1e-7f), l.z / Mathf.Max(m * (dx + dy), 1e-7f));
-            return q * l;
+            Vector3 size = _hasBounds ? _boundsMax - _boundsMin : Vector3.one;
+            float massTwelfth = Mathf.Max(mass, 1e-7f) / 12f;
+            float squareX = size.x * size.x;
+            float squareY = size.y * size.y;
+            float squareZ = size.z * size.z;
+            Vector3 local = Quaternion.Inverse(orientation) * value;
+            local = new Vector3(
+                local.x / Mathf.Max(massTwelfth * (squareY + squareZ), 1e-7f),
+                local.y / Mathf.Max(massTwelfth * (squareX + squareZ), 1e-7f),
+                local.z / Mathf.Max(massTwelfth * (squareX + squareY), 1e-7f));
+            return orientation * local;
         }
 
         internal void Step(float dt)
         {
             Transform t = transform;
-            if (_hasPos) t.position = _movePos;
-            if (_hasRot) t.rotation = _moveRot;
+            if (_hasMovePosition)
+                t.position = _movePosition;
+            if (_hasMoveRotation)
+                t.rotation = _moveRotation;
             if (!isKinematic)
             {
-                float im = 1f / Mathf.Max(mass, 1e-7f);
-                velocity += ((useGravity ? Physics.gravity : Vector3.zero) + _f * im + _a) * dt + _i * im + _dv;
+                float inverseMass = 1f / Mathf.Max(mass, 1e-7f);
+                Vector3 gravity = useGravity ? Physics.gravity : Vector3.zero;
+                velocity += (gravity + _force * inverseMass + _acceleration) * dt + _impulse * inverseMass + _velocityChange;
                 velocity *= Mathf.Max(0f, 1f - drag * dt);
-                Quaternion q = t.rotation;
-                angularVelocity += (InvInertia(q, _t) + _ta) * dt + InvInertia(q, _ti) + _dw;
+                Quaternion orientation = t.rotation;
+                angularVelocity += (InverseInertia(orientation, _torque) + _angularAcceleration) * dt + InverseInertia(orientation, _angularImpulse) + _angularVelocityChange;
                 angularVelocity *= Mathf.Max(0f, 1f - angularDrag * dt);
-                if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-                Vector3 com = t.position + q * centerOfMass + velocity * dt;
-                float ang = angularVelocity.magnitude * dt;
-                if (ang > 0f) q = Quaternion.Normalize(Quaternion.AngleAxis(ang * Mathf.Rad2Deg, angularVelocity) * q);
-                if (ang > 0f) t.rotation = q;
-                t.position = com - q * centerOfMass;
+                if (angularVelocity.magnitude > maxAngularVelocity)
+                    angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+                Vector3 movedCenterOfMass = t.position + orientation * centerOfMass + velocity * dt;
+                float angle = angularVelocity.magnitude * dt;
+                if (angle > 0f)
+                {
+                    orientation = Quaternion.Normalize(Quaternion.AngleAxis(angle * Mathf.Rad2Deg, angularVelocity) * orientation);
+                    t.rotation = orientation;
+                }
+                t.position = movedCenterOfMass - orientation * centerOfMass;
             }
-            _f = _a = _i = _dv = _t = _ta = _ti = _dw = Vector3.zero;
-            _hasPos = _hasRot = false;
+            _force = _acceleration = _impulse = _velocityChange = Vector3.zero;
+            _torque = _angularAcceleration = _angularImpulse = _angularVelocityChange = Vector3.zero;
+            _hasMovePosition = _hasMoveRotation = false;
         }
     }
 
@@ -112,8 +176,9 @@ namespace UnityEngine
     {
         public bool enabled = true, isTrigger = false;
         public PhysicMaterial material;
-        [NonSerialized] internal Rigidbody _rb;
-        [NonSerialized] internal Shape _s;
+        // Set by Physics.Simulate each step: the attached body and the world shape after the bodies moved.
+        [NonSerialized] internal Rigidbody _body;
+        [NonSerialized] internal Shape _shape;
 
         public Collider() { Physics.colliders.Add(this); }
 
@@ -123,37 +188,41 @@ namespace UnityEngine
             {
                 for (Transform t = transform; t != null; t = t.parent)
                 {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null) return rb;
+                    Rigidbody body = t.GetComponent<Rigidbody>();
+                    if (body != null)
+                        return body;
                 }
                 return null;
             }
         }
-        internal virtual Shape WorldShape() { return new Shape { c = transform.position, r = 0f, sphere = true }; }
+
+        internal virtual Shape WorldShape() { return new Shape { center = transform.position, radius = 0f, isSphere = true }; }
 
         // Scaled, rotated half axis of a local offset from the local centre.
-        internal Vector3 Axis(Vector3 center, Vector3 c, Vector3 localOffset) { return transform.TransformPoint(center + localOffset) - c; }
+        internal Vector3 Axis(Vector3 center, Vector3 worldCenter, Vector3 localOffset) { return transform.TransformPoint(center + localOffset) - worldCenter; }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center = Vector3.zero, size = Vector3.one;
+
         internal override Shape WorldShape()
         {
-            Vector3 c = transform.TransformPoint(center);
-            Shape s = new Shape { c = c };
-            Vector3 h = size * 0.5f;
-            s.u = new Vector3[3];
-            s.e = new float[3];
+            Vector3 worldCenter = transform.TransformPoint(center);
+            Shape shape = new Shape { center = worldCenter };
+            Vector3 halfSize = size * 0.5f;
+            shape.axes = new Vector3[3];
+            shape.extents = new float[3];
             for (int i = 0; i < 3; i++)
             {
-                Vector3 o = Vector3.zero; o[i] = 1f;
-                Vector3 a = Axis(center, c, o);
-                float len = a.magnitude;
-                s.u[i] = len > 1e-9f ? a / len : (transform.rotation * o);
-                s.e[i] = Math.Abs(h[i]) * len;
+                Vector3 offset = Vector3.zero;
+                offset[i] = 1f;
+                Vector3 axis = Axis(center, worldCenter, offset);
+                float length = axis.magnitude;
+                shape.axes[i] = length > 1e-9f ? axis / length : (transform.rotation * offset);
+                shape.extents[i] = Math.Abs(halfSize[i]) * length;
             }
-            return s;
+            return shape;
         }
     }
 
@@ -161,31 +230,47 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
+
         internal override Shape WorldShape()
         {
-            Vector3 c = transform.TransformPoint(center);
-            float k = Math.Max(Axis(center, c, Vector3.right).magnitude, Math.Max(Axis(center, c, Vector3.up).magnitude, Axis(center, c, Vector3.forward).magnitude));
-            return new Shape { c = c, r = Math.Abs(radius) * k, sphere = true };
+            Vector3 worldCenter = transform.TransformPoint(center);
+            float scaleX = Axis(center, worldCenter, Vector3.right).magnitude;
+            float scaleY = Axis(center, worldCenter, Vector3.up).magnitude;
+            float scaleZ = Axis(center, worldCenter, Vector3.forward).magnitude;
+            float scale = Math.Max(scaleX, Math.Max(scaleY, scaleZ));
+            return new Shape { center = worldCenter, radius = Math.Abs(radius) * scale, isSphere = true };
         }
     }
 
-    // A world-space sphere (c, r) or oriented box (c, unit axes u, half extents e).
+    // A world-space sphere (center, radius) or oriented box (center, unit axes, half extents).
     internal struct Shape
     {
-        public bool sphere;
-        public Vector3 c;
-        public float r;
-        public Vector3[] u;
-        public float[] e;
-        public float BoundRadius { get { return sphere ? r : (float)Math.Sqrt(e[0] * e[0] + e[1] * e[1] + e[2] * e[2]); } }
-        public Vector3 Closest(Vector3 p)
+        public bool isSphere;
+        public Vector3 center;
+        public float radius;
+        public Vector3[] axes;
+        public float[] extents;
+
+        public float BoundRadius { get { return isSphere ? radius : (float)Math.Sqrt(extents[0] * extents[0] + extents[1] * extents[1] + extents[2] * extents[2]); } }
+
+        public Vector3 Closest(Vector3 point)
         {
-            if (sphere) { Vector3 d = p - c; return d.magnitude <= r ? p : c + d.normalized * r; }
-            Vector3 q = c, v = p - c;
-            for (int i = 0; i < 3; i++) q += u[i] * Mathf.Clamp(Vector3.Dot(v, u[i]), -e[i], e[i]);
-            return q;
+            Vector3 fromCenter = point - center;
+            if (isSphere)
+                return fromCenter.magnitude <= radius ? point : center + fromCenter.normalized * radius;
+            Vector3 closest = center;
+            for (int i = 0; i < 3; i++)
+                closest += axes[i] * Mathf.Clamp(Vector3.Dot(fromCenter, axes[i]), -extents[i], extents[i]);
+            return closest;
         }
-        public float Project(Vector3 axis) { return sphere ? r : e[0] * Math.Abs(Vector3.Dot(u[0], axis)) + e[1] * Math.Abs(Vector3.Dot(u[1], axis)) + e[2] * Math.Abs(Vector3.Dot(u[2], axis)); }
+
+        // Half the length of the shape's projection on a unit axis.
+        public float Project(Vector3 axis)
+        {
+            if (isSphere)
+                return radius;
+            return extents[0] * Math.Abs(Vector3.Dot(axes[0], axis)) + extents[1] * Math.Abs(Vector3.Dot(axes[1], axis)) + extents[2] * Math.Abs(Vector3.Dot(axes[2], axis));
+        }
     }
 
     public static class Physics
@@ -200,236 +285,326 @@ namespace UnityEngine
 
         class PairComparer : IEqualityComparer<(Collider, Collider)>
         {
-            public bool Equals((Collider, Collider) p, (Collider, Collider) q)
+            public bool Equals((Collider, Collider) pair, (Collider, Collider) other)
             {
-                return (ReferenceEquals(p.Item1, q.Item1) && ReferenceEquals(p.Item2, q.Item2)) || (ReferenceEquals(p.Item1, q.Item2) && ReferenceEquals(p.Item2, q.Item1));
+                return (ReferenceEquals(pair.Item1, other.Item1) && ReferenceEquals(pair.Item2, other.Item2)) || (ReferenceEquals(pair.Item1, other.Item2) && ReferenceEquals(pair.Item2, other.Item1));
             }
-            public int GetHashCode((Collider, Collider) p) { return RuntimeHelpers.GetHashCode(p.Item1) ^ RuntimeHelpers.GetHashCode(p.Item2); }
+
+            public int GetHashCode((Collider, Collider) pair) { return RuntimeHelpers.GetHashCode(pair.Item1) ^ RuntimeHelpers.GetHashCode(pair.Item2); }
         }
 
-        static bool Live(Component c) { return c != null && c.gameObject != null && !c.gameObject.isAsset && c.gameObject.activeInHierarchy; }
-        static bool Live(Collider c) { return Live((Component)c) && c.enabled; }
-        static bool Dynamic(Rigidbody rb) { return !ReferenceEquals(rb, null) && !rb.isKinematic; }
-        static float InvMass(Rigidbody rb) { return Dynamic(rb) ? 1f / Mathf.Max(rb.mass, 1e-7f) : 0f; }
+        static bool Live(Component component) { return component != null && component.gameObject != null && !component.gameObject.isAsset && component.gameObject.activeInHierarchy; }
+        static bool Live(Collider collider) { return Live((Component)collider) && collider.enabled; }
+        static bool Dynamic(Rigidbody body) { return !ReferenceEquals(body, null) && !body.isKinematic; }
+        static float InverseMass(Rigidbody body) { return Dynamic(body) ? 1f / Mathf.Max(body.mass, 1e-7f) : 0f; }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
+
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
-            Vector3 d = direction.normalized;
-            if (d == Vector3.zero) return false;
+            Vector3 unitDirection = direction.normalized;
+            if (unitDirection == Vector3.zero)
+                return false;
             bool found = false;
             colliders.RemoveAll(c => c == null);
-            foreach (Collider c in colliders.ToArray())
+            foreach (Collider collider in colliders.ToArray())
             {
-                if (!Live(c) || (c.isTrigger && !queriesHitTriggers) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                float t; Vector3 n;
-                if (RayShape(c.WorldShape(), origin, d, out t, out n) && t <= maxDistance && (!found || t < hitInfo.distance))
+                if (!Live(collider) || (collider.isTrigger && !queriesHitTriggers) || (layerMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
+                float distance;
+                Vector3 normal;
+                if (RayShape(collider.WorldShape(), origin, unitDirection, out distance, out normal) && distance <= maxDistance && (!found || distance < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t };
+                    hitInfo = new RaycastHit { point = origin + unitDirection * distance, normal = normal, distance = distance };
                 }
             }
             return found;
         }
 
         // Ray against a shape; a ray starting inside the shape does not hit it (as in Unity).
-        static bool RayShape(Shape s, Vector3 o, Vector3 d, out float t, out Vector3 n)
+        static bool RayShape(Shape shape, Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
         {
-            t = 0f; n = Vector3.zero;
-            if (s.sphere)
+            distance = 0f;
+            normal = Vector3.zero;
+            if (shape.isSphere)
             {
-                Vector3 m = o - s.c;
-                float b = Vector3.Dot(m, d), cc = m.sqrMagnitude - s.r * s.r;
-                if (cc <= 0f || b > 0f) return false;
-                float disc = b * b - cc;
-                if (disc < 0f) return false;
-                t = -b - (float)Math.Sqrt(disc);
-                n = (o + d * t - s.c).normalized;
+                Vector3 fromCenter = origin - shape.center;
+                float along = Vector3.Dot(fromCenter, direction);
+                float outside = fromCenter.sqrMagnitude - shape.radius * shape.radius;
+                if (outside <= 0f || along > 0f)
+                    return false;
+                float discriminant = along * along - outside;
+                if (discriminant < 0f)
+                    return false;
+                distance = -along - (float)Math.Sqrt(discriminant);
+                normal = (origin + direction * distance - shape.center).normalized;
                 return true;
             }
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            int axis = -1; float sign = 0f;
+            // Slabs: the ray enters the box where it has entered all three and leaves where it leaves one.
+            float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
+            int enterAxis = -1;
+            float enterSign = 0f;
             bool inside = true;
             for (int i = 0; i < 3; i++)
             {
-                float lo = Vector3.Dot(o - s.c, s.u[i]), ld = Vector3.Dot(d, s.u[i]);
-                if (Math.Abs(lo) > s.e[i]) inside = false;
-                if (Math.Abs(ld) < 1e-9f) { if (Math.Abs(lo) > s.e[i]) return false; continue; }
-                float t1 = (-s.e[i] - lo) / ld, t2 = (s.e[i] - lo) / ld;
-                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = ld > 0 ? -1f : 1f; }
-                if (t2 < tmax) tmax = t2;
-                if (tmin > tmax) return false;
+                float localOrigin = Vector3.Dot(origin - shape.center, shape.axes[i]);
+                float localDirection = Vector3.Dot(direction, shape.axes[i]);
+                if (Math.Abs(localOrigin) > shape.extents[i])
+                    inside = false;
+                if (Math.Abs(localDirection) < 1e-9f)
+                {
+                    if (Math.Abs(localOrigin) > shape.extents[i])
+                        return false;
+                    continue;
+                }
+                float near = (-shape.extents[i] - localOrigin) / localDirection;
+                float far = (shape.extents[i] - localOrigin) / localDirection;
+                if (near > far)
+                {
+                    float swap = near;
+                    near = far;
+                    far = swap;
+                }
+                if (near > enter)
+                {
+                    enter = near;
+                    enterAxis = i;
+                    enterSign = localDirection > 0 ? -1f : 1f;
+                }
+                if (far < leave)
+                    leave = far;
+                if (enter > leave)
+                    return false;
             }
-            if (inside || axis < 0 || tmin < 0f) return false;
-            t = tmin; n = s.u[axis] * sign;
+            if (inside || enterAxis < 0 || enter < 0f)
+                return false;
+            distance = enter;
+            normal = shape.axes[enterAxis] * enterSign;
             return true;
         }
 
         // Signed separation of two shapes (negative = overlap), normal from a to b and a contact point.
-        static float Separation(Shape a, Shape b, out Vector3 n, out Vector3 p)
+        static float Separation(Shape a, Shape b, out Vector3 normal, out Vector3 point)
         {
-            float sep;
-            if (a.sphere && b.sphere)
+            float separation;
+            if (a.isSphere && b.isSphere)
             {
-                Vector3 d = b.c - a.c; float len = d.magnitude;
-                n = len > 1e-6f ? d / len : Vector3.up;
-                sep = len - a.r - b.r;
+                Vector3 between = b.center - a.center;
+                float length = between.magnitude;
+                normal = length > 1e-6f ? between / length : Vector3.up;
+                separation = length - a.radius - b.radius;
             }
-            else if (a.sphere || b.sphere)
+            else if (a.isSphere || b.isSphere)
             {
-                Shape s = a.sphere ? a : b, box = a.sphere ? b : a;
-                Vector3 q = box.Closest(s.c), d = s.c - q; float len = d.magnitude;
-                if (len > 1e-6f) { n = d / len; sep = len - s.r; }
+                Shape sphere = a.isSphere ? a : b;
+                Shape box = a.isSphere ? b : a;
+                Vector3 onBox = box.Closest(sphere.center);
+                Vector3 fromBox = sphere.center - onBox;
+                float length = fromBox.magnitude;
+                if (length > 1e-6f)
+                {
+                    normal = fromBox / length;
+                    separation = length - sphere.radius;
+                }
                 else
                 {
-                    int best = 0; float bestPen = float.MaxValue, sg = 1f;
+                    // The sphere's centre is inside the box: out through the nearest face.
+                    int nearestAxis = 0;
+                    float nearestDepth = float.MaxValue, nearestSign = 1f;
                     for (int i = 0; i < 3; i++)
                     {
-                        float l = Vector3.Dot(s.c - box.c, box.u[i]), pen = box.e[i] - Math.Abs(l);
-                        if (pen < bestPen) { bestPen = pen; best = i; sg = l >= 0 ? 1f : -1f; }
+                        float offset = Vector3.Dot(sphere.center - box.center, box.axes[i]);
+                        float depth = box.extents[i] - Math.Abs(offset);
+                        if (depth < nearestDepth)
+                        {
+                            nearestDepth = depth;
+                            nearestAxis = i;
+                            nearestSign = offset >= 0 ? 1f : -1f;
+                        }
                     }
-                    n = box.u[best] * sg; sep = -(bestPen + s.r);
+                    normal = box.axes[nearestAxis] * nearestSign;
+                    separation = -(nearestDepth + sphere.radius);
                 }
-                if (a.sphere) n = -n;
+                if (a.isSphere)
+                    normal = -normal;
             }
             else
             {
-                sep = float.NegativeInfinity; n = Vector3.up;
-                Vector3 d = b.c - a.c;
+                // Separating axes: the 3 + 3 face axes of the boxes and the 9 cross products of those.
+                separation = float.NegativeInfinity;
+                normal = Vector3.up;
+                Vector3 between = b.center - a.center;
                 for (int k = 0; k < 15; k++)
                 {
-                    Vector3 ax = k < 3 ? a.u[k] : k < 6 ? b.u[k - 3] : Vector3.Cross(a.u[(k - 6) / 3], b.u[(k - 6) % 3]);
-                    float len = ax.magnitude;
-                    if (len < 1e-4f) continue;
-                    ax /= len;
-                    float s = Math.Abs(Vector3.Dot(d, ax)) - a.Project(ax) - b.Project(ax);
-                    if (s > sep + (k < 6 ? 0f : 1e-3f)) { sep = s; n = Vector3.Dot(d, ax) >= 0 ? ax : -ax; }
+                    Vector3 axis = k < 3 ? a.axes[k] : k < 6 ? b.axes[k - 3] : Vector3.Cross(a.axes[(k - 6) / 3], b.axes[(k - 6) % 3]);
+                    float length = axis.magnitude;
+                    if (length < 1e-4f)
+                        continue;
+                    axis /= length;
+                    float gap = Math.Abs(Vector3.Dot(between, axis)) - a.Project(axis) - b.Project(axis);
+                    if (gap > separation + (k < 6 ? 0f : 1e-3f))
+                    {
+                        separation = gap;
+                        normal = Vector3.Dot(between, axis) >= 0 ? axis : -axis;
+                    }
                 }
             }
-            Shape small = a.BoundRadius <= b.BoundRadius ? a : b, big = a.BoundRadius <= b.BoundRadius ? b : a;
-            Vector3 pg = big.Closest(small.c);
-            p = (pg + small.Closest(pg)) * 0.5f;
-            return sep;
-        }
-
-        static float Combine(float x, float y, PhysicMaterialCombine m)
-        {
-            switch (m) { case PhysicMaterialCombine.Minimum: return Math.Min(x, y); case PhysicMaterialCombine.Maximum: return Math.Max(x, y); case PhysicMaterialCombine.Multiply: return x * y; default: return (x + y) * 0.5f; }
-        }
-        static PhysicMaterialCombine Mode(PhysicMaterialCombine x, PhysicMaterialCombine y)
-        {
-            int r(PhysicMaterialCombine m) { return m == PhysicMaterialCombine.Average ? 0 : m == PhysicMaterialCombine.Minimum ? 1 : m == PhysicMaterialCombine.Multiply ? 2 : 3; }
-            return r(x) >= r(y) ? x : y;
+            Shape small = a.BoundRadius <= b.BoundRadius ? a : b;
+            Shape big = a.BoundRadius <= b.BoundRadius ? b : a;
+            Vector3 onBig = big.Closest(small.center);
+            point = (onBig + small.Closest(onBig)) * 0.5f;
+            return separation;
         }
 
         public static void Simulate(float step)
         {
-            if (step <= 0f) return;
+            if (step <= 0f)
+                return;
             colliders.RemoveAll(c => c == null);
             bodies.RemoveAll(b => b == null);
-            List<Collider> act = new List<Collider>();
-            foreach (Collider c in colliders) if (Live(c)) act.Add(c);
+            List<Collider> active = new List<Collider>();
+            foreach (Collider collider in colliders)
+                if (Live(collider))
+                    active.Add(collider);
             List<Rigidbody> live = new List<Rigidbody>();
-            foreach (Rigidbody rb in bodies) if (Live(rb)) { live.Add(rb); rb._hasExt = false; }
-
-            // Body extents (for inertia) from its solid colliders, in the body's frame.
-            foreach (Collider c in act)
+            foreach (Rigidbody body in bodies)
             {
-                c._rb = c.attachedRigidbody;
-                if (c._rb == null || c.isTrigger) continue;
-                Shape s = c.WorldShape();
-                Transform bt = c._rb.transform;
-                Quaternion inv = Quaternion.Inverse(bt.rotation);
-                Vector3 lc = inv * (s.c - bt.position), ext = Vector3.zero;
-                for (int k = 0; k < 3; k++)
+                if (Live(body))
                 {
-                    Vector3 bk = Vector3.zero; bk[k] = 1f;
-                    ext[k] = s.Project(bt.rotation * bk);
+                    live.Add(body);
+                    body._hasBounds = false;
                 }
-                Rigidbody b = c._rb;
-                if (!b._hasExt) { b._min = lc - ext; b._max = lc + ext; b._hasExt = true; }
-                else { b._min = Vector3.Min(b._min, lc - ext); b._max = Vector3.Max(b._max, lc + ext); }
             }
 
-            foreach (Rigidbody rb in live) rb.Step(step);
-            foreach (Collider c in act) c._s = c.WorldShape();
+            // Body extents (for inertia) from its solid colliders, in the body's frame.
+            foreach (Collider collider in active)
+            {
+                collider._body = collider.attachedRigidbody;
+                if (collider._body == null || collider.isTrigger)
+                    continue;
+                Shape shape = collider.WorldShape();
+                Transform bodyTransform = collider._body.transform;
+                Quaternion toBody = Quaternion.Inverse(bodyTransform.rotation);
+                Vector3 localCenter = toBody * (shape.center - bodyTransform.position);
+                Vector3 extent = Vector3.zero;
+                for (int k = 0; k < 3; k++)
+                {
+                    Vector3 bodyAxis = Vector3.zero;
+                    bodyAxis[k] = 1f;
+                    extent[k] = shape.Project(bodyTransform.rotation * bodyAxis);
+                }
+                Rigidbody body = collider._body;
+                if (!body._hasBounds)
+                {
+                    body._boundsMin = localCenter - extent;
+                    body._boundsMax = localCenter + extent;
+                    body._hasBounds = true;
+                }
+                else
+                {
+                    body._boundsMin = Vector3.Min(body._boundsMin, localCenter - extent);
+                    body._boundsMax = Vector3.Max(body._boundsMax, localCenter + extent);
+                }
+            }
+
+            foreach (Rigidbody body in live)
+                body.Step(step);
+            foreach (Collider collider in active)
+                collider._shape = collider.WorldShape();
 
             var now = new HashSet<(Collider, Collider)>(new PairComparer());
             var events = new List<(Collider, object)>();
-            for (int i = 0; i < act.Count; i++)
+            for (int i = 0; i < active.Count; i++)
             {
-                Collider a = act[i];
-                for (int j = i + 1; j < act.Count; j++)
+                Collider a = active[i];
+                for (int j = i + 1; j < active.Count; j++)
                 {
-                    Collider b = act[j];
-                    Rigidbody ra = a._rb, rbb = b._rb;
-                    if (ReferenceEquals(ra, rbb)) continue;
+                    Collider b = active[j];
+                    Rigidbody bodyA = a._body, bodyB = b._body;
+                    if (ReferenceEquals(bodyA, bodyB))
+                        continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && !Dynamic(ra) && !Dynamic(rbb)) continue;
-                    if ((a._s.c - b._s.c).magnitude > a._s.BoundRadius + b._s.BoundRadius + ContactOffset) continue;
-                    Vector3 n, p;
-                    float sep = Separation(a._s, b._s, out n, out p);
-                    if (sep > (trigger ? 0f : ContactOffset)) continue;
+                    if (!trigger && !Dynamic(bodyA) && !Dynamic(bodyB))
+                        continue;
+                    if ((a._shape.center - b._shape.center).magnitude > a._shape.BoundRadius + b._shape.BoundRadius + ContactOffset)
+                        continue;
+                    Vector3 normal, point;
+                    float separation = Separation(a._shape, b._shape, out normal, out point);
+                    if (separation > (trigger ? 0f : ContactOffset))
+                        continue;
                     now.Add((a, b));
                     bool isNew = !touching.Contains((a, b));
                     if (trigger)
                     {
-                        if (isNew) { events.Add((a, b)); events.Add((b, a)); }
+                        if (isNew)
+                        {
+                            events.Add((a, b));
+                            events.Add((b, a));
+                        }
                         continue;
                     }
-                    float ia = InvMass(ra), ib = InvMass(rbb), sum = ia + ib;
-                    if (sep < 0f)
+                    float inverseMassA = InverseMass(bodyA), inverseMassB = InverseMass(bodyB), inverseMassSum = inverseMassA + inverseMassB;
+                    if (separation < 0f)
                     {
-                        if (ia > 0f) ra.transform.position -= n * (-sep * ia / sum);
-                        if (ib > 0f) rbb.transform.position += n * (-sep * ib / sum);
+                        if (inverseMassA > 0f)
+                            bodyA.transform.position -= normal * (-separation * inverseMassA / inverseMassSum);
+                        if (inverseMassB > 0f)
+                            bodyB.transform.position += normal * (-separation * inverseMassB / inverseMassSum);
                     }
-                    Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rbb != null ? rbb.velocity : Vector3.zero;
-                    Vector3 rel = vb - va, imp = Vector3.zero;
-                    float vn = Vector3.Dot(rel, n);
-                    if (vn < 0f)
+                    Vector3 velocityA = bodyA != null ? bodyA.velocity : Vector3.zero;
+                    Vector3 velocityB = bodyB != null ? bodyB.velocity : Vector3.zero;
+                    Vector3 relativeVelocity = velocityB - velocityA, impulse = Vector3.zero;
+                    float normalSpeed = Vector3.Dot(relativeVelocity, normal);
+                    if (normalSpeed < 0f)
                     {
-                        PhysicMaterial ma = a.material, mb = b.material;
-                        float e = Combine(ma != null ? ma.bounciness : 0f, mb != null ? mb.bounciness : 0f, Mode(ma != null ? ma.bounceCombine : 0, mb != null ? mb.bounceCombine : 0));
-                        float mu = Combine(ma != null ? ma.dynamicFriction : 0.6f, mb != null ? mb.dynamicFriction : 0.6f, Mode(ma != null ? ma.frictionCombine : 0, mb != null ? mb.frictionCombine : 0));
-                        float jn = -(1f + e) * vn / sum;
-                        Vector3 vt = rel - n * vn;
-                        float jt = Math.Min(vt.magnitude / sum, mu * jn);
-                        imp = n * jn - vt.normalized * jt;
-                        if (ia > 0f) ra.velocity -= imp * ia;
-                        if (ib > 0f) rbb.velocity += imp * ib;
+                        // No bounce; the friction is the average of the two materials' dynamic friction.
+                        float frictionA = a.material != null ? a.material.dynamicFriction : 0.6f;
+                        float frictionB = b.material != null ? b.material.dynamicFriction : 0.6f;
+                        float friction = (frictionA + frictionB) * 0.5f;
+                        float normalImpulse = -normalSpeed / inverseMassSum;
+                        Vector3 tangentVelocity = relativeVelocity - normal * normalSpeed;
+                        float frictionImpulse = Math.Min(tangentVelocity.magnitude / inverseMassSum, friction * normalImpulse);
+                        impulse = normal * normalImpulse - tangentVelocity.normalized * frictionImpulse;
+                        if (inverseMassA > 0f)
+                            bodyA.velocity -= impulse * inverseMassA;
+                        if (inverseMassB > 0f)
+                            bodyB.velocity += impulse * inverseMassB;
                     }
                     // As PhysX, penetration is also recovered with a separating velocity, so a body resting on another keeps a small one.
-                    if (sep < 0f)
+                    if (separation < 0f)
                     {
-                        float vs = Math.Min(-sep / step * 0.2f, 10f);
-                        if (ia > 0f) ra.velocity -= n * (vs * ia / sum);
-                        if (ib > 0f) rbb.velocity += n * (vs * ib / sum);
+                        float separatingSpeed = Math.Min(-separation / step * 0.2f, 10f);
+                        if (inverseMassA > 0f)
+                            bodyA.velocity -= normal * (separatingSpeed * inverseMassA / inverseMassSum);
+                        if (inverseMassB > 0f)
+                            bodyB.velocity += normal * (separatingSpeed * inverseMassB / inverseMassSum);
                     }
                     if (isNew)
                     {
-                        events.Add((a, new Collision { collider = b, impulse = -imp, relativeVelocity = rel,
-                            contacts = new[] { new ContactPoint { point = p, normal = -n, thisCollider = a } } }));
-                        events.Add((b, new Collision { collider = a, impulse = imp, relativeVelocity = -rel,
-                            contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = b } } }));
+                        events.Add((a, new Collision { collider = b, impulse = -impulse, relativeVelocity = relativeVelocity,
+                            contacts = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = a } } }));
+                        events.Add((b, new Collision { collider = a, impulse = impulse, relativeVelocity = -relativeVelocity,
+                            contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = b } } }));
                     }
                 }
             }
             touching = now;
 
             // Messages go to the collider's object and to its rigidbody's object when that is another one.
-            foreach (var ev in events)
+            foreach (var (self, info) in events)
             {
-                Collider self = ev.Item1;
-                string msg = ev.Item2 is Collision ? "OnCollisionEnter" : "OnTriggerEnter";
+                string message = info is Collision ? "OnCollisionEnter" : "OnTriggerEnter";
                 GameObject own = Live(self) ? self.gameObject : null;
-                if (own != null) own.SendMessage(msg, ev.Item2, SendMessageOptions.DontRequireReceiver);
-                Rigidbody rb = self._rb;
-                if (rb != null && Live(rb) && !ReferenceEquals(rb.gameObject, own)) rb.gameObject.SendMessage(msg, ev.Item2, SendMessageOptions.DontRequireReceiver);
+                if (own != null)
+                    own.SendMessage(message, info, SendMessageOptions.DontRequireReceiver);
+                Rigidbody body = self._body;
+                if (body != null && Live(body) && !ReferenceEquals(body.gameObject, own))
+                    body.gameObject.SendMessage(message, info, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
