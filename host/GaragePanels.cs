@@ -53,7 +53,7 @@ namespace Host
 			Build.Button(items, id, bank, "itemClick", item);
 			Build.Picture(t, "Icon");
 			Build.Label(t, "AmountLabel");
-			Build.Label(t, "Label");
+			Build.Label(t, "Label/Label");
 			return item;
 		}
 

@@ -22,7 +22,7 @@ public class CarManager
             return;
         }
 
-        CarSlot[] carsSlotsTable = new CarSlot[carsBase.carsSlots.Count];
+        CarSlot[] carsSlotsTable = new CarSlot[Enum.GetValues(typeof(EnumCar)).Length];
         foreach (EnumCar car in Enum.GetValues(typeof(EnumCar)))
         {
             foreach (CarSlot h in carsBase.carsSlots)
@@ -34,7 +34,7 @@ public class CarManager
             }
         }
 
-        data = carsSlotsTable.ToList();
+        data = carsSlotsTable.Where(h => h != null).ToList();
     }
 
     public void LoadCarsBase()
@@ -46,6 +46,8 @@ public class CarManager
     public void LoadPlayerCars()
     {        
         LoadCars(GlobalSettings.File_save, out playerCarsSlots);
+        if (playerCarsSlots == null)
+            playerCarsSlots = new List<CarSlot>();
         Console.trace("LoadPlayerCars: " + playerCarsSlots.Count);
     }
 
@@ -100,6 +102,8 @@ public class CarManager
 
         foreach (CarSlotSaver basCar in list)
         {
+            if (FindCarSlotByCarName(basCar.name) == null)
+                continue;
             CarSlot tmpCarSlot = new CarSlot();
             tmpCarSlot.Clone(FindCarSlotByCarName(basCar.name));
             tmpCarSlot.bought = true;
@@ -393,6 +397,7 @@ public class CarManager
         carSlot.initialHandling = tmpCarSlot.initialHandling;
         carSlot.initialAcceleration = tmpCarSlot.initialAcceleration;
         carSlot.initialSpeed = tmpCarSlot.initialSpeed;
+        carSlot.initialRobustness = tmpCarSlot.initialRobustness;
         carSlot.curHandlingUpgardePoint = (int)(tmpCarSlot.handlingUpgrades.Count * upgradeLvl01);
         carSlot.curAccelerationUpgardePoint = (int)(tmpCarSlot.accelerationUpgrades.Count * upgradeLvl01);
         carSlot.curSpeedUpgradePoint = (int)(tmpCarSlot.speedUpgrades.Count * upgradeLvl01);

@@ -151,6 +151,8 @@ public class CompaingControl
         {
             GetCurCompaing().curCup++;
             GetCurCompaing().cups[GetCurCompaing().curCup].isLocked = false;
+            GetCurCompaing().curTrack = 0;
+            GetCurCup().tracks[0].isLocked = false;
             Debug.Log("UnlockNextCup " + GetCurCompaing().cups[GetCurCompaing().curCup].name);
         }
         else

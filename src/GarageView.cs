@@ -67,6 +67,11 @@ public class GarageView : MonoBehaviour
 		Player.OnAdjMoney += UpdateMoney;
 	}
 
+	void OnDestroy()
+	{
+		Player.OnAdjMoney -= UpdateMoney;
+	}
+
 	void PrevCar()
 	{
 		if ( !ShowroomMenu.invalidateEvent() )
@@ -262,7 +267,7 @@ public class GarageView : MonoBehaviour
 			Player.AdjMoney(-price, price<0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Acceleration, garage.garageSlot);
 
-			if( garage.garageSlot.price < 0 )
+			if( price < 0 )
 				AnalyticsDecorator.instance.sinkBeads( "Upgrade", price, "Acceleration" );
 			else
 				AnalyticsDecorator.instance.sinkCoins( "Upgrade", price, "Acceleration" );
@@ -282,7 +287,7 @@ public class GarageView : MonoBehaviour
 			Player.AdjMoney(-price, price<0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Handling, garage.garageSlot);
 
-			if( garage.garageSlot.price < 0 )
+			if( price < 0 )
 				AnalyticsDecorator.instance.sinkBeads( "Upgrade", price, "Handling" );
 			else
 				AnalyticsDecorator.instance.sinkCoins( "Upgrade", price, "Handling" );
@@ -302,7 +307,7 @@ public class GarageView : MonoBehaviour
 			Player.AdjMoney(-price, price<0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Speed, garage.garageSlot);
 
-			if( garage.garageSlot.price < 0 )
+			if( price < 0 )
 				AnalyticsDecorator.instance.sinkBeads( "Upgrade", price, "Speed" );
 			else
 				AnalyticsDecorator.instance.sinkCoins( "Upgrade", price, "Speed" );
@@ -322,7 +327,7 @@ public class GarageView : MonoBehaviour
 			Player.AdjMoney( -price, price<0 );
             CarManager.Instance.AddUpgrade(CarUpgradeType.Robustness, garage.garageSlot);
 
-			if( garage.garageSlot.price < 0 )
+			if( price < 0 )
 				AnalyticsDecorator.instance.sinkBeads( "Upgrade", price, "Robustness" );
 			else
 				AnalyticsDecorator.instance.sinkCoins( "Upgrade", price, "Robustness" );

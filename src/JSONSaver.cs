@@ -74,6 +74,6 @@ public static class JSONSaver {
         finally
         {
         }
-        return textAsset.text;
+        return textAsset != null ? textAsset.text : null;
     }
 }

@@ -46,6 +46,7 @@ public class Compaing
         compaing.image = image;
         compaing.description = description;
         compaing.curCup = curCup;
+        compaing.curTrack = curTrack;
         compaing.cups = new Cup[cups.Length];
         for (int i = 0; i < cups.Length; i++)
         {

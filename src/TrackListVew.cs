@@ -105,7 +105,7 @@ public class TrackListVew : galveLix.Panel {
 			ScreenOverlay.instance.fadeIn(0.35f, 0, true);
 
 			ShareData.loadedTrack = e.track;
-			ShareData.curSeason = CompaingControl.Instance.GetCupByNum(0, curCup);
+			ShareData.curSeason = CompaingControl.Instance.GetCupByNum(GameSaver.GameSave.progressCompaing, curCup);
 			Debug.Log("ShareData.loadedTrack = " + e.track.name);
 			SoundPlayer.instance.play ("ButtonClick");
             AnalyticsDecorator.instance.completeShowroom();

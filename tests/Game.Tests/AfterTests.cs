@@ -188,6 +188,15 @@ namespace Game.Tests
 			return null;
 		}
 
+		/// <summary>The campaign moved on past the first cup's last track: the current track after it.</summary>
+		public static string PastTheLastTrack()
+		{
+			CompaingControl.Instance.SetCurentTrack(3);
+			CompaingControl.Instance.UnlockNextTrack();
+			Track track = CompaingControl.Instance.GetCurTrack();
+			return track.name + " locked " + track.isLocked;
+		}
+
 		[Fact]
 		public void AfterARaceOfAWonCupTheSeasonRewardIsReceivedAndTheNextCupOpens()
 		{
@@ -206,6 +215,8 @@ namespace Game.Tests
 			Assert.Contains("scene: Garage", output);
 			Assert.Matches("CoinsButton/Text: 5\\d\\d", output);
 			Assert.Contains("CupName: Derby Cup", output);
+
+			Assert.Equal("05-derby_ring locked False", Fresh.Call(Fresh.NewDataFolder(), typeof(AfterTests), nameof(PastTheLastTrack)));
 		}
 	}
 }

@@ -100,7 +100,8 @@ namespace Game.Tests
 		public static string Damage()
 		{
 			Transform snowman = null;
-			return Play("03-country_road", "wait 3", Do(() => { Watch(); Hold(); Put("P 40 -40"); P.Hit(P.transform.position, Vector3.up * 25f); }), "frames 5", Do(Report),
+			return Play("03-country_road", "wait 3", Do(() => { Watch(); Say("A robustness " + cars["A"].carslot.curRobustness.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)); }),
+				Do(() => { Hold(); Put("P 40 -40"); P.Hit(P.transform.position, Vector3.up * 25f); }), "frames 5", Do(Report),
 				Do(() => P.Hit(P.transform.position, Vector3.up * 25f)), "wait 3.5", Do(() => Put("A 43 14")), "wait 16", "tree GrandPrix/Level/Features/RocketLauncher/Support/Launcher",
 				Do(() => { Put("P 37 44"); Hold(false); snowman = Host.Program.Find("GrandPrix/Level/Features/Snowman").transform; }), "wait 1.5",
 				Do(() => { Say("grip " + P.curSurfaceTraction + ", snowman broken " + snowman.Find("Broken").gameObject.activeSelf); snowman.gameObject.SetActive(false); snowman.gameObject.SetActive(true); }),
@@ -114,6 +115,8 @@ namespace Game.Tests
 		public void HitsWreckAndRebuildVehiclesAndObstacles()
 		{
 			string output = Run(nameof(Damage));
+			// Rival A, a tractor one upgrade up: its base robustness 0.40 and one step of 0.05.
+			Assert.Contains("# A robustness 0.45", output);
 			Assert.Matches("# P hit\\n(.|\\n)*# P 2./36", output);
 			Assert.Matches("# P exploded(.|\\n)*# P rebuilt\\n.*restore\\(\\): FormulaOne\\(Clone\\) : 0/36, restoreCount = 36", output);
 			Assert.Contains("# A slowed", output);

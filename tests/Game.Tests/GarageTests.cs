@@ -60,6 +60,18 @@ namespace Game.Tests
 			Assert.Contains("CoinsButton/Text: 500", second);
 		}
 
+		/// <summary>The Garage opened again on a vehicle table without the Bug Car: Next goes on from the Formula One.</summary>
+		public static string BrowseWithoutOne()
+		{
+			Action shorter = () =>
+			{
+				CarsBase table = JsonUtility.FromJson<CarsBase>(Resources.Load<TextAsset>("cars").text);
+				table.carsSlots.RemoveAll(c => c.name == "BugCar");
+				Engine.AddAsset("cars", new TextAsset(System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(table))));
+			};
+			return Scripts.Run("Garage", "wait 1", shorter, "console load Garage", "wait 1", "click " + Page + "NextButton", "wait 0.3", "text " + Page + "CarName", "quit");
+		}
+
 		[Fact]
 		public void BrowsingShowsEachVehicleAndADragSpinsThePlatform()
 		{
@@ -70,6 +82,8 @@ namespace Game.Tests
 			Assert.Matches("probe: weight (\\S+) of \\1, speed bar 0.20 0.05 0.05 0.05 0.05 0.05 0.55, platform 205", output);
 			Assert.Contains("CarName: Formula One", output);
 			Assert.Matches("probe: weight (\\S+) of \\1, [^\n]*, platform (?!205\n)", output.Substring(output.LastIndexOf("probe")));
+
+			Assert.Contains("CarName: Handcart", Fresh.Call(Fresh.NewDataFolder(), typeof(GarageTests), nameof(BrowseWithoutOne)));
 		}
 
 		[Fact]

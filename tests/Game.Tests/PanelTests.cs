@@ -23,6 +23,7 @@ namespace Game.Tests
 				+ "click " + P + "CoinsBankInsufficientFundsPanel/Content/OkButton\ntext " + P + "TopBar/CarName\nconsole beads 30\nwait 1\n"
 				+ "click " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Items/CoinPack_2\ntext " + P + "CoinsBankConfirmationPanel/Content\n"
 				+ "click " + P + "CoinsBankConfirmationPanel/Content/OkButton\ntext " + P + "CoinsBankGratitudePanel/Content/PurchaseText\nwait 5\ntext " + P + "TopBar");
+			Assert.Contains("BeadsBankPanel/Items/BeadPack_2/Label/Label: $0.99", output);
 			Assert.Contains("[Purchasing] purchase BeadPack_2: unpaid", output);
 			Assert.Contains("Purchase fails.", output);
 			Assert.Contains("CarName: Not enough beads", output);
@@ -49,6 +50,15 @@ namespace Game.Tests
 			Assert.Contains("WarningText: During Beta you cannot make more than one test in-app", output);
 		}
 
+		/// <summary>Returns null: the host's output, then the sound snapshot. The ad is shown elsewhere while the ads button's delay runs.</summary>
+		public static string AdGoneDuringTheDelay()
+		{
+			Scripts.Run("Garage", "run AdMobRewardedTest\nclick " + P + "TopBar/CoinsButton\nclick " + P + "CoinsBankPanel/Content/AdsButton",
+				(Action)(() => AdMobDecorator.instance.showRewarded()), "wait 1\nquit");
+			System.Console.WriteLine("snapshot " + UnityEngine.Audio.AudioMixerSnapshot.current.name);
+			return null;
+		}
+
 		[Fact]
 		public void ARewardedAdGivesFreeCoinsOnceTheAdIsRequested()
 		{
@@ -57,6 +67,9 @@ namespace Game.Tests
 			Assert.Contains("Watch a video and get 30 coins", output);
 			Assert.Contains("Get Free Coins!", output);
 			Assert.Contains("You got 30 coins\nCoins: 30", output);
+
+			// The ad gone by the time the button's delay ends: the sound comes back.
+			Assert.EndsWith("snapshot SoundAndMusic\n", Fresh.Call(Fresh.NewDataFolder(), typeof(PanelTests), nameof(AdGoneDuringTheDelay)));
 		}
 
 		[Fact]

@@ -363,7 +363,7 @@ namespace galveLix
         {
             set
             {
-                UnityEngine.UI.Text label = transform.Find("Label").GetComponent<UnityEngine.UI.Text>();
+                UnityEngine.UI.Text label = transform.Find("Label/Label").GetComponent<UnityEngine.UI.Text>();
                 label.text = value;
             }
         }
@@ -609,6 +609,11 @@ namespace galveLix
                 // Subscribes before showing so the completion event reaches this panel.
                 AdMobDecorator.instance.onCompleteEvent += onAdsComplete;
                 AdMobDecorator.instance.showRewarded();
+            }
+            else
+            {
+                Environment environment = Level.instance.environment;
+                environment.applySettings();
             }
         }
 
