@@ -168,7 +168,7 @@ public class AI : MonoBehaviour
 
         if ( !isPlayer)
         {
-            _helpTimer += Time.deltaTime;
+            _helpTimer += Time.deltaTime * 2; // Update drives the car every other frame
             car.SetMoveVector(NavigateTowardsWaypoint());
             if(_helpTimer >= _helpTime)
             {

@@ -330,7 +330,7 @@ public class Car : ObstacleRigid
             if( Mathf.Abs(_lastVelocity.x) > Mathf.Abs(_lastVelocity.z * curSkidmarksMinVelocity) )
             {
                 skidTraction = Mathf.Clamp( Mathf.Abs(traction - Mathf.Abs(_lastVelocity.x)) / traction, 0.25f, 1);
-				if(surface.skidmarksColor.a > 0.01f && _globalSkidmarks != null)
+				if(surface != null && surface.skidmarksColor.a > 0.01f && _globalSkidmarks != null)
 				{
 					if( (_lastSkidMarkPosition - _skidmarkTransform.position).magnitude >= 1.2f )
 					{
@@ -556,7 +556,8 @@ public class Car : ObstacleRigid
             active = false;
             isDestroyed = true;
             _slowDown = 1.0f; // fix freezing...
-            curSurfaceTraction = surface.traction;
+            if (surface != null)
+                curSurfaceTraction = surface.traction;
 
             // check discharge boosted object
             if (_boosterAction is ElectricRayAction && _boosterAction.isActivated)
@@ -637,7 +638,7 @@ public class Car : ObstacleRigid
 
     public float GetSpeed01()
     {
-        return Mathf.Clamp((1.0f - ((_curMaxSpeed - _curSpeedClamped) / _curMaxSpeed)), 0.0f, 1.0f);
+        return _curMaxSpeed > 0f ? Mathf.Clamp((1.0f - ((_curMaxSpeed - _curSpeedClamped) / _curMaxSpeed)), 0.0f, 1.0f) : 0f;
     }
 
     public void CheckGround()

@@ -149,7 +149,10 @@ public class ControlController : MonoBehaviour {
 	}
 
 	public void SetCar(Car car) {
+		this.car.OnBoosterAction -= OnBoosterAction;
 		this.car = car;
+		if (ShareData.loadedTrack.name != "01-tutorial" && ShareData.loadedTrack.name != "02-summer_days")
+			this.car.OnBoosterAction += OnBoosterAction;
 		curControl.car = car;
 		curControl.Init ();
 	}

@@ -72,9 +72,12 @@ public class GraphPath : MonoBehaviour {
     /// Поиск пути обходом графа сегментов в глубину
     /// </summary>
     private List<Waypoint> FindPath(Waypoint fromWaypoint = null, Waypoint toWaypoint = null, bool rand = false, bool basePath = false) {
-        // если сегмент только один, то выдаём все точки круга
+        // если сегмент только один, то выдаём точки круга от fromWaypoint до toWaypoint (без неё) или до конца круга
         if (segments.Count == 1) {
-            return new List<Waypoint>(_waypoints);
+            List<Waypoint> lap = new List<Waypoint>(_waypoints);
+            int fromIndex = lap.IndexOf(fromWaypoint);
+            int toIndex = lap.IndexOf(toWaypoint);
+            return lap.GetRange(fromIndex, (toIndex > 0 ? toIndex : lap.Count) - fromIndex);
         }
         
         // Начальный и конечный сегменты
@@ -281,7 +284,7 @@ public class GraphPath : MonoBehaviour {
         forkList.Add(startFromWaypoint);
         
         foreach (var waypoint in waypoints) {
-            if (waypoint.NextWaypoints.Count > 1 || waypoint.PrevWaypoints.Count > 1) {
+            if (waypoint != startFromWaypoint && (waypoint.NextWaypoints.Count > 1 || waypoint.PrevWaypoints.Count > 1)) {
                 forkList.Add(waypoint);
             }
         }

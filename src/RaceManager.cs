@@ -357,11 +357,11 @@ public class RaceManager : MonoBehaviour
 
         Console.warning("END RACE: " + player.finishPosition);
 
-        if (player.finishPosition > 3)
+        if (ShareData.curSeason != null && player.finishPosition > 3)
         {
             AnalyticsDecorator.instance.failRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
         }
-        else
+        else if (ShareData.curSeason != null)
         {
             AnalyticsDecorator.instance.completeRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
         }
@@ -417,8 +417,11 @@ public class RaceManager : MonoBehaviour
 			if (SeasonFinish != null)
 				SeasonFinish(GameSaver.GameSave.progressCup);
 				
-			ShareData.curSeason.isWin = true;
-			GameSaver.SaveSeason(ShareData.curSeason);
+			if (ShareData.curSeason != null)
+			{
+				ShareData.curSeason.isWin = true;
+				GameSaver.SaveSeason(ShareData.curSeason);
+			}
 		}
 
 		GameSaver.SaveGame();

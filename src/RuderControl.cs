@@ -115,7 +115,7 @@ public class RuderControl : Control {
 		_rudder.rotation = Quaternion.Euler(new Vector3(0, 0, -_angle360));
 	}
 
-	public virtual void ShowControls(bool val) {
+	public override void ShowControls(bool val) {
 		base.ShowControls(val);
 
 		_rudder.gameObject.SetActive(val);

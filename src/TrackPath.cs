@@ -30,7 +30,7 @@ public class TrackPath {
 	}
 	
 	private int GetNearWaypoint(Vector3 point){
-		float minRange = 0; int waypointsCounter = 0; int retWaypoint = 0;
+		float minRange = 0; int waypointsCounter = -1; int retWaypoint = 0;
 		foreach(Waypoint w in waypoints){
 			waypointsCounter ++;
 			float curRange = (point - w.GetPosition()).magnitude;
@@ -85,7 +85,7 @@ public class TrackPath {
 	public float DistanceToStart(int waypointNum){
 		Vector3 tempPosition = Vector3.zero;
 		float distance = 0;
-		for(int i = waypointNum; i >0; i--){
+		for(int i = waypointNum; i >= 0; i--){
 			if(tempPosition != Vector3.zero){
 				distance += Vector3.Distance(tempPosition, waypoints[i].GetPosition());
 			}

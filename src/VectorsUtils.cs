@@ -116,7 +116,7 @@ public static class VectorsUtils
         }
     }
 
-    public static void RotateX(this Vector3 v, float angle)
+    public static void RotateX(this ref Vector3 v, float angle)
     {
         float sinus = Mathf.Sin(angle);
         float cosinus = Mathf.Cos(angle);
@@ -127,7 +127,7 @@ public static class VectorsUtils
         v.z = (cosinus * tz) + (sinus * ty);
     }
 
-    public static void RotateY(this Vector3 v, float angle)
+    public static void RotateY(this ref Vector3 v, float angle)
     {
         float sinus = Mathf.Sin(angle);
         float cosinus = Mathf.Cos(angle);
@@ -138,7 +138,7 @@ public static class VectorsUtils
         v.z = (cosinus * tz) - (sinus * tx);
     }
 
-    public static void RotateZ(this Vector3 v, float angle)
+    public static void RotateZ(this ref Vector3 v, float angle)
     {
         float sinus = Mathf.Sin(angle);
         float cosinus = Mathf.Cos(angle);

@@ -25,6 +25,18 @@ namespace Game.Tests
 				if (scheme.gameObject.activeSelf) System.Console.WriteLine("  " + scheme.name);
 		}
 
+		/// <summary>Hides the controls as the finish does and prints the widgets of the player's scheme still shown.</summary>
+		private static void Hide()
+		{
+			Transform controls = Host.Program.Find("ControlController").transform;
+			controls.GetComponent<ControlController>().ShowControls(false);
+			var shown = new List<string>();
+			foreach (Transform scheme in controls)
+				if (scheme.gameObject.activeSelf)
+					foreach (Transform widget in scheme) if (widget.gameObject.activeSelf) shown.Add(widget.name);
+			System.Console.WriteLine("still shown: [" + string.Join(" ", shown) + "]");
+		}
+
 		public static string TrackList()
 		{
 			return Scripts.Run("Garage", Scripts.ToTracks, "tree " + Tiles + "\ntext " + P + "TracksPage/CupName\nclick " + P + "TracksPage/NextButton\nwait 0.5\n"
@@ -72,7 +84,7 @@ namespace Game.Tests
 					SettingManager.data.control = (SettingData.ControlType)Enum.Parse(typeof(SettingData.ControlType), run[0]);
 					System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", run[1]);
 					System.Console.WriteLine("== " + run[0] + " on " + run[1]);
-					Scripts.Run(ShareData.loadedTrack.scene_name, "wait 3.2\n" + run[2], (Action)Yaw, "quit");
+					Scripts.Run(ShareData.loadedTrack.scene_name, "wait 3.2\n" + run[2], (Action)Yaw, (Action)Hide, "quit");
 				}
 			}
 			finally { System.Environment.SetEnvironmentVariable("UNITY_PLATFORM", null); }
@@ -94,6 +106,9 @@ namespace Game.Tests
 			Assert.Contains("shown:\n  Joystick\n", runs[2]);
 			Assert.Contains("shown:\n  SteeringWheel\n", runs[3]);
 			Assert.Contains("shown:\n  Touch\n", runs[4]);
+			// On the first track the action button is hidden: the finish hides the rest.
+			foreach (string run in new[] { runs[1], runs[2], runs[3] })
+				Assert.Contains("still shown: []", run);
 		}
 
 		// ---- driving ---------------------------------------------------------------------------------
