@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using branoren;
 
 namespace galveLix
@@ -59,7 +60,7 @@ namespace galveLix
                     _actionProbabilityList.Add(kvp.Key);
                 }
             }
-            _actionProbabilityList.Sort((x,y) => UnityEngine.Random.Range(-1, 2));
+            _actionProbabilityList = _actionProbabilityList.OrderBy(x => UnityEngine.Random.value).ToList();
         }
 
         public static string getBoosterAction()

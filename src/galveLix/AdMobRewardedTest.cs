@@ -10,11 +10,11 @@ namespace galveLix {
 		}
 		
 		private void adsStartInvoker() {
-			Console.trace("AdMobRewardedTest::adsStartInvoker(): " + AdMobDecorator.instance.isInterstitialAvailable);
-			if(AdMobDecorator.instance.isInterstitialAvailable) {
+			Console.trace("AdMobRewardedTest::adsStartInvoker(): " + AdMobDecorator.instance.isRewardedAvailable);
+			if(AdMobDecorator.instance.isRewardedAvailable) {
 				AnalyticsDecorator.instance.adsCoins();
 				AdMobDecorator.instance.onCompleteEvent += onAdsComplete;
-				AdMobDecorator.instance.showInterstitial();
+				AdMobDecorator.instance.showRewarded();
 			}
 		}
 		

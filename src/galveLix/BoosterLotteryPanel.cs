@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using branoren;
 
@@ -47,10 +48,7 @@ namespace galveLix
             }
 
             // Перетасовываем
-            _actionProbabilityList.Sort((x, y) =>
-            {
-                return UnityEngine.Random.Range(-1, 2);
-            });
+            _actionProbabilityList = _actionProbabilityList.OrderBy(x => UnityEngine.Random.value).ToList();
         }
         
         private Sprite getActionSpriteByName(string name)
@@ -92,6 +90,10 @@ namespace galveLix
         {
             base.open();
             calculateProbabilities();
+            foreach (Transform child in _itemsTransform)
+            {
+                if (child != _itemRendererPrefab) Destroy(child.gameObject);
+            }
 
             (Level.instance as Showroom).showroomMenu.topBar.title =
                 branoren.LocaleManager.getString("booster_store_label");

@@ -53,6 +53,10 @@ namespace galveLix
             (Level.instance as Showroom).showroomMenu.topBar.title =
                 branoren.LocaleManager.getString("booster_store_label");
 
+            foreach (Transform child in _itemsTransform)
+            {
+                if (child != _itemRendererPrefab) Destroy(child.gameObject);
+            }
             addItem("PositionAction", "description", 0);
             addItem("BombAction", "description", 500);
             addItem("ElectricRayAction", "description", 500);

@@ -127,6 +127,11 @@ namespace galveLix
                 AdMobDecorator.instance.onCompleteEvent += onAdsComplete;
                 AdMobDecorator.instance.showRewarded();
             }
+            else
+            {
+                Environment environment = Level.instance.environment;
+                environment.applySettings();
+            }
         }
 
         private void onAdsComplete(bool isRewarded)

@@ -45,15 +45,16 @@ namespace galveLix
 		}
 
 		/// <summary>
-		/// Picks a random clip from hits. The clip stays set after the first play, so later
-		/// explosions of the same obstacle make no sound.
+		/// Picks a random clip from hits and plays it after hitSoundDelay; an obstacle without a
+		/// HitSound plays nothing. The clip stays set after the first play, so later explosions of
+		/// the same obstacle make no sound.
 		/// </summary>
 		public void playExplodeSound()
 		{
-			if (_hitAudioSource.clip == null)
+			if (_hitAudioSource != null && _hitAudioSource.clip == null)
 			{
 				_hitAudioSource.clip = hits[Random.Range(0, hits.Length)];
-				_hitAudioSource.Play();
+				_hitAudioSource.PlayDelayed(hitSoundDelay);
 			}
 		}
 

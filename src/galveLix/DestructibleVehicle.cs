@@ -160,7 +160,7 @@ namespace galveLix
 			
 			direction += Vector3.up * 0.25f;
 			
-			for (int i = 0; i < _particleDataList.Count; i++) {
+			for (int i = 0; i < _particleDataList.Count && count > 0; i++) {
 				var particleData = _particleDataList[i];
 				if (!particleData.isEnabled)
 					continue;
@@ -507,7 +507,7 @@ namespace galveLix
 					for (int j = 0; j < XDimension; j++) {
 						for (int k = 0; k < ZDimension; k++) {
 							var size = new Vector3(j, i, k) * 0.5f;
-							ParticleData itemData = this.getItemByPosition(size);
+							ParticleData itemData = this.getItemByPosition(size + Vector3.one * 0.25f);
 							if (itemData != null && itemData.isEnabled) {
 								var nCount = itemData.neighborCount * 0.05f;
 								Gizmos.color = Color.cyan;

@@ -97,6 +97,9 @@ namespace galveLix {
 
         private void getScoreRequestCallback() {
             Console.warning("getScoreRequestCallback()");
+            if (!(Level.instance is Showroom)) {
+                return;
+            }
             ShowroomMenu menu = (Level.instance as Showroom).showroomMenu;
             Transform leaderboard = menu.tracksPanel.Find("LeaderboardPanel");
             Transform trackList = menu.tracksPanel.Find("Scroll View");

@@ -37,6 +37,11 @@ namespace galveLix
 
             Collider collider = obstacle._collider;
             _obstacleMaterial = collider.material;
+            // A block still holding the obstacle keeps the material from before the ice.
+            foreach (IceBlock block in obstacle.GetComponentsInChildren<IceBlock>())
+            {
+                if (block != this && block._obstacleTarget == obstacle) _obstacleMaterial = block._obstacleMaterial;
+            }
             collider.material = material;
 
             _sparklingParticles.Play();

@@ -168,13 +168,13 @@ namespace galveLix
 							num = Mathf.Clamp(num, 0, CompaingControl.Instance.GetAllTracks().Count);
 
 
-							int seasonNum = 0;
+							int seasonNum = GameSaver.GameSave.progressCup;
 							int lastTrack = GameSaver.GameSave.progressTrack;
 							// Within a cup, every track before the last gets first place and
 							// 99-minute (5940 s) best times, and the track index advances. The
 							// cup's last track also marks the cup won and moves to the next cup at
 							// track 0; on the final cup it stays on the last track.
-							for (int i = lastTrack; i < num; i++)
+							for (int i = CompaingControl.Instance.GetTrackIDByNum(0, seasonNum, lastTrack) - 1; i < num; i++)
 							{
 								Cup currentcup = CompaingControl.Instance.GetCupByNum(0, seasonNum);
 

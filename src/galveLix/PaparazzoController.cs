@@ -56,6 +56,10 @@ namespace galveLix
             Console.trace("PaparazzoController::chooseCamera()");
 
             int next = UnityEngine.Random.Range(0, _cameraList.Length);
+            if (_cameraCurrent != null)
+            {
+                _cameraCurrent.gameObject.SetActive(false);
+            }
             _cameraCurrent = _cameraList[next];
             _cameraCurrent.gameObject.SetActive(true);
         }

@@ -149,6 +149,11 @@ namespace galveLix
                 AdMobDecorator.instance.showRewarded();
 				_doubleTransform.gameObject.SetActive(false);
             }
+            else
+            {
+                var environment = Level.instance.environment;
+                environment.applySettings();
+            }
         }
 
         private void onAdsComplete(bool isRewarded)

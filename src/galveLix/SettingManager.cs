@@ -3,13 +3,14 @@
  * SharedObject key-value storage, and derives battery recharge and daily-bonus timing from stored
  * timestamps. SettingManager.instance must exist before data is read, because data reads the
  * static field without creating it; Level.Awake creates it via init. flush writes SettingData as
- * JSON plus the bonus and charge timestamps as strings, and restore reads them back with
- * DateTime.Parse. Battery charge runs from 0 to 10 and gains one unit per 15 minutes.
+ * JSON plus the bonus and charge timestamps as invariant-culture strings, and restore reads them
+ * back with DateTime.Parse. Battery charge runs from 0 to 10 and gains one unit per 15 minutes.
  */
 using branoren;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -155,9 +156,9 @@ namespace galveLix
 
 		/// <summary>
 		/// Grants whole intervals since the last grant. For 2000 s elapsed, floor(2.22) = 2 units
-		/// are added, clamped to 10, and the timestamp resets to now, so the 200 s remainder is
-		/// dropped. Returns the seconds left in the interval, which is negative after a grant (900
-		/// − 2000 = −1100), or -1 if the clock went back.
+		/// are added, clamped to 10, and the timestamp moves on by those 1800 s, so the 200 s
+		/// remainder counts toward the next unit. Returns the seconds left in the interval, which
+		/// is negative after a grant (900 − 2000 = −1100), or -1 if the clock went back.
 		/// </summary>
 		public int chargeInvalidate()
 		{
@@ -174,14 +175,15 @@ namespace galveLix
 				diff = Mathf.Floor(diff);
 				AnalyticsDecorator.instance.sourceCharges((int)diff, "Gameplay");
 				data.charge = Mathf.Clamp(data.charge + (int)diff, 0, 10);
-				_chargeDateTime = DateTime.Now;
+				_chargeDateTime = _chargeDateTime.AddSeconds((int)diff * chargeInterval);
 			}
 			return chargeInterval - diffSeconds;
 		}
 
 		/// <summary>
 		/// Does nothing until init has finished. Timestamps are stored with DateTime.ToString and
-		/// read back with DateTime.Parse in restore.
+		/// read back with DateTime.Parse in restore, both in the invariant culture, so a change of
+		/// the device's language or region between runs reads them the same.
 		/// </summary>
 		public void flush()
 		{
@@ -193,15 +195,15 @@ namespace galveLix
 			string str = JsonUtility.ToJson(_data);
             SharedObject.setString("data", str);
             SharedObject.setInt("dailyBonus.index", _dailyBonusIndex);
-            SharedObject.setString("dailyBonus.collectedDataTime", _dailyBonusCollectedDateTime.ToString());
-            SharedObject.setString("chargeDateTime", _chargeDateTime.ToString());
+            SharedObject.setString("dailyBonus.collectedDataTime", _dailyBonusCollectedDateTime.ToString(CultureInfo.InvariantCulture));
+            SharedObject.setString("chargeDateTime", _chargeDateTime.ToString(CultureInfo.InvariantCulture));
         }
 		
 		/// <summary>
 		/// With no saved "version" key this is a first run: the locale comes from the system
-		/// language and the binary save file is deleted. Otherwise saved data is restored, a
-		/// changed app version or bundle code clears gameRated, and the session count restarts at
-		/// 0.
+		/// language, the binary save file is deleted and the settings are saved at once. Otherwise
+		/// saved data is restored, a changed app version or bundle code clears gameRated, and the
+		/// session count restarts at 0.
 		/// </summary>
 		public void init()
 		{
@@ -212,6 +214,7 @@ namespace galveLix
 				_data.locale = getLocale(Application.systemLanguage);
 
 				BinarySaver.Delete(GlobalSettings.File_save);
+				isInitialized = true;
 				flush();
 			}
 			else
@@ -242,10 +245,10 @@ namespace galveLix
 			}
 			_dailyBonusIndex = SharedObject.getInt("dailyBonus.index", 0);
 			DateTime currentDateTime = DateTime.Now;
-			string dateTimeString = SharedObject.getString("dailyBonus.collectedDataTime", currentDateTime.ToString());
-			_dailyBonusCollectedDateTime = DateTime.Parse(dateTimeString);
-			string chargeDateTimeString = SharedObject.getString("chargeDateTime", currentDateTime.ToString());
-			_chargeDateTime = DateTime.Parse(chargeDateTimeString);
+			string dateTimeString = SharedObject.getString("dailyBonus.collectedDataTime", currentDateTime.ToString(CultureInfo.InvariantCulture));
+			_dailyBonusCollectedDateTime = DateTime.Parse(dateTimeString, CultureInfo.InvariantCulture);
+			string chargeDateTimeString = SharedObject.getString("chargeDateTime", currentDateTime.ToString(CultureInfo.InvariantCulture));
+			_chargeDateTime = DateTime.Parse(chargeDateTimeString, CultureInfo.InvariantCulture);
 		}
 	}
 

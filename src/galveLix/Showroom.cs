@@ -38,6 +38,11 @@ namespace galveLix
 		/// </summary>
 		private float _scroll = 155.0f;
 
+		/// <summary>
+		/// The winnings that Awake added to coins, still to be shown when the fade completes.
+		/// </summary>
+		private int _winning;
+
 		public ShowroomMenu showroomMenu
 		{
 			get
@@ -154,12 +159,14 @@ namespace galveLix
 		public override void Awake()
 		{
 			base.Awake();
-			// Adds the last race winnings to coins; winning itself is cleared only after the fade
-			// completes.
+			// Adds the last race winnings to coins and clears them at once, so they are credited
+			// only once; the bar shows them when the fade completes.
 			if (SettingManager.data.winning > 0)
 			{
 				AnalyticsDecorator.instance.sourceCoins("Reward", SettingManager.data.winning, "Gameplay");
 				SettingManager.data.coins += SettingManager.data.winning;
+				_winning = SettingManager.data.winning;
+				SettingManager.data.winning = 0;
 			}
 			if (!FBLogin.isInitialized)
 			{
@@ -220,7 +227,7 @@ namespace galveLix
 			beads = SettingManager.data.beads;
 			// Shows the balance without winnings. With 100 saved coins and 20 winnings, Awake made
 			// 120; the bar shows 100 here and 120 after the fade.
-			coins = SettingManager.data.coins - SettingManager.data.winning;
+			coins = SettingManager.data.coins - _winning;
 			AnalyticsDecorator.instance.startShowroom();
 			// An empty battery opens the charge panel straight away.
 			if (SettingManager.data.charge == 0)
@@ -233,10 +240,10 @@ namespace galveLix
 		private void onScreenFadeComplete(CustomEvent customEvent)
 		{
 			((MonoBehaviourDispatcher)ScreenOverlay.instance).removeEventListener("complete", new Function(onScreenFadeComplete));
-			if (SettingManager.data.winning > 0)
+			if (_winning > 0)
 			{
 				coins = SettingManager.data.coins;
-				SettingManager.data.winning = 0;
+				_winning = 0;
 			}
 		}
 

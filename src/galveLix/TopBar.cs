@@ -44,7 +44,7 @@ namespace galveLix
 				}
 				else
 				{
-					if (_beadsThreshold > 0)
+					if (_beadsLerp != -1)
 					{
 						_beads = _beadsThreshold;
 					}
@@ -73,7 +73,7 @@ namespace galveLix
 				}
 				else
 				{
-					if (_coinsThreshold > 0)
+					if (_coinsLerp != -1)
 					{
 						_coins = _coinsThreshold;
 					}

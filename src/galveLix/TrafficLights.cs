@@ -43,6 +43,8 @@ namespace galveLix
 			_colorLineTransform.gameObject.SetActive(false);
 
             reset();
+			_currentLightIndex = -1;
+			_delay = 0.0f;
         }
 
         private void reset()

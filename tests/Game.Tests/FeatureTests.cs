@@ -100,11 +100,14 @@ namespace Game.Tests
 		public static string Damage()
 		{
 			Transform snowman = null;
-			return Play("03-country_road", "wait 3", Do(() => { Watch(); Hold(); Put("P 40 -40"); P.Hit(P.transform.position, Vector3.up * 25f); }), "frames 5", Do(Report),
+			return Play("03-country_road", "wait 3", Do(() => { Watch(); Hold(); Put("P 40 -40"); P.transform.Find("Body").GetComponent<DestructibleVehicle>().hit(P.transform.position, Vector3.up, 0);
+				Say("P after a hit of no parts " + P.GetHealth() + "/" + P.GetMaxHealth()); P.Hit(P.transform.position, Vector3.up * 25f); }), "frames 5", Do(Report),
 				Do(() => P.Hit(P.transform.position, Vector3.up * 25f)), "wait 3.5", Do(() => Put("A 43 14")), "wait 16", "tree GrandPrix/Level/Features/RocketLauncher/Support/Launcher",
 				Do(() => { Put("P 37 44"); Hold(false); snowman = Host.Program.Find("GrandPrix/Level/Features/Snowman").transform; }), "wait 1.5",
 				Do(() => { Say("grip " + P.curSurfaceTraction + ", snowman broken " + snowman.Find("Broken").gameObject.activeSelf); snowman.gameObject.SetActive(false); snowman.gameObject.SetActive(true); }),
-				"tree GrandPrix/Level/Features/Snowman",
+				"tree GrandPrix/Level/Features/Snowman", Do(() => { snowman.gameObject.SetActive(false); GameObject bare = UnityEngine.Object.Instantiate(snowman.gameObject); snowman.gameObject.SetActive(true);
+					bare.transform.Find("HitSound").name = "Sound"; bare.SetActive(true); bare.GetComponent<DestructibleObstacle>().OnTriggerEnter(P._collider);
+					Say("snowman with no hit sound broken " + bare.transform.Find("Broken").gameObject.activeSelf); UnityEngine.Object.Destroy(bare); }),
 				Do(() => { Hold(); P.transform.position = new Vector3(0f, 3f, 0f); P.transform.rotation = Quaternion.AngleAxis(180f, Vector3.forward); }), "wait 4",
 				Do(() => Say("P upright " + (P.transform.up.y > 0.9f) + " on the road at x " + Mathf.Round(P.transform.position.x))),
 				Do(() => P._rigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.VelocityChange)), "wait 13", Do(() => Say("P thrown as by a bomb, landed " + (Mathf.Abs(P.transform.position.y) < 0.5f))));
@@ -114,6 +117,7 @@ namespace Game.Tests
 		public void HitsWreckAndRebuildVehiclesAndObstacles()
 		{
 			string output = Run(nameof(Damage));
+			Assert.Contains("# P after a hit of no parts 36/36", output);
 			Assert.Matches("# P hit\\n(.|\\n)*# P 2./36", output);
 			Assert.Matches("# P exploded(.|\\n)*# P rebuilt\\n.*restore\\(\\): FormulaOne\\(Clone\\) : 0/36, restoreCount = 36", output);
 			Assert.Contains("# A slowed", output);
@@ -121,6 +125,7 @@ namespace Game.Tests
 			Assert.Contains("# P oiled", output);
 			Assert.Matches("# grip 0\\.[0-2].*, snowman broken True", output);
 			Assert.Matches("Snowman \\[BoxCollider, SnowmanController\\]\\n  HitSound.*\\n  Solid", output);
+			Assert.Contains("# snowman with no hit sound broken True", output);
 			Assert.Contains("# P upright True on the road at x 40", output);
 			Assert.Contains("# P thrown as by a bomb, landed True", output);
 		}
@@ -188,11 +193,18 @@ namespace Game.Tests
 			cars[racer].AddActionBooster(action);
 		}
 
+		/// <summary>A second ice ball hits a racer still frozen (as IceBall.hit places its block); once both blocks are gone its grip is its own again.</summary>
+		private static object[] SecondIceBall(string racer)
+		{
+			return new object[] { Do(() => { IceBlock block = branoren.ObjectPool.getInstance<IceBlock>("IceBlock", true); block.transform.SetParent(cars[racer].transform, false); block.activate(cars[racer]); }),
+				"wait 3.5", Do(() => Say(racer + "'s grip material: " + (cars[racer]._collider.material == null ? "none" : cars[racer]._collider.material.name))) };
+		}
+
 		public static string Weapons()
 		{
 			var steps = new List<object> { "wait 3", Do(Watch) };
 			foreach (object[] part in new[] {
-				PlayerFires("RocketAction", "P 0 -50,A 0 -35"), PlayerFires("IceBallAction", "P 0 -50,B 0 -35"),
+				PlayerFires("RocketAction", "P 0 -50,A 0 -35"), PlayerFires("IceBallAction", "P 0 -50,B 0 -35"), SecondIceBall("B"),
 				PlayerFires("EMPAction", "P 0 -50,A -3 -44,B 3 -44,C 0 -58"), PlayerFires("BombAction", "P 0 -40,C 0 -50"),
 				RivalFires("C", "RepairAction", "C 0 -40,P 0 -50,A 4 -40,B -4 -40", "wait 5"), PlayerFires("MineAction", "P 0 -40,B 0 -48", "wait 4"),
 				PlayerFires("SpeedUpAction", "P 0 -50", "frames 10", true), new object[] { "key space", "frames 10", "key space", "wait 2" },
@@ -212,7 +224,7 @@ namespace Game.Tests
 		public void WeaponsReachTheirTargets()
 		{
 			string output = Run(nameof(Weapons));
-			string[] expected = { "# A slowed|RocketExplosion", "# B frozen|IceBallExplosion", "# A slowed|# B slowed|# C slowed|EMP", "# C hit|BombExplosion",
+			string[] expected = { "# A slowed|RocketExplosion", "# B frozen|IceBallExplosion|# B's grip material: none", "# A slowed|# B slowed|# C slowed|EMP", "# C hit|BombExplosion",
 				"# C repaired", "# B hit|MineExplosion", "# P nitro|# P has 2|# P has 1|# P fired", "# P slowed|RocketExplosion", "# P repaired",
 				"# P frozen|IceBallExplosion", "# P slowed|# A slowed|# C slowed|EMP", "# P hit|BombExplosion", "# P hit|MineExplosion", "# P hit|ElectricDischarge",
 				"# B hit|ElectricDischarge", "ActivateSound: Shield", "RocketExplosion|!# B hit|!# B slowed", "ActivateSound: Shield",

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using galveLix;
 using UnityEngine;
@@ -59,13 +61,21 @@ namespace Game.Tests
 			Assert.Contains("You got 30 coins\nCoins: 30", output);
 		}
 
+		/// <summary>Returns null: the host's output, then the sound snapshot at the end.</summary>
+		public static string Charge(string script)
+		{
+			Scripts.Run("Garage", "wait 1\n" + script, (Action)(() => System.Console.WriteLine("snapshot " + UnityEngine.Audio.AudioMixerSnapshot.current.name)), "quit");
+			return null;
+		}
+
 		[Fact]
 		public void TheChargePanelShowsTheBatteryAndChargesItForAnAdOrForBeads()
 		{
-			string output = Scripts.Garage(Fresh.NewDataFolder(), "console charge 0\nrun AdMobRewardedTest\nwait 5\nclick " + P + "ShowRoomPage/RaceButton\nclick " + P + "ShowRoomPage/ChargeButton\n"
+			// At the end the ad is used up: the free charge, tapped again, gives the sound back.
+			string output = Fresh.Call(Fresh.NewDataFolder(), typeof(PanelTests), nameof(Charge), "console charge 0\nrun AdMobRewardedTest\nwait 5\nclick " + P + "ShowRoomPage/RaceButton\nclick " + P + "ShowRoomPage/ChargeButton\n"
 				+ "wait 1.1\ntext " + P + "ChargePanel\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName\n"
 				+ "console beads 20\nclick " + P + "TopBar/BackButton\nwait 1\nclick " + P + "ShowRoomPage/ChargeButton\nclick " + P + "ChargePanel/ChargePointButton\n"
-				+ "wait 1\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName");
+				+ "wait 1\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargeFullButton\ntext " + P + "TopBar/CarName\nclick " + P + "ChargePanel/ChargePointButton\nwait 1");
 			Assert.Contains("not active: " + P + "ShowRoomPage/RaceButton", output);
 			Assert.Contains("LabelText: Charge the battery to race", output);
 			Assert.Matches("DelayText: Next charge in <color=#fff798>1[45]:[0-5][0-9]</color>", output);
@@ -74,15 +84,17 @@ namespace Game.Tests
 			Assert.Contains("Get One Free Charge!", output);
 			Assert.Contains("CarName: Battery 1/10", output);
 			Assert.Contains("CarName: Battery 10/10", output);
+			Assert.Contains("snapshot SoundAndMusic", output);
 		}
 
-		/// <summary>An empty battery saved 31 minutes ago.</summary>
+		/// <summary>An empty battery saved 31 minutes ago, by the game, on a device set to US English.</summary>
 		public static string SeedCharge()
 		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			SettingManager.instance.init();
 			SettingManager.data.charge = 0;
+			typeof(SettingManager).GetField("_chargeDateTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SettingManager.instance, DateTime.Now.AddMinutes(-31));
 			SettingManager.instance.flush();
-			branoren.SharedObject.setString("chargeDateTime", DateTime.Now.AddMinutes(-31).ToString());
 			return "seeded";
 		}
 
@@ -90,8 +102,15 @@ namespace Game.Tests
 		public void TheBatteryGainsAUnitForEach15MinutesSinceTheSavedChargeTime()
 		{
 			string data = Fresh.NewDataFolder();
-			Fresh.Call(data, typeof(PanelTests), nameof(SeedCharge));
-			Assert.Contains("CarName: Battery 2/10", Scripts.Garage(data, "text " + P + "TopBar/CarName"));
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				Fresh.Call(data, typeof(PanelTests), nameof(SeedCharge));
+				// The next start on the same device, now set to German.
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				Assert.Contains("CarName: Battery 2/10", Scripts.Garage(data, "text " + P + "TopBar/CarName"));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		/// <summary>Returns null: the result is what the host printed, then the sound snapshot, quality and saved settings.</summary>
@@ -178,9 +197,13 @@ namespace Game.Tests
 		public void TheSharePanelSavesThePaparazzoShotAsPngAndSharesIt()
 		{
 			string data = Fresh.NewDataFolder();
-			string output = Scripts.Garage(data, "click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton");
+			string output = Scripts.Garage(data, "click " + P + "ShowRoomPage/BuyButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\nclick " + P + "SharePanel/ShareButton\n"
+				+ "click " + P + "TopBar/BackButton\nwait 1\nclick " + P + "ShowRoomPage/ShareButton\nclick " + P + "TopBar/BackButton\nclick " + P + "ShowRoomPage/ShareButton\nwait 1\n"
+				+ "tree " + P + "ShowroomPaparazzo");
 			Assert.Contains("(Share): Look at my new vehicle: Formula One!", output);
 			Assert.True(File.Exists(Path.Combine(data, "ShareScreenShot.png")));
+			// Opened again at once, the panel leaves no paparazzo camera on.
+			Assert.Contains("ShowroomPaparazzo [ShowroomPaparazzoController]\n> pause", output);
 		}
 
 		[Fact]
