@@ -1,80 +1,11 @@
 /*
- * Wraps a native video-capture capability response in a reference holder, exposes fixed build
- * identifiers, and implements a showroom bank UI with blinking and pulsing effects. Every Panel
+ * Implements a showroom bank UI with blinking and pulsing effects. Every Panel
  * shares the showroom top bar: open() registers the panel as current and close() clears it, so
  * moving between panels always closes one before opening the next. Beads are bought through the
  * store decorator's purchase event, and beads become coins through a confirmation panel. Free
  * coins come from the ad decorator's completion event. Each path updates SettingManager.data,
  * copies the balance onto Level.instance and ends on a gratitude panel.
  */
-using System;
-using System.Runtime.InteropServices;
-namespace GooglePlayGames.Native.PInvoke
-{
-    /// <summary>
-    /// Holds a native pointer to a capture-capabilities response; disposal and every query pass
-    /// SelfPtr() to the VideoManager C wrapper.
-    /// </summary>
-    internal class GetCaptureCapabilitiesResponse : BaseReferenceHolder
-    {
-        internal GetCaptureCapabilitiesResponse(System.IntPtr selfPointer) : base(selfPointer)
-        {
-        }
-
-        /// <summary>
-        /// Releases the native response through the wrapper's dispose entry point rather than the
-        /// passed handle.
-        /// </summary>
-        protected override void CallDispose(System.Runtime.InteropServices.HandleRef selfPointer)
-        {
-            Cwrapper.VideoManager.VideoManager_GetCaptureCapabilitiesResponse_Dispose(SelfPtr());
-        }
-
-
-        internal Cwrapper.CommonErrorStatus.ResponseStatus GetStatus()
-        {
-            return Cwrapper.VideoManager.VideoManager_GetCaptureCapabilitiesResponse_GetStatus(SelfPtr());
-        }
-
-        /// <summary>
-        /// Counts any status above zero as success, so zero and negative statuses read as failure.
-        /// </summary>
-        internal bool RequestSucceeded()
-        {
-            return GetStatus() > 0;
-        }
-
-
-        /// <summary>
-        /// Wraps the capabilities pointer taken from this response in a NativeVideoCapabilities
-        /// object.
-        /// </summary>
-        internal NativeVideoCapabilities GetData()
-        {
-            return NativeVideoCapabilities.FromPointer(
-                Cwrapper.VideoManager.VideoManager_GetCaptureCapabilitiesResponse_GetVideocapabilities(SelfPtr()));
-        }
-
-
-        /// <summary>
-        /// Returns null for a zero pointer, so no holder is ever built around an empty handle; any
-        /// other pointer gets a new holder.
-        /// </summary>
-        internal static GetCaptureCapabilitiesResponse FromPointer(IntPtr pointer)
-        {
-            if (pointer.Equals(System.IntPtr.Zero))
-            {
-                return null;
-            }
-            return new GetCaptureCapabilitiesResponse(pointer);
-        }
-    }
-}
-public static class CurrentBundleVersion
-{
-    public static readonly int bundleVersionCode = 13;
-    public static readonly string buildNumber = "12";
-}
 namespace galveLix
 {
     /// <summary>
