@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games native bridge (GooglePlayGames.Native.Cwrapper, .PInvoke): the video
-// capture calls that src/GooglePlayGames/Native/PInvoke/Stubs.cs makes. Google Play services are not
+// capture calls that src/GooglePlayGames/Native/PInvoke/GetCaptureCapabilitiesResponse.cs makes. Google Play services are not
 // available here: every response reports an error and carries no data.
 using System;
 using System.Runtime.InteropServices;
