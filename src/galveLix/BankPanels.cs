@@ -599,7 +599,7 @@ namespace galveLix
                 // itemClick uses for routing.
                 if (SettingManager.data.beads < item.price)
                 {
-                    item.priceColor = new UnityEngine.Color32((byte)232, (byte)17, (byte)52, (byte)255);
+                    item.priceColor = new UnityEngine.Color32(232, 17, 52, 255);
                 }
                 else
                 {
