@@ -478,9 +478,9 @@ namespace galveLix
 
             UnityEngine.UI.Text purchaseText = transform.Find("Content/PurchaseText").GetComponent<UnityEngine.UI.Text>();
             // Puts the bead price on the OK button so the cost shows on the confirming action.
-            UnityEngine.UI.Text puchaseLabel = transform.Find("Content/OkButton/Label/Label").GetComponent<UnityEngine.UI.Text>();
+            UnityEngine.UI.Text priceLabel = transform.Find("Content/OkButton/Label/Label").GetComponent<UnityEngine.UI.Text>();
             purchaseText.text = string.Format(branoren.LocaleManager.getString("bank_coins_confirmation"), branoren.NumberFormatter.format(amount));
-            puchaseLabel.text = branoren.NumberFormatter.format(price);
+            priceLabel.text = branoren.NumberFormatter.format(price);
             ((Showroom) Level.instance).showroomMenu.topBar.title = branoren.LocaleManager.getString("bank_label");
         }
     }
