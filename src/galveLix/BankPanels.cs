@@ -44,7 +44,7 @@ namespace galveLix
             _x += _speed * UnityEngine.Time.deltaTime;
             // At x=0 sin(1.5π)=-1 gives alpha 0, at x=0.5 alpha 0.5, at x=1 alpha 1; one fade in
             // and out spans x 0 to 2, i.e. 2/_speed seconds (2 s at the default speed).
-            _textColor.a = 0.5f * UnityEngine.Mathf.Sin(System.Convert.ToSingle(System.Math.PI) * (1.5f + _x)) + 0.5f;
+            _textColor.a = 0.5f * UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * (1.5f + _x)) + 0.5f;
             _text.color = _textColor;
         }
     }
@@ -128,7 +128,7 @@ namespace galveLix
                     _x = UnityEngine.Mathf.Clamp(_x + 3.5f * UnityEngine.Time.deltaTime, 0f, 10f);
                     // sin(πx) has period 2, so 10 units give 5 fades with alpha between 0 and 0.7,
                     // starting and ending at 0 because x=10 gives sin(11.5π)=-1.
-                    float alpha = 0.35f * UnityEngine.Mathf.Sin(System.Convert.ToSingle(System.Math.PI) * (1.5f + _x)) + 0.35f;
+                    float alpha = 0.35f * UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * (1.5f + _x)) + 0.35f;
                     UnityEngine.Color color = new UnityEngine.Color(1f, 1f, 1f, alpha);
                     _activeStateImage.color = color;
                 }
