@@ -121,7 +121,7 @@ public class Car : ObstacleRigid
 		}
 
         Transform body = _transform.Find("Body");
-        destructibleVehicle = body.GetComponent<DestructibleVehicle>() as galveLix.DestructibleVehicle;
+        destructibleVehicle = body.GetComponent<DestructibleVehicle>();
 
         _rigidbody.mass = destructibleVehicle.weight;    
         _rigidbody.centerOfMass = Vector3.zero + Vector3.up * 0.30f + Vector3.forward * 0.0f;
@@ -434,7 +434,7 @@ public class Car : ObstacleRigid
     public void AddActionBooster(string name)
     {
         GameObject go = branoren.ObjectPool.getInstance(name, false);
-        _boosterAction = go.GetComponent<BoosterAction>() as galveLix.BoosterAction;
+        _boosterAction = go.GetComponent<BoosterAction>();
         _boosterAction.count = ActionFactory.getBoosterQuantity(name);
 
         // add AI Behaviour

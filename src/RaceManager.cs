@@ -84,12 +84,12 @@ public class RaceManager : MonoBehaviour
     }
     public int LapsCount()
     {
-        lapsCount = (ShareData.loadedTrack as Track).lapsCount;
+        lapsCount = ShareData.loadedTrack.lapsCount;
         return lapsCount;
     }
     public Track CurTrack()
     {
-        return (ShareData.loadedTrack as Track);
+        return ShareData.loadedTrack;
     }
     
 	public void AddRacer(Car car, string racerName, int playerID = -1, float difficult = 1){   //добавляет нового гонщика, car - машина гонщика, racerName - имя гонщика, playerID - если гонщик принадлежит игроку, то ID >= 0 иначе -1, difficult - сложность управления AI
@@ -150,7 +150,7 @@ public class RaceManager : MonoBehaviour
 
         if (ShareData.curSeason != null)
         {
-            AnalyticsDecorator.instance.startRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.startRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
     }
     //расстояние до финиша всей гонки
@@ -359,11 +359,11 @@ public class RaceManager : MonoBehaviour
 
         if (ShareData.curSeason != null && player.finishPosition > 3)
         {
-            AnalyticsDecorator.instance.failRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.failRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
         else if (ShareData.curSeason != null)
         {
-            AnalyticsDecorator.instance.completeRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.completeRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
 
         GameSaver.SaveTrack(ShareData.loadedTrack);
@@ -378,28 +378,28 @@ public class RaceManager : MonoBehaviour
 		if (racer.finishPosition == -1)  return;
 		
 		//открытие нового трека
-		if ((ShareData.loadedTrack as Track).finishPosition == 0 && racer.finishPosition <= 3)
+		if (ShareData.loadedTrack.finishPosition == 0 && racer.finishPosition <= 3)
 		{
 		    NextTrackUnlock();
 		}
 
-		if ((ShareData.loadedTrack as Track).finishPosition > racer.finishPosition || (ShareData.loadedTrack as Track).finishPosition == 0)
+		if (ShareData.loadedTrack.finishPosition > racer.finishPosition || ShareData.loadedTrack.finishPosition == 0)
 		{	
 			if (racer.finishPosition <= 3)
 			{
-				(ShareData.loadedTrack as Track).finishPosition = racer.finishPosition;
+				ShareData.loadedTrack.finishPosition = racer.finishPosition;
 			}
 		}
 		
-		if (racer.bestLapTime < (ShareData.loadedTrack as Track).bestLapTime || (ShareData.loadedTrack as Track).bestLapTime == 0)
+		if (racer.bestLapTime < ShareData.loadedTrack.bestLapTime || ShareData.loadedTrack.bestLapTime == 0)
 		{
-			(ShareData.loadedTrack as Track).bestLapTime = racer.bestLapTime;
+			ShareData.loadedTrack.bestLapTime = racer.bestLapTime;
 		}
 		
 		// общее время
-		if ((ShareData.loadedTrack as Track).bestRaceTime > racer.allRaceTime || (ShareData.loadedTrack as Track).bestRaceTime == 0)
+		if (ShareData.loadedTrack.bestRaceTime > racer.allRaceTime || ShareData.loadedTrack.bestRaceTime == 0)
 		{
-				(ShareData.loadedTrack as Track).bestRaceTime = racer.allRaceTime;
+				ShareData.loadedTrack.bestRaceTime = racer.allRaceTime;
 		}
 	}
 	
