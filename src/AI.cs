@@ -117,14 +117,14 @@ public class AI : MonoBehaviour
     public void SetAiDifficalt( float val )
     {
         difficult = val;
-        _aiDashingDriver            = 0.175f;
-        _aiPathFollowMinDistance    = Mathf.Lerp(3, 1, difficult);
-        _aiPathFollowMaxDistance    = Mathf.Lerp(20, 6, difficult);
-        _aiPathFollowPower          = Mathf.Lerp(35, 45, difficult);
-        _aiAvoidCarsDistance        = Mathf.Lerp(15, 15, difficult);
-        _aiAvoidObstacleDistance    = Mathf.Lerp(35, 25, difficult);
-        _aiAvoidObstaclePower       = Mathf.Lerp(0.4f, 0.6f, difficult);
-        _aiArriveObstacleDistance   = Mathf.Lerp(35, 25, difficult);
+        _aiDashingDriver            = GlobalSettings.AI_DASHING_DRIVER_01;
+        _aiPathFollowMinDistance    = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_MIN_DISTANCE, GlobalSettings.AI_MAX_PATH_FOLLOW_MIN_DISTANCE, difficult);
+        _aiPathFollowMaxDistance    = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_MAX_DISTANCE, GlobalSettings.AI_MAX_PATH_FOLLOW_MAX_DISTANCE, difficult);
+        _aiPathFollowPower          = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_POWER, GlobalSettings.AI_MAX_PATH_FOLLOW_POWER, difficult);
+        _aiAvoidCarsDistance        = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_CARS_DISTANCE, GlobalSettings.AI_MAX_AVOID_CARS_DISTANCE, difficult);
+        _aiAvoidObstacleDistance    = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_OBSTACLE_DISTANCE, GlobalSettings.AI_MAX_AVOID_OBSTACLE_DISTANCE, difficult);
+        _aiAvoidObstaclePower       = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_OBSTACLE_POWER, GlobalSettings.AI_MAX_AVOID_OBSTACLE_POWER, difficult);
+        _aiArriveObstacleDistance   = Mathf.Lerp(GlobalSettings.AI_MIN_ARRIVE_OBSTACLE_DISTANCE, GlobalSettings.AI_MAX_ARRIVE_OBSTACLE_DISTANCE, difficult);
         _aiArriveObstaclePower      = Mathf.Lerp(0.4f, 0.6f, difficult);
     }
 

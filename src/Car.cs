@@ -160,7 +160,7 @@ public class Car : ObstacleRigid
     public void AdjNitro(float value)
     {
         _curNitro += value;
-        _curNitro = Mathf.Clamp(_curNitro, 0, 4);
+        _curNitro = Mathf.Clamp(_curNitro, 0, GlobalSettings.CAR_NITRO_COUNT);
     }
 
     public override void OnDrawGizmos()
@@ -178,7 +178,7 @@ public class Car : ObstacleRigid
         }
 
 		isNitro = true;
-        _delayNitro = 1.75f;
+        _delayNitro = GlobalSettings.CAR_NITRO_TIME;
         AdjNitro (-1f);
     }
     public void NitroEnd()
@@ -230,7 +230,7 @@ public class Car : ObstacleRigid
 
         CheckGround();
 
-        _slowDown = Mathf.Clamp01(_slowDown + Time.deltaTime * 0.275f);
+        _slowDown = Mathf.Clamp01(_slowDown + Time.deltaTime * GlobalSettings.CAR_SPEED_REGENERATION_SPEED);
     }
 
     void FixedUpdate()
@@ -253,7 +253,7 @@ public class Car : ObstacleRigid
         blankDot = 0.0f;
         if (!isNitro)
         {
-            AdjNitro(Time.deltaTime / 10f);
+            AdjNitro(Time.deltaTime / GlobalSettings.CAR_NITRO_REGENERATION_TIME);
             _accelArrive = 1.0f;
             float fastTest = _curMaxSpeed - _curSpeedClamped;
             if(fastTest < 500){
@@ -300,19 +300,19 @@ public class Car : ObstacleRigid
         if (_onGround)
         {
             Stabilize(6.6f, 12f);
-            _curMaxSpeed = Mathf.Clamp((maxSpeed * ((traction / 52.5f + curSurfaceTraction) / 2f)), 0f, maxSpeed);
+            _curMaxSpeed = Mathf.Clamp((maxSpeed * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f)), 0f, maxSpeed);
             _rigidbody.angularDrag = 0.15f;
 
             if (!isNitro)
             {
                 if (_lastVelocity.sqrMagnitude > 0){
-                    _rigidbody.AddForce(((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * _moveVector.y) * ( Mathf.Clamp(acceleration * _accelArrive * ((traction / 52.5f + curSurfaceTraction) / 2f), 0.0f, acceleration)), ForceMode.Acceleration);
+                    _rigidbody.AddForce(((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * _moveVector.y) * ( Mathf.Clamp(acceleration * _accelArrive * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f), 0.0f, acceleration)), ForceMode.Acceleration);
                 }
                 _rigidbody.AddForce((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * ((-_fD.z) * (2.0f * (1 - _moveVector.y))), ForceMode.Acceleration);
             }else{
                 if(_lastVelocity.sqrMagnitude > 0)
                 {
-                    _rigidbody.AddForce(_transform.forward * Mathf.Clamp(acceleration * 5 * _nitroArrive * ((traction / 52.5f + curSurfaceTraction) / 2f), 0.0f, acceleration * 5) * (_delayNitro/1.75f), ForceMode.Acceleration);
+                    _rigidbody.AddForce(_transform.forward * Mathf.Clamp(acceleration * 5 * _nitroArrive * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f), 0.0f, acceleration * 5) * (_delayNitro/GlobalSettings.CAR_NITRO_TIME), ForceMode.Acceleration);
                 }
             }
             _rigidbody.AddForce((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * ((-(_fD.z * 1.0f)) * ((1.0f - skidTraction) * 30)));
@@ -332,11 +332,11 @@ public class Car : ObstacleRigid
                 skidTraction = Mathf.Clamp( Mathf.Abs(traction - Mathf.Abs(_lastVelocity.x)) / traction, 0.25f, 1);
 				if(surface != null && surface.skidmarksColor.a > 0.01f && _globalSkidmarks != null)
 				{
-					if( (_lastSkidMarkPosition - _skidmarkTransform.position).magnitude >= 1.2f )
+					if( (_lastSkidMarkPosition - _skidmarkTransform.position).magnitude >= GlobalSettings.SKIDMARKS_MIN_DISTANCE )
 					{
                         for (int i = 0; i < skidmarksTransform.Length; i++)
                         {
-                            lsm[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, 0.65f, lsm[i]);
+                            lsm[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, GlobalSettings.SKIDMARKS_MARK_WIDTH, lsm[i]);
                         }
                         _lastSkidMarkPosition = _skidmarkTransform.position;
 					}
@@ -389,8 +389,8 @@ public class Car : ObstacleRigid
 		// special forces..
 		if(_onGround)
         {
-			_rigidbody.AddForce(_transform.up * -3.0f * (_curSpeedClamped / 16000), ForceMode.Acceleration);
-            _rigidbody.AddForce(Vector3.up * (-1f + 3f * (_curSpeedClamped / 16000)), ForceMode.Acceleration);
+			_rigidbody.AddForce(_transform.up * -3.0f * (_curSpeedClamped / GlobalSettings.UPGRADE_MAX_SPEED), ForceMode.Acceleration);
+            _rigidbody.AddForce(Vector3.up * (-1f + 3f * (_curSpeedClamped / GlobalSettings.UPGRADE_MAX_SPEED)), ForceMode.Acceleration);
         }else{
             _rigidbody.AddForce(Vector3.up * -30, ForceMode.Acceleration);
         }
@@ -538,10 +538,10 @@ public class Car : ObstacleRigid
         float comparationValue = direction.magnitude;
 
         // global lerp (hp lose)
-        if (comparationValue < 1.75f)
+        if (comparationValue < GlobalSettings.CAR_MIN_DAMAGE_POWER)
             return;
-        float clamped = Mathf.Clamp(comparationValue, 1.75f, 25.0f);
-        float dmgFloat = Mathf.Lerp(1, 13, clamped / 25.0f * (1.0f - robustness));
+        float clamped = Mathf.Clamp(comparationValue, GlobalSettings.CAR_MIN_DAMAGE_POWER, GlobalSettings.CAR_MAX_DAMAGE_POWER);
+        float dmgFloat = Mathf.Lerp(1, 13, clamped / GlobalSettings.CAR_MAX_DAMAGE_POWER * (1.0f - robustness));
         int dmgInt = Mathf.RoundToInt(dmgFloat);
 
         int dmg = destructibleVehicle.health - dmgInt;

@@ -88,14 +88,14 @@ public class LevelBase : MonoBehaviour {
 
     public void CalculateParametrs(Car car, CarSlot carSlot) {
         
-        car.traction = Mathf.Lerp(19.75f, 52.50f, carSlot.curHandling);
-        car.acceleration = Mathf.Lerp(15.50f, 60f, carSlot.curAcceleration);
+        car.traction = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_HANDLING, GlobalSettings.UPGRADE_MAX_HANDLING, carSlot.curHandling);
+        car.acceleration = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_ACCELERATION, GlobalSettings.UPGRADE_MAX_ACCELERATION, carSlot.curAcceleration);
         
-        car.maxSpeed = Mathf.Clamp(Mathf.Lerp(7800f, 16000f, carSlot.curSpeed), 0, 16000f);
+        car.maxSpeed = Mathf.Clamp(Mathf.Lerp(GlobalSettings.UPGRADE_MIN_SPEED, GlobalSettings.UPGRADE_MAX_SPEED, carSlot.curSpeed), 0, GlobalSettings.UPGRADE_MAX_SPEED);
         
-        car.torqueAcceleration = Mathf.Lerp(350f, 650f, carSlot.curHandling);
+        car.torqueAcceleration = Mathf.Lerp(GlobalSettings.CAR_MIN_TORQUE, GlobalSettings.CAR_MAX_TORQUE, carSlot.curHandling);
         
-        car.robustness = Mathf.Lerp(0.05f, 1, carSlot.curRobustness);
+        car.robustness = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_ROBUSTNESS, GlobalSettings.UPGRADE_MAX_ROBUSTNESS, carSlot.curRobustness);
 
         car.blank.x = Mathf.Lerp(GlobalSettings.CAR_MAX_SLOPE_ANGLES.x,
             GlobalSettings.CAR_MIN_SLOPE_ANGLES.x, carSlot.curHandling);

@@ -35,7 +35,7 @@ public class WeightPanel : MonoBehaviour
 		fss = 1;
 		Clear();
 
-		weight /= 55f;
+		weight /= GlobalSettings.CAR_MAX_WEIGHT;
 		fss = (1 - weight);
 
 		AddUpgradePointVis(weight, color);
