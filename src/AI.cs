@@ -338,14 +338,14 @@ public class AI : MonoBehaviour
             wrongWayWaypoint = path.PreWaypoint(wrongWayWaypoint);
 
         carPathPos = new Vector3(car._transform.position.x, relativeCarPositionWrongWay.y, car._transform.position.z);
-        float dist2 = Vector3.Distance(carPathPos, relativeCarPositionWrongWay);
+        float distToPath = Vector3.Distance(carPathPos, relativeCarPositionWrongWay);
 
         bool wrongWay = false;
-        if (dist2 >= 10 && Vector3.Dot(car._transform.forward, (relativeCarPositionWrongWay - carPathPos).normalized) < -0.3f)
+        if (distToPath >= 10 && Vector3.Dot(car._transform.forward, (relativeCarPositionWrongWay - carPathPos).normalized) < -0.3f)
             wrongWay = true;
-        else if (dist2 <= 10 && wrongWayWaypoint < currentPathWaypoint && Vector3.Dot(car._transform.forward, (relativeCarPositionWrongWay - carPathPos).normalized) < -0.3f)
+        else if (distToPath <= 10 && wrongWayWaypoint < currentPathWaypoint && Vector3.Dot(car._transform.forward, (relativeCarPositionWrongWay - carPathPos).normalized) < -0.3f)
             wrongWay = true;
-        else if (dist2 <= 10 && Vector3.Dot(car._transform.forward, (path.WaypointPosition(wrongWayWaypoint) - path.WaypointPosition(path.PreWaypoint(wrongWayWaypoint))).normalized) < -0.3f)
+        else if (distToPath <= 10 && Vector3.Dot(car._transform.forward, (path.WaypointPosition(wrongWayWaypoint) - path.WaypointPosition(path.PreWaypoint(wrongWayWaypoint))).normalized) < -0.3f)
             wrongWay = true;
 
         if (wrongWay)

@@ -76,7 +76,7 @@ public class Car : ObstacleRigid
 	[HideInInspector]
     public RaycastHit hit = new RaycastHit();
     private Skidmarks _globalSkidmarks = null;
-    private int[] lsm;
+    private int[] lastSkidmarkIndices;
     private Transform _skidmarkTransform = null;
     private Transform[] skidmarksTransform = null;
     private float _curSpeed = 0;
@@ -117,7 +117,7 @@ public class Car : ObstacleRigid
 
             _globalSkidmarks = GameObject.Find("Skidmarks").GetComponent<Skidmarks>();
 			if (_globalSkidmarks != null)
-                lsm = new int[skidmarksTransform.Length];
+                lastSkidmarkIndices = new int[skidmarksTransform.Length];
 		}
 
         Transform body = _transform.Find("Body");
@@ -278,20 +278,20 @@ public class Car : ObstacleRigid
         if (_moveVector.magnitude > 0)
         {
             Vector3 _torqueDirectionfG = Quaternion.AngleAxis(_rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * 200 / torqueAcceleration, _rigidbody.angularVelocity) * _forward;
-            float dot = VectorsUtils.Angle180(_torqueDirectionfG, _transform.TransformDirection(_transform.InverseTransformDirection(_moveVectorForTorque)), Vector3.up);
-            if (Mathf.Abs(dot) < 5.0f)
+            float angle = VectorsUtils.Angle180(_torqueDirectionfG, _transform.TransformDirection(_transform.InverseTransformDirection(_moveVectorForTorque)), Vector3.up);
+            if (Mathf.Abs(angle) < 5.0f)
             {
                 if (_onGround)
-                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * (dot / 12f);
+                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * (angle / 12f);
                 else
-                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * (dot / 12f);
+                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * (angle / 12f);
             }
             else
             {
                 if (_onGround)
-                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * Mathf.Sign(dot);
+                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * Mathf.Sign(angle);
                 else
-                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * Mathf.Sign(dot);
+                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * Mathf.Sign(angle);
             }
             _rigidbody.AddTorque(-_transform.up * _torque);
         }
@@ -336,7 +336,7 @@ public class Car : ObstacleRigid
 					{
                         for (int i = 0; i < skidmarksTransform.Length; i++)
                         {
-                            lsm[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, GlobalSettings.SKIDMARKS_MARK_WIDTH, lsm[i]);
+                            lastSkidmarkIndices[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, GlobalSettings.SKIDMARKS_MARK_WIDTH, lastSkidmarkIndices[i]);
                         }
                         _lastSkidMarkPosition = _skidmarkTransform.position;
 					}
@@ -347,7 +347,7 @@ public class Car : ObstacleRigid
                 {
                     for (int i = 0; i < skidmarksTransform.Length; i++)
                     {
-                        lsm[i] = -1;
+                        lastSkidmarkIndices[i] = -1;
                     }
                 }
             }
@@ -363,7 +363,7 @@ public class Car : ObstacleRigid
             {
                 for (int i = 0; i < skidmarksTransform.Length; i++)
                 {
-                    lsm[i] = -1;
+                    lastSkidmarkIndices[i] = -1;
                 }
             }
 
@@ -544,10 +544,10 @@ public class Car : ObstacleRigid
         float dmgFloat = Mathf.Lerp(1, 13, clamped / GlobalSettings.CAR_MAX_DAMAGE_POWER * (1.0f - robustness));
         int dmgInt = Mathf.RoundToInt(dmgFloat);
 
-        int dmg = destructibleVehicle.health - dmgInt;
+        int healthLeft = destructibleVehicle.health - dmgInt;
         int minHp = Mathf.RoundToInt(destructibleVehicle.maxHealth * 0.45f);
 
-        if ( dmg < minHp && !isDestroyed)
+        if ( healthLeft < minHp && !isDestroyed)
         {
             destructibleVehicle.onExplodeCompleteEvent += onExplodeComplete;
             destructibleVehicle.onFactoryRestoreEvent += onFactoryRestore;
