@@ -85,12 +85,12 @@ public class CompaingControl
 
     public void SetSaveData(Save save)
     {
-        List <Compaing> tmpD = new List<Compaing>();
+        List <Compaing> clonedCompaings = new List<Compaing>();
         foreach (Compaing com in compaings)
         {
-            tmpD.Add(com.Clone());
+            clonedCompaings.Add(com.Clone());
         }
-        compaings = tmpD;
+        compaings = clonedCompaings;
 
         curCompaingNum = save.progressCompaing;
         GetCompaingByNum(curCompaingNum).curCup = save.progressCup;

@@ -249,9 +249,9 @@ public class RaceManager : MonoBehaviour
 		ai.SetWaypointIndex(nextWaypoint);
 		
 		Vector3 wayDir = (ai.path.WaypointPosition(ai.path.PreWaypoint(nextWaypoint)) - ai.path.WaypointPosition(nextWaypoint));
-		Quaternion waY = Quaternion.LookRotation(-wayDir, Vector3.up);
+		Quaternion wayRotation = Quaternion.LookRotation(-wayDir, Vector3.up);
 		car._transform.position = ai.path.WaypointPosition(nextWaypoint) + Vector3.up * 2.0f;
-		car._transform.rotation = waY;
+		car._transform.rotation = wayRotation;
 	}
 
     private void OnWrongWayHandler(System.Object sender, EventArgs e)

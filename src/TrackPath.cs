@@ -45,10 +45,10 @@ public class TrackPath {
 		return retWaypoint;
 	}
 
-	public void SetWaypoints(List<Waypoint> waypoitsList){
+	public void SetWaypoints(List<Waypoint> waypointsList){
 		waypoints.Clear();
-		foreach(Waypoint list in waypoitsList){
-			waypoints.Add(list);
+		foreach(Waypoint waypoint in waypointsList){
+			waypoints.Add(waypoint);
 		}
 		_waypointsCount = waypoints.Count;
 		if(reverse)

@@ -17,7 +17,7 @@ public class WeightPanel : MonoBehaviour
 	private float weight;
 
 	private List<UpgaragePointVis> upgaragePoints = new List<UpgaragePointVis>();
-	private float fss = 1;
+	private float freeSpaceSize = 1;
 
 	public void applyLocale()
 	{
@@ -32,14 +32,14 @@ public class WeightPanel : MonoBehaviour
 
 	public void OnChange()
 	{
-		fss = 1;
+		freeSpaceSize = 1;
 		Clear();
 
 		weight /= GlobalSettings.CAR_MAX_WEIGHT;
-		fss = (1 - weight);
+		freeSpaceSize = (1 - weight);
 
 		AddUpgradePointVis(weight, color);
-		AddUpgradePointVis(fss, new Color(0,0,0,0));
+		AddUpgradePointVis(freeSpaceSize, new Color(0,0,0,0));
 	}
 
 	private void AddUpgradePointVis(float size, Color color)
@@ -63,6 +63,6 @@ public class WeightPanel : MonoBehaviour
 		}
 
 		upgaragePoints.Clear();
-		fss = 1;
+		freeSpaceSize = 1;
 	}
 }
