@@ -209,8 +209,7 @@ public class CompaingControl
         string trackName = GetTrackByNum(compaingNum, cupNum, trackNum).name;
 
 
-        List<Track> retTracks = new List<Track>();
-        retTracks = GetAllTracks();
+        List<Track> retTracks = GetAllTracks();
 
         int i = 0;
         foreach (Track track in retTracks)

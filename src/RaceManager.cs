@@ -159,7 +159,7 @@ public class RaceManager : MonoBehaviour
         float distToEndLap = racer.ai.DistToEndLap();
         distToEndLap = Mathf.Clamp(distToEndLap, 0, racer.ai.path.GetLenghtPath());
         float distToEndRace = (racer.ai.path.GetLenghtPath() * lapsCount) - (racer.ai.path.GetLenghtPath() - distToEndLap + ((racer.ai.path.GetLenghtPath()) * racer.lapComplited + 1));
-        return distToEndRace = Mathf.Clamp(distToEndRace, 0, (racer.ai.path.GetLenghtPath() * lapsCount));
+        return Mathf.Clamp(distToEndRace, 0, (racer.ai.path.GetLenghtPath() * lapsCount));
     }
 
 
