@@ -15,18 +15,18 @@ public class Car : ObstacleRigid
     public float torqueAcceleration = 30.0f;
     [HideInInspector]
     public float torqueSpeed = 20.0f;
-    //} grip on the road
+    // grip on the road
     [HideInInspector]
     public float traction = 1.0f;
     private float skidTraction = 1;
-    //} Distance until car leaves the ground
+    // Distance until car leaves the ground
     public float suspensionDist = 3.0f;
 
     [HideInInspector]
     public Color curSkidmarkColor = Color.black;
     private Vector3 _lastSkidMarkPosition = Vector3.zero;
     public float calcSurfaceViscosity = 1.0f;
-    //} minimum velocity for skidmarks to spawn
+    // minimum velocity for skidmarks to spawn
     [HideInInspector]
     public float curSkidmarksMinVelocity = 0.5f;
 
