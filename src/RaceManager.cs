@@ -241,7 +241,6 @@ public class RaceManager : MonoBehaviour
 	private void OnRestoreHandler(Car car)
 	{
 		AI ai = car.GetComponent<AI>();
-		int crtWaypoint = ai.currentPathWaypoint;
 		
 		int nextWaypoint = ai.path.NextWaypoint(ai.currentPathWaypoint);
 		if (nextWaypoint == 0)
@@ -405,7 +404,6 @@ public class RaceManager : MonoBehaviour
 	
 	private void NextTrackUnlock()
 	{
-		Compaing compaing = CompaingControl.Instance.GetCompaingByNum(0);
 		Cup cup = CompaingControl.Instance.GetCupByNum(0, GameSaver.GameSave.progressCup);
 		if (GameSaver.GameSave.progressTrack < cup.tracks.Length-1)
 		{
