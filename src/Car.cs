@@ -15,18 +15,18 @@ public class Car : ObstacleRigid
     public float torqueAcceleration = 30.0f;
     [HideInInspector]
     public float torqueSpeed = 20.0f;
-    //} grip on the road
+    // grip on the road
     [HideInInspector]
     public float traction = 1.0f;
     private float skidTraction = 1;
-    //} Distance until car leaves the ground
+    // Distance until car leaves the ground
     public float suspensionDist = 3.0f;
 
     [HideInInspector]
     public Color curSkidmarkColor = Color.black;
     private Vector3 _lastSkidMarkPosition = Vector3.zero;
     public float calcSurfaceViscosity = 1.0f;
-    //} minimum velocity for skidmarks to spawn
+    // minimum velocity for skidmarks to spawn
     [HideInInspector]
     public float curSkidmarksMinVelocity = 0.5f;
 
@@ -76,7 +76,7 @@ public class Car : ObstacleRigid
 	[HideInInspector]
     public RaycastHit hit = new RaycastHit();
     private Skidmarks _globalSkidmarks = null;
-    private int[] lsm;
+    private int[] lastSkidmarkIndices;
     private Transform _skidmarkTransform = null;
     private Transform[] skidmarksTransform = null;
     private float _curSpeed = 0;
@@ -117,11 +117,11 @@ public class Car : ObstacleRigid
 
             _globalSkidmarks = GameObject.Find("Skidmarks").GetComponent<Skidmarks>();
 			if (_globalSkidmarks != null)
-                lsm = new int[skidmarksTransform.Length];
+                lastSkidmarkIndices = new int[skidmarksTransform.Length];
 		}
 
         Transform body = _transform.Find("Body");
-        destructibleVehicle = body.GetComponent<DestructibleVehicle>() as galveLix.DestructibleVehicle;
+        destructibleVehicle = body.GetComponent<DestructibleVehicle>();
 
         _rigidbody.mass = destructibleVehicle.weight;    
         _rigidbody.centerOfMass = Vector3.zero + Vector3.up * 0.30f + Vector3.forward * 0.0f;
@@ -160,7 +160,7 @@ public class Car : ObstacleRigid
     public void AdjNitro(float value)
     {
         _curNitro += value;
-        _curNitro = Mathf.Clamp(_curNitro, 0, 4);
+        _curNitro = Mathf.Clamp(_curNitro, 0, GlobalSettings.CAR_NITRO_COUNT);
     }
 
     public override void OnDrawGizmos()
@@ -178,7 +178,7 @@ public class Car : ObstacleRigid
         }
 
 		isNitro = true;
-        _delayNitro = 1.75f;
+        _delayNitro = GlobalSettings.CAR_NITRO_TIME;
         AdjNitro (-1f);
     }
     public void NitroEnd()
@@ -230,7 +230,7 @@ public class Car : ObstacleRigid
 
         CheckGround();
 
-        _slowDown = Mathf.Clamp01(_slowDown + Time.deltaTime * 0.275f);
+        _slowDown = Mathf.Clamp01(_slowDown + Time.deltaTime * GlobalSettings.CAR_SPEED_REGENERATION_SPEED);
     }
 
     void FixedUpdate()
@@ -253,7 +253,7 @@ public class Car : ObstacleRigid
         blankDot = 0.0f;
         if (!isNitro)
         {
-            AdjNitro(Time.deltaTime / 10f);
+            AdjNitro(Time.deltaTime / GlobalSettings.CAR_NITRO_REGENERATION_TIME);
             _accelArrive = 1.0f;
             float fastTest = _curMaxSpeed - _curSpeedClamped;
             if(fastTest < 500){
@@ -278,20 +278,20 @@ public class Car : ObstacleRigid
         if (_moveVector.magnitude > 0)
         {
             Vector3 _torqueDirectionfG = Quaternion.AngleAxis(_rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * 200 / torqueAcceleration, _rigidbody.angularVelocity) * _forward;
-            float dot = VectorsUtils.Angle180(_torqueDirectionfG, _transform.TransformDirection(_transform.InverseTransformDirection(_moveVectorForTorque)), Vector3.up);
-            if (Mathf.Abs(dot) < 5.0f)
+            float angle = VectorsUtils.Angle180(_torqueDirectionfG, _transform.TransformDirection(_transform.InverseTransformDirection(_moveVectorForTorque)), Vector3.up);
+            if (Mathf.Abs(angle) < 5.0f)
             {
                 if (_onGround)
-                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * (dot / 12f);
+                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * (angle / 12f);
                 else
-                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * (dot / 12f);
+                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * (angle / 12f);
             }
             else
             {
                 if (_onGround)
-                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * Mathf.Sign(dot);
+                    _torque = ((torqueAcceleration / 10.0f) * _rigidbody.mass) * Mathf.Sign(angle);
                 else
-                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * Mathf.Sign(dot);
+                    _torque = (((torqueAcceleration / 10.0f) / 10.0f) * _rigidbody.mass) * Mathf.Sign(angle);
             }
             _rigidbody.AddTorque(-_transform.up * _torque);
         }
@@ -300,19 +300,19 @@ public class Car : ObstacleRigid
         if (_onGround)
         {
             Stabilize(6.6f, 12f);
-            _curMaxSpeed = Mathf.Clamp((maxSpeed * ((traction / 52.5f + curSurfaceTraction) / 2f)), 0f, maxSpeed);
+            _curMaxSpeed = Mathf.Clamp((maxSpeed * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f)), 0f, maxSpeed);
             _rigidbody.angularDrag = 0.15f;
 
             if (!isNitro)
             {
                 if (_lastVelocity.sqrMagnitude > 0){
-                    _rigidbody.AddForce(((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * _moveVector.y) * ( Mathf.Clamp(acceleration * _accelArrive * ((traction / 52.5f + curSurfaceTraction) / 2f), 0.0f, acceleration)), ForceMode.Acceleration);
+                    _rigidbody.AddForce(((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * _moveVector.y) * ( Mathf.Clamp(acceleration * _accelArrive * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f), 0.0f, acceleration)), ForceMode.Acceleration);
                 }
                 _rigidbody.AddForce((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * ((-_fD.z) * (2.0f * (1 - _moveVector.y))), ForceMode.Acceleration);
             }else{
                 if(_lastVelocity.sqrMagnitude > 0)
                 {
-                    _rigidbody.AddForce(_transform.forward * Mathf.Clamp(acceleration * 5 * _nitroArrive * ((traction / 52.5f + curSurfaceTraction) / 2f), 0.0f, acceleration * 5) * (_delayNitro/1.75f), ForceMode.Acceleration);
+                    _rigidbody.AddForce(_transform.forward * Mathf.Clamp(acceleration * 5 * _nitroArrive * ((traction / GlobalSettings.UPGRADE_MAX_HANDLING + curSurfaceTraction) / 2f), 0.0f, acceleration * 5) * (_delayNitro/GlobalSettings.CAR_NITRO_TIME), ForceMode.Acceleration);
                 }
             }
             _rigidbody.AddForce((Vector3.Dot(Vector3.up, _transform.up) * _transform.forward) * ((-(_fD.z * 1.0f)) * ((1.0f - skidTraction) * 30)));
@@ -332,11 +332,11 @@ public class Car : ObstacleRigid
                 skidTraction = Mathf.Clamp( Mathf.Abs(traction - Mathf.Abs(_lastVelocity.x)) / traction, 0.25f, 1);
 				if(surface != null && surface.skidmarksColor.a > 0.01f && _globalSkidmarks != null)
 				{
-					if( (_lastSkidMarkPosition - _skidmarkTransform.position).magnitude >= 1.2f )
+					if( (_lastSkidMarkPosition - _skidmarkTransform.position).magnitude >= GlobalSettings.SKIDMARKS_MIN_DISTANCE )
 					{
                         for (int i = 0; i < skidmarksTransform.Length; i++)
                         {
-                            lsm[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, 0.65f, lsm[i]);
+                            lastSkidmarkIndices[i] = _globalSkidmarks.AddSkidMark(skidmarksTransform[i].position + _rigidbody.velocity * Time.deltaTime, this.hit.normal, curSkidmarkColor, GlobalSettings.SKIDMARKS_MARK_WIDTH, lastSkidmarkIndices[i]);
                         }
                         _lastSkidMarkPosition = _skidmarkTransform.position;
 					}
@@ -347,7 +347,7 @@ public class Car : ObstacleRigid
                 {
                     for (int i = 0; i < skidmarksTransform.Length; i++)
                     {
-                        lsm[i] = -1;
+                        lastSkidmarkIndices[i] = -1;
                     }
                 }
             }
@@ -363,7 +363,7 @@ public class Car : ObstacleRigid
             {
                 for (int i = 0; i < skidmarksTransform.Length; i++)
                 {
-                    lsm[i] = -1;
+                    lastSkidmarkIndices[i] = -1;
                 }
             }
 
@@ -389,8 +389,8 @@ public class Car : ObstacleRigid
 		// special forces..
 		if(_onGround)
         {
-			_rigidbody.AddForce(_transform.up * -3.0f * (_curSpeedClamped / 16000), ForceMode.Acceleration);
-            _rigidbody.AddForce(Vector3.up * (-1f + 3f * (_curSpeedClamped / 16000)), ForceMode.Acceleration);
+			_rigidbody.AddForce(_transform.up * -3.0f * (_curSpeedClamped / GlobalSettings.UPGRADE_MAX_SPEED), ForceMode.Acceleration);
+            _rigidbody.AddForce(Vector3.up * (-1f + 3f * (_curSpeedClamped / GlobalSettings.UPGRADE_MAX_SPEED)), ForceMode.Acceleration);
         }else{
             _rigidbody.AddForce(Vector3.up * -30, ForceMode.Acceleration);
         }
@@ -434,7 +434,7 @@ public class Car : ObstacleRigid
     public void AddActionBooster(string name)
     {
         GameObject go = branoren.ObjectPool.getInstance(name, false);
-        _boosterAction = go.GetComponent<BoosterAction>() as galveLix.BoosterAction;
+        _boosterAction = go.GetComponent<BoosterAction>();
         _boosterAction.count = ActionFactory.getBoosterQuantity(name);
 
         // add AI Behaviour
@@ -538,16 +538,16 @@ public class Car : ObstacleRigid
         float comparationValue = direction.magnitude;
 
         // global lerp (hp lose)
-        if (comparationValue < 1.75f)
+        if (comparationValue < GlobalSettings.CAR_MIN_DAMAGE_POWER)
             return;
-        float clamped = Mathf.Clamp(comparationValue, 1.75f, 25.0f);
-        float dmgFloat = Mathf.Lerp(1, 13, clamped / 25.0f * (1.0f - robustness));
+        float clamped = Mathf.Clamp(comparationValue, GlobalSettings.CAR_MIN_DAMAGE_POWER, GlobalSettings.CAR_MAX_DAMAGE_POWER);
+        float dmgFloat = Mathf.Lerp(1, 13, clamped / GlobalSettings.CAR_MAX_DAMAGE_POWER * (1.0f - robustness));
         int dmgInt = Mathf.RoundToInt(dmgFloat);
 
-        int dmg = destructibleVehicle.health - dmgInt;
+        int healthLeft = destructibleVehicle.health - dmgInt;
         int minHp = Mathf.RoundToInt(destructibleVehicle.maxHealth * 0.45f);
 
-        if ( dmg < minHp && !isDestroyed)
+        if ( healthLeft < minHp && !isDestroyed)
         {
             destructibleVehicle.onExplodeCompleteEvent += onExplodeComplete;
             destructibleVehicle.onFactoryRestoreEvent += onFactoryRestore;

@@ -84,12 +84,12 @@ public class RaceManager : MonoBehaviour
     }
     public int LapsCount()
     {
-        lapsCount = (ShareData.loadedTrack as Track).lapsCount;
+        lapsCount = ShareData.loadedTrack.lapsCount;
         return lapsCount;
     }
     public Track CurTrack()
     {
-        return (ShareData.loadedTrack as Track);
+        return ShareData.loadedTrack;
     }
     
 	public void AddRacer(Car car, string racerName, int playerID = -1, float difficult = 1){   //добавляет нового гонщика, car - машина гонщика, racerName - имя гонщика, playerID - если гонщик принадлежит игроку, то ID >= 0 иначе -1, difficult - сложность управления AI
@@ -150,7 +150,7 @@ public class RaceManager : MonoBehaviour
 
         if (ShareData.curSeason != null)
         {
-            AnalyticsDecorator.instance.startRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.startRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
     }
     //расстояние до финиша всей гонки
@@ -159,7 +159,7 @@ public class RaceManager : MonoBehaviour
         float distToEndLap = racer.ai.DistToEndLap();
         distToEndLap = Mathf.Clamp(distToEndLap, 0, racer.ai.path.GetLenghtPath());
         float distToEndRace = (racer.ai.path.GetLenghtPath() * lapsCount) - (racer.ai.path.GetLenghtPath() - distToEndLap + ((racer.ai.path.GetLenghtPath()) * racer.lapComplited + 1));
-        return distToEndRace = Mathf.Clamp(distToEndRace, 0, (racer.ai.path.GetLenghtPath() * lapsCount));
+        return Mathf.Clamp(distToEndRace, 0, (racer.ai.path.GetLenghtPath() * lapsCount));
     }
 
 
@@ -241,7 +241,6 @@ public class RaceManager : MonoBehaviour
 	private void OnRestoreHandler(Car car)
 	{
 		AI ai = car.GetComponent<AI>();
-		int crtWaypoint = ai.currentPathWaypoint;
 		
 		int nextWaypoint = ai.path.NextWaypoint(ai.currentPathWaypoint);
 		if (nextWaypoint == 0)
@@ -249,9 +248,9 @@ public class RaceManager : MonoBehaviour
 		ai.SetWaypointIndex(nextWaypoint);
 		
 		Vector3 wayDir = (ai.path.WaypointPosition(ai.path.PreWaypoint(nextWaypoint)) - ai.path.WaypointPosition(nextWaypoint));
-		Quaternion waY = Quaternion.LookRotation(-wayDir, Vector3.up);
+		Quaternion wayRotation = Quaternion.LookRotation(-wayDir, Vector3.up);
 		car._transform.position = ai.path.WaypointPosition(nextWaypoint) + Vector3.up * 2.0f;
-		car._transform.rotation = waY;
+		car._transform.rotation = wayRotation;
 	}
 
     private void OnWrongWayHandler(System.Object sender, EventArgs e)
@@ -359,11 +358,11 @@ public class RaceManager : MonoBehaviour
 
         if (ShareData.curSeason != null && player.finishPosition > 3)
         {
-            AnalyticsDecorator.instance.failRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.failRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
         else if (ShareData.curSeason != null)
         {
-            AnalyticsDecorator.instance.completeRace(ShareData.curSeason.name, (ShareData.loadedTrack as Track).scene_name);
+            AnalyticsDecorator.instance.completeRace(ShareData.curSeason.name, ShareData.loadedTrack.scene_name);
         }
 
         GameSaver.SaveTrack(ShareData.loadedTrack);
@@ -378,34 +377,33 @@ public class RaceManager : MonoBehaviour
 		if (racer.finishPosition == -1)  return;
 		
 		//открытие нового трека
-		if ((ShareData.loadedTrack as Track).finishPosition == 0 && racer.finishPosition <= 3)
+		if (ShareData.loadedTrack.finishPosition == 0 && racer.finishPosition <= 3)
 		{
 		    NextTrackUnlock();
 		}
 
-		if ((ShareData.loadedTrack as Track).finishPosition > racer.finishPosition || (ShareData.loadedTrack as Track).finishPosition == 0)
+		if (ShareData.loadedTrack.finishPosition > racer.finishPosition || ShareData.loadedTrack.finishPosition == 0)
 		{	
 			if (racer.finishPosition <= 3)
 			{
-				(ShareData.loadedTrack as Track).finishPosition = racer.finishPosition;
+				ShareData.loadedTrack.finishPosition = racer.finishPosition;
 			}
 		}
 		
-		if (racer.bestLapTime < (ShareData.loadedTrack as Track).bestLapTime || (ShareData.loadedTrack as Track).bestLapTime == 0)
+		if (racer.bestLapTime < ShareData.loadedTrack.bestLapTime || ShareData.loadedTrack.bestLapTime == 0)
 		{
-			(ShareData.loadedTrack as Track).bestLapTime = racer.bestLapTime;
+			ShareData.loadedTrack.bestLapTime = racer.bestLapTime;
 		}
 		
 		// общее время
-		if ((ShareData.loadedTrack as Track).bestRaceTime > racer.allRaceTime || (ShareData.loadedTrack as Track).bestRaceTime == 0)
+		if (ShareData.loadedTrack.bestRaceTime > racer.allRaceTime || ShareData.loadedTrack.bestRaceTime == 0)
 		{
-				(ShareData.loadedTrack as Track).bestRaceTime = racer.allRaceTime;
+				ShareData.loadedTrack.bestRaceTime = racer.allRaceTime;
 		}
 	}
 	
 	private void NextTrackUnlock()
 	{
-		Compaing compaing = CompaingControl.Instance.GetCompaingByNum(0);
 		Cup cup = CompaingControl.Instance.GetCupByNum(0, GameSaver.GameSave.progressCup);
 		if (GameSaver.GameSave.progressTrack < cup.tracks.Length-1)
 		{
