@@ -12,9 +12,9 @@ public class AICheatController : MonoBehaviour {
     {
         _raceManager = GetComponent<RaceManager>();
 
-        TrackPath _trackPath = new TrackPath();
-        _trackPath.SetWaypoints(_raceManager.GraphPath.GetLapPath(false, true));
-        _raceLenght = _trackPath.GetLenghtPath() * _raceManager.LapsCount();
+        TrackPath trackPath = new TrackPath();
+        trackPath.SetWaypoints(_raceManager.GraphPath.GetLapPath(false, true));
+        _raceLenght = trackPath.GetLenghtPath() * _raceManager.LapsCount();
     }
     float dist;
 
@@ -53,20 +53,18 @@ public class AICheatController : MonoBehaviour {
 
         dist = Mathf.Clamp(distTRPlayer * _raceLenght - DistTRRacer * _raceLenght, -aiCheatFactor.x, aiCheatFactor.x);
         
-        float val = (dist  + aiCheatFactor.x) / (aiCheatFactor.x * 2) * (aiCheatFactor.z - aiCheatFactor.y) + aiCheatFactor.y;
-
-        return val;
+        return (dist  + aiCheatFactor.x) / (aiCheatFactor.x * 2) * (aiCheatFactor.z - aiCheatFactor.y) + aiCheatFactor.y;
     }
 
     void CalculateParametrs(Car car, float coefficient)
     {
         Stats.setValue(car.name + " dist / coef", dist.ToString("0.00") + " / " + coefficient.ToString("0.00"));
 
-        car.traction            = Mathf.Lerp(19.75f, 52.5f , car.carslot.curHandling);
-        car.acceleration        = Mathf.Lerp(15.5f, 60f, car.carslot.curAcceleration);
-        car.maxSpeed            = Mathf.Lerp(7800, 16000, car.carslot.curSpeed);
-        car.torqueAcceleration  = Mathf.Lerp(350, 650, car.carslot.curHandling);
-        car.robustness          = Mathf.Lerp( 0.05f, 1, car.carslot.curRobustness);
+        car.traction            = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_HANDLING, GlobalSettings.UPGRADE_MAX_HANDLING, car.carslot.curHandling);
+        car.acceleration        = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_ACCELERATION, GlobalSettings.UPGRADE_MAX_ACCELERATION, car.carslot.curAcceleration);
+        car.maxSpeed            = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_SPEED, GlobalSettings.UPGRADE_MAX_SPEED, car.carslot.curSpeed);
+        car.torqueAcceleration  = Mathf.Lerp(GlobalSettings.CAR_MIN_TORQUE, GlobalSettings.CAR_MAX_TORQUE, car.carslot.curHandling);
+        car.robustness          = Mathf.Lerp( GlobalSettings.UPGRADE_MIN_ROBUSTNESS, GlobalSettings.UPGRADE_MAX_ROBUSTNESS, car.carslot.curRobustness);
 
         car.blank.x             = Mathf.Lerp( GlobalSettings.CAR_MAX_SLOPE_ANGLES.x, GlobalSettings.CAR_MIN_SLOPE_ANGLES.x, car.carslot.curHandling);
         car.blank.z             = Mathf.Lerp( GlobalSettings.CAR_MAX_SLOPE_ANGLES.z, GlobalSettings.CAR_MIN_SLOPE_ANGLES.z, car.carslot.curHandling);
