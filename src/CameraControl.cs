@@ -37,7 +37,7 @@ public class CameraControl : MonoBehaviour
         mainCamera = transform.GetComponent<Camera>();
         mainCamera.cullingMask = 1 << 8 | 1 << 9 | 1 << 10 | 1 << 11 | 1 << 12 | 1 << 13;
         mainCamera.orthographic = isOrthoGraphic;
-        mainCamera.fieldOfView = 24.5f;
+        mainCamera.fieldOfView = GlobalSettings.CAMERA_MIN_FOV;
         if (targetCar != null)
         {
             SetTargetCar(targetCar);
@@ -69,12 +69,12 @@ public class CameraControl : MonoBehaviour
 
         target = car.transform;
         transform.rotation = Quaternion.Euler(this.angles);
-        distance = 44.5f;
+        distance = GlobalSettings.CAMERA_MIN_DISTANCE;
 
         transform.position = transform.rotation * new Vector3(0, 0, -distance) + target.position;
-        _curOrthographicSize = 9;
-        _curFov = 24.5f;
-        _targetMaxSpeed = 16000f;
+        _curOrthographicSize = GlobalSettings.CAMERA_MIN_ORTHOGRAPHICSIZE;
+        _curFov = GlobalSettings.CAMERA_MIN_FOV;
+        _targetMaxSpeed = GlobalSettings.UPGRADE_MAX_SPEED;
     }
 
     public void UpdatePaparazzoCamera(Camera camera)
@@ -106,9 +106,9 @@ public class CameraControl : MonoBehaviour
         dir.y = 0;
         targetSpeed = dir.magnitude;
 
-        _wantedOrthographicSize = Mathf.Lerp(16, 9, (_targetMaxSpeed - speed) / _targetMaxSpeed);
-        _wantedFov = Mathf.Lerp(33.5f, 24.5f, (_targetMaxSpeed - speed) / _targetMaxSpeed);
-        _wantedDistance = Mathf.Lerp(73.5f, 44.5f, (_targetMaxSpeed - speed) / _targetMaxSpeed);
+        _wantedOrthographicSize = Mathf.Lerp(GlobalSettings.CAMERA_MAX_ORTHOGRAPHICSIZE, GlobalSettings.CAMERA_MIN_ORTHOGRAPHICSIZE, (_targetMaxSpeed - speed) / _targetMaxSpeed);
+        _wantedFov = Mathf.Lerp(GlobalSettings.CAMERA_MAX_FOV, GlobalSettings.CAMERA_MIN_FOV, (_targetMaxSpeed - speed) / _targetMaxSpeed);
+        _wantedDistance = Mathf.Lerp(GlobalSettings.CAMERA_MAX_DISTANCE, GlobalSettings.CAMERA_MIN_DISTANCE, (_targetMaxSpeed - speed) / _targetMaxSpeed);
 
 
         if (Mathf.Abs(_curOrthographicSize - _wantedOrthographicSize) > 2.5f)
@@ -128,7 +128,7 @@ public class CameraControl : MonoBehaviour
         transform.rotation = Quaternion.Euler(this.angles);
 
         if (speed > 100)
-            dirAdd = Vector3.Lerp(-dir.normalized * 19, -dir.normalized, (_targetMaxSpeed - speed) / _targetMaxSpeed);
+            dirAdd = Vector3.Lerp(-dir.normalized * GlobalSettings.CAMERA_MOVE_OFFSET_POWER, -dir.normalized, (_targetMaxSpeed - speed) / _targetMaxSpeed);
         else
             dirAdd = Vector3.zero;
 

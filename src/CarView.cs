@@ -370,7 +370,7 @@ public class CarView : MonoBehaviour
 
         foreach (Wheel w in _wheels)
         {
-            float rotY = Mathf.Clamp(rotAngle * 35, -35, 35);
+            float rotY = Mathf.Clamp(rotAngle * GlobalSettings.CAR_WHEELS_ANGLE, -GlobalSettings.CAR_WHEELS_ANGLE, GlobalSettings.CAR_WHEELS_ANGLE);
             if (w.isDriveWheel)
             {
 

@@ -22,7 +22,7 @@ public class RUtils {
     /// </summary>
     /// <returns>The scale.</returns>
     static public float GetScale() {
-        return Screen.height / 1200f;
+        return Screen.height / GlobalSettings.SCREEN_OPTIMAL_HEIGHT;
     }
 
     /// <summary>
