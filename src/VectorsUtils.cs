@@ -10,22 +10,21 @@ public static class VectorsUtils
     public static Vector3 ProjectPointLine(Vector3 point, Vector3 lineStart, Vector3 lineEnd)
     {
         Vector3 rhs = point - lineStart;
-        Vector3 vector2 = lineEnd - lineStart;
-        float magnitude = vector2.magnitude;
-        Vector3 lhs = vector2;
+        Vector3 line = lineEnd - lineStart;
+        float magnitude = line.magnitude;
+        Vector3 lhs = line;
         if (magnitude > 1E-06f)
         {
-            lhs = (Vector3)(lhs / magnitude);
+            lhs = lhs / magnitude;
         }
-        float num2 = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
-        return (lineStart + ((Vector3)(lhs * num2)));
+        float distanceAlong = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
+        return (lineStart + lhs * distanceAlong);
     }
 
     public static Vector3 MiddlePositionBeetwenTwoPoint(float dist, Vector3 lineStart, Vector3 lineEnd)
     {
         float distBeetwen = Vector3.Distance(lineStart, lineEnd);
-        Vector3 result = Vector3.Lerp(lineStart, lineEnd, dist / distBeetwen);
-        return result;
+        return Vector3.Lerp(lineStart, lineEnd, dist / distBeetwen);
     }
 
 
@@ -36,15 +35,15 @@ public static class VectorsUtils
         Vector3 rhs = point + dirPointOffset * dirOffset - lineStart;
         
         
-        Vector3 vector2 = lineEnd - lineStart;
-        float magnitude = vector2.magnitude;
-        Vector3 lhs = vector2;
+        Vector3 line = lineEnd - lineStart;
+        float magnitude = line.magnitude;
+        Vector3 lhs = line;
         if (magnitude > 1E-06f)
         {
-            lhs = (Vector3)(lhs / magnitude);
+            lhs = lhs / magnitude;
         }
-        float num2 = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
-        return (lineStart + ((Vector3)(lhs * num2)));
+        float distanceAlong = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
+        return (lineStart + lhs * distanceAlong);
     }
 
     // Vel360 - способ получения динамического регулирования тяги/торможения, который работает на 360 углах
@@ -54,11 +53,11 @@ public static class VectorsUtils
         float value;
         if (dir <= 0)
         {
-            value = (val) * (Vector3.Angle(fwd, targetDir) / 180); ;
+            value = (val) * (Vector3.Angle(fwd, targetDir) / 180);
         }
         else
         {
-            value = (val) * (-Vector3.Angle(fwd, targetDir) / 180); ;
+            value = (val) * (-Vector3.Angle(fwd, targetDir) / 180);
         }
 
         return value;
