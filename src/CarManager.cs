@@ -13,7 +13,6 @@ public class CarManager
     void LoadCars(string fileName, out List<CarSlot> data)
     {
         data = null;
-        List<CarSlot> tmpCarSlots = new List<CarSlot>();
         CarsBase carsBase =  JsonUtility.FromJson<CarsBase>(JSONSaver.LoadFromAssets(fileName));
 
         if (carsBase == null)
@@ -25,11 +24,11 @@ public class CarManager
         CarSlot[] carsSlotsTable = new CarSlot[Enum.GetValues(typeof(EnumCar)).Length];
         foreach (EnumCar car in Enum.GetValues(typeof(EnumCar)))
         {
-            foreach (CarSlot h in carsBase.carsSlots)
+            foreach (CarSlot carSlot in carsBase.carsSlots)
             {
-                if (h.name == car.ToString())
+                if (carSlot.name == car.ToString())
                 {
-                    carsSlotsTable[(int)car] = h;
+                    carsSlotsTable[(int)car] = carSlot;
                 }
             }
         }
@@ -100,24 +99,24 @@ public class CarManager
         if (allCarsSlots == null)
             Instance.LoadCarsBase();
 
-        foreach (CarSlotSaver basCar in list)
+        foreach (CarSlotSaver savedCar in list)
         {
-            if (FindCarSlotByCarName(basCar.name) == null)
+            if (FindCarSlotByCarName(savedCar.name) == null)
                 continue;
             CarSlot tmpCarSlot = new CarSlot();
-            tmpCarSlot.Clone(FindCarSlotByCarName(basCar.name));
+            tmpCarSlot.Clone(FindCarSlotByCarName(savedCar.name));
             tmpCarSlot.bought = true;
-            tmpCarSlot.curHandlingUpgardePoint = basCar.handlingUpgrade;
-            for (int i = 0; i < basCar.handlingUpgrade; ++i)
+            tmpCarSlot.curHandlingUpgardePoint = savedCar.handlingUpgrade;
+            for (int i = 0; i < savedCar.handlingUpgrade; ++i)
                 tmpCarSlot.handlingUpgrades[i].bought = true;
-            tmpCarSlot.curAccelerationUpgardePoint = basCar.accelerationUpgrade;
-            for (int i = 0; i < basCar.accelerationUpgrade; i++)
+            tmpCarSlot.curAccelerationUpgardePoint = savedCar.accelerationUpgrade;
+            for (int i = 0; i < savedCar.accelerationUpgrade; i++)
                 tmpCarSlot.accelerationUpgrades[i].bought = true;
-            tmpCarSlot.curSpeedUpgradePoint = basCar.speedUpgrade;
-            for (int i = 0; i < basCar.speedUpgrade; ++i)
+            tmpCarSlot.curSpeedUpgradePoint = savedCar.speedUpgrade;
+            for (int i = 0; i < savedCar.speedUpgrade; ++i)
                     tmpCarSlot.speedUpgrades[i].bought = true;
-            tmpCarSlot.curRobustnessUpgradePoint = basCar.robustnessUpgrade;
-            for (int i = 0; i < basCar.robustnessUpgrade; ++i)
+            tmpCarSlot.curRobustnessUpgradePoint = savedCar.robustnessUpgrade;
+            for (int i = 0; i < savedCar.robustnessUpgrade; ++i)
                     tmpCarSlot.robustnessUpgrades[i].bought = true;
             tmpCarSlot = CalcUpgradeParametrs(tmpCarSlot);
             playerCarsSlots.Add(tmpCarSlot);
