@@ -102,7 +102,7 @@ public class GraphPath : MonoBehaviour {
         if (startSegment != endSegment) stack.Push(startSegment);
 
         List<Segment> checkedSegments = new List<Segment>(); 
-        Dictionary<Segment, Segment> paretnToChild = new Dictionary<Segment, Segment>();
+        Dictionary<Segment, Segment> childToParent = new Dictionary<Segment, Segment>();
         while (stack.Count > 0)
         {
             Segment cur = stack.Pop();
@@ -117,7 +117,7 @@ public class GraphPath : MonoBehaviour {
                     if (!checkedSegments.Contains( randSeg )) {
                         stack.Push(randSeg);
                         checkedSegments.Add(randSeg);
-                        paretnToChild.Add(randSeg, cur);
+                        childToParent.Add(randSeg, cur);
                     }
                     
                     randSegs.Remove(randSeg);
@@ -129,7 +129,7 @@ public class GraphPath : MonoBehaviour {
                     if (!checkedSegments.Contains( child )) {
                         stack.Push(child);
                         checkedSegments.Add(child);
-                        paretnToChild.Add(child, cur);
+                        childToParent.Add(child, cur);
                     }
                 }
             }
@@ -138,7 +138,7 @@ public class GraphPath : MonoBehaviour {
                 if (!checkedSegments.Contains( cur.NextSegments[0] )) {
                     stack.Push(cur.NextSegments[0]);
                     checkedSegments.Add(cur.NextSegments[0]);
-                    paretnToChild.Add(cur.NextSegments[0], cur);
+                    childToParent.Add(cur.NextSegments[0], cur);
                 }
             }
 
@@ -150,11 +150,11 @@ public class GraphPath : MonoBehaviour {
         // составляем список сегментов до выбранного пути
         List<Segment> segmentsPath = new List<Segment>();
         
-        if (paretnToChild.Count > 0) {
-            Segment segment = paretnToChild[endSegment];
+        if (childToParent.Count > 0) {
+            Segment segment = childToParent[endSegment];
             
             while (
-                paretnToChild.ContainsKey(segment)
+                childToParent.ContainsKey(segment)
                 && segment != null
                 && segment != startSegment
                 && segment != endSegment
@@ -162,14 +162,14 @@ public class GraphPath : MonoBehaviour {
             ) {
                 
                 segmentsPath.Add(segment);
-                segment = paretnToChild[segment];
+                segment = childToParent[segment];
             }
         }
         
         segmentsPath.Reverse();
         
         segmentsPath.Insert(0, startSegment);
-        if (paretnToChild.Count > 0) segmentsPath.Add(endSegment);
+        if (childToParent.Count > 0) segmentsPath.Add(endSegment);
         
         // составляем список точек по сегментам
         List<Waypoint> path = new List<Waypoint>();
@@ -246,19 +246,19 @@ public class GraphPath : MonoBehaviour {
             Waypoint firstWp = segment.GetFirstWaypoint();
             Waypoint lastWp = segment.GetLastWaypoint();
             
-            List<Segment> lastWpList = FindSegmentByWaypoint( firstWp );
-            List<Segment> firstWpList = FindSegmentByWaypoint( lastWp );
+            List<Segment> firstWpList = FindSegmentByWaypoint( firstWp );
+            List<Segment> lastWpList = FindSegmentByWaypoint( lastWp );
 
             List<Segment> fromList = new List<Segment>();
             List<Segment> toList = new List<Segment>();
 
-            foreach (var anoterSegment in lastWpList) {
+            foreach (var anoterSegment in firstWpList) {
                 if (anoterSegment.GetLastWaypoint() == firstWp) {
                     fromList.Add(anoterSegment);
                 }
             }
             
-            foreach (var anoterSegment in firstWpList) {
+            foreach (var anoterSegment in lastWpList) {
                 if (anoterSegment.GetFirstWaypoint() == lastWp) {
                     toList.Add(anoterSegment);
                 }
