@@ -364,8 +364,8 @@ public class CarView : MonoBehaviour
         moveVector = new Vector3(moveVector.x, 0, moveVector.z);
         if (moveVector.magnitude > 0.01f)
         {
-            float into = Vector3.Angle(moveVector, _car._forward);
-            rotAngle = (into / 90) * VectorsUtils.AngleDir(_car._forward, moveVector, _car._transform.up) * 2;
+            float angle = Vector3.Angle(moveVector, _car._forward);
+            rotAngle = (angle / 90) * VectorsUtils.AngleDir(_car._forward, moveVector, _car._transform.up) * 2;
         }
 
         foreach (Wheel w in _wheels)

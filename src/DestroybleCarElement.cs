@@ -12,9 +12,9 @@ public class DestroybleCarElement : MonoBehaviour {
 	public void Coll(Collision collision) {
 		for (int i = 0; i < collision.contacts.Length; i++) {
 			if (collision.contacts[i].thisCollider == GetComponent<Collider>()) {
-				float num = Vector3.Project(collision.relativeVelocity, collision.contacts[i].normal).magnitude;
+				float impactSpeed = Vector3.Project(collision.relativeVelocity, collision.contacts[i].normal).magnitude;
 
-				if (num > destroyPower) {
+				if (impactSpeed > destroyPower) {
 					gameObject.SetActive(false);
 				}
 			}

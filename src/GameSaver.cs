@@ -151,7 +151,7 @@ public class GameSaver : MonoBehaviour
 
 	public static void SaveCar(CarSlot carSlot)
 	{
-		CarSlotSaver cs = GameSave.cars.Find((CarSlotSaver ts) => { return ts.name == carSlot.name; });
+		CarSlotSaver cs = GameSave.cars.Find((CarSlotSaver c) => { return c.name == carSlot.name; });
 
 		if(cs == null)
 		{

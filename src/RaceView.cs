@@ -52,10 +52,10 @@ public class RaceView : MonoBehaviour
 
         if (Everyplay.FaceCamIsSessionRunning())
         {
-            RectTransform tmp = raceInfo.transform.Find("Position").GetComponent<RectTransform>();
-            RectTransform tmp2 = miniMap.transform.Find("Laps").GetComponent<RectTransform>();
-            tmp.anchoredPosition = new Vector2(480, -64);
-            tmp2.anchoredPosition = new Vector2(-480, -64);
+            RectTransform positionRect = raceInfo.transform.Find("Position").GetComponent<RectTransform>();
+            RectTransform lapsRect = miniMap.transform.Find("Laps").GetComponent<RectTransform>();
+            positionRect.anchoredPosition = new Vector2(480, -64);
+            lapsRect.anchoredPosition = new Vector2(-480, -64);
 
         }
 
@@ -111,13 +111,13 @@ public class RaceView : MonoBehaviour
 
 
             int progress = 0;
-            Track tmptrack = CompaingControl.Instance.GetTrackByNum(GameSaver.GameSave.progressCompaing, GameSaver.GameSave.progressCup, GameSaver.GameSave.progressTrack);
-            tmptrack = CompaingControl.Instance.GetTrackByName(tmptrack.name, out progress);
+            Track track = CompaingControl.Instance.GetTrackByNum(GameSaver.GameSave.progressCompaing, GameSaver.GameSave.progressCup, GameSaver.GameSave.progressTrack);
+            track = CompaingControl.Instance.GetTrackByName(track.name, out progress);
 
             int gold;
             int silver;
             int copper;
-            CompaingControl.Instance.GetWinCups(tmptrack.name, out gold, out silver, out copper);
+            CompaingControl.Instance.GetWinCups(track.name, out gold, out silver, out copper);
 
             Console.warning("progress: " + progress + "    gold: " + gold + " silver: " + silver + " copper: " + copper);
             SocialDecorator.instance.reportScore("LEADERBOARD_ID_CUPS", gold * 3 + silver * 2 + copper);
@@ -127,8 +127,8 @@ public class RaceView : MonoBehaviour
             }
 
             string mailMsg = LocaleManager.getString("mail_finish_race") + "\nhttp://www.site.example";
-            string _track = LocaleManager.getString(ShareData.loadedTrack.name);
-            string mail = string.Format(mailMsg, racer.racePosition, _track);
+            string trackName = LocaleManager.getString(ShareData.loadedTrack.name);
+            string mail = string.Format(mailMsg, racer.racePosition, trackName);
             PaparazzoController paparazzo = (Level.instance as GrandPrix).gameMenu.paparazzo;
             paparazzo.activate(string.Empty, mail);
             StartCoroutine(PlayerFinishCourotine(racer, 3.5f));
