@@ -33,7 +33,7 @@ public class UpgradePanel : MonoBehaviour
 	public Sprite redButtonSprite;
 
 	private List<UpgaragePointVis> upgaragePoints = new List<UpgaragePointVis>();
-	private float fss = 1;
+	private float freeSpaceSize = 1;
 
 	public void applyLocale()
 	{
@@ -78,7 +78,7 @@ public class UpgradePanel : MonoBehaviour
 			upgradePriceText.color = Color.white;
 		}
 
-		float fss = 1;
+		float freeSpaceSize = 1;
 		string upgradePrice = string.Empty;
 
 		switch(upgradeType)
@@ -86,7 +86,7 @@ public class UpgradePanel : MonoBehaviour
 			case CarUpgradeType.Acceleration:
 
 				AddUpgradePointVis(carSlot.initialAcceleration, active);
-				fss -= carSlot.initialAcceleration;
+				freeSpaceSize -= carSlot.initialAcceleration;
 
 				for(int i = 0; i < carSlot.accelerationUpgrades.Count; i++)
 				{
@@ -98,7 +98,7 @@ public class UpgradePanel : MonoBehaviour
 						color = inactive;
 
 					AddUpgradePointVis(carSlot.accelerationUpgrades[i].points, color);
-					fss -= carSlot.accelerationUpgrades[i].points;
+					freeSpaceSize -= carSlot.accelerationUpgrades[i].points;
 				}
 
 				if(carSlot.curAccelerationUpgardePoint < carSlot.accelerationUpgrades.Count)
@@ -138,7 +138,7 @@ public class UpgradePanel : MonoBehaviour
 			case CarUpgradeType.Handling:
 
 				AddUpgradePointVis(carSlot.initialHandling, active);
-				fss -= carSlot.initialHandling;
+				freeSpaceSize -= carSlot.initialHandling;
 
 				for(int i = 0; i < carSlot.handlingUpgrades.Count; i++)
 				{
@@ -153,7 +153,7 @@ public class UpgradePanel : MonoBehaviour
 					}
 
 					AddUpgradePointVis(carSlot.handlingUpgrades[i].points, color);
-					fss -= carSlot.handlingUpgrades[i].points;
+					freeSpaceSize -= carSlot.handlingUpgrades[i].points;
 				}
 
 				if(carSlot.curHandlingUpgardePoint < carSlot.handlingUpgrades.Count)
@@ -192,7 +192,7 @@ public class UpgradePanel : MonoBehaviour
 			case CarUpgradeType.Speed:
 
 				AddUpgradePointVis(carSlot.initialSpeed, active);
-				fss -= carSlot.initialSpeed;
+				freeSpaceSize -= carSlot.initialSpeed;
 
 				for(int i = 0; i < carSlot.speedUpgrades.Count; i++)
 				{
@@ -204,7 +204,7 @@ public class UpgradePanel : MonoBehaviour
 						color = inactive;
 
 					AddUpgradePointVis(carSlot.speedUpgrades[i].points, color);
-					fss -= carSlot.speedUpgrades[i].points;
+					freeSpaceSize -= carSlot.speedUpgrades[i].points;
 				}
 
 				if(carSlot.curSpeedUpgradePoint < carSlot.speedUpgrades.Count)
@@ -244,7 +244,7 @@ public class UpgradePanel : MonoBehaviour
 				case CarUpgradeType.Robustness:
 
 				AddUpgradePointVis(carSlot.initialRobustness, active);
-				fss -= carSlot.initialRobustness;
+				freeSpaceSize -= carSlot.initialRobustness;
 
 				for(int i = 0; i < carSlot.robustnessUpgrades.Count; i++)
 				{
@@ -256,7 +256,7 @@ public class UpgradePanel : MonoBehaviour
 						color = inactive;
 
 					AddUpgradePointVis(carSlot.robustnessUpgrades[i].points, color);
-					fss -= carSlot.robustnessUpgrades[i].points;
+					freeSpaceSize -= carSlot.robustnessUpgrades[i].points;
 				}
 
 				if(carSlot.curRobustnessUpgradePoint < carSlot.robustnessUpgrades.Count)
@@ -306,7 +306,7 @@ public class UpgradePanel : MonoBehaviour
 			upgradeButton.gameObject.GetComponent<Image>().sprite = greenButtonSprite;
 		}
 
-		AddUpgradePointVis(fss, new Color(0,0,0,0));
+		AddUpgradePointVis(freeSpaceSize, new Color(0,0,0,0));
 		this.upgradePriceText.text = upgradePrice;
 	}
 
@@ -344,6 +344,6 @@ public class UpgradePanel : MonoBehaviour
 		}
 
 		upgaragePoints.Clear();
-		fss = 1;
+		freeSpaceSize = 1;
 	}
 }
