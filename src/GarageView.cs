@@ -109,8 +109,7 @@ public class GarageView : MonoBehaviour
 		OnSelectCar(garage.garageSlot);
 		GameSaver.SaveCar(garage.garageSlot);
 
-		GameObject curCar_GO = curCar.gameObject;
-		curCar_GO.AddComponent<IlluminatibleVehicle>();
+		curCar.gameObject.AddComponent<IlluminatibleVehicle>();
 
 		if( garage.garageSlot.price < 0 )
 			AnalyticsDecorator.instance.sinkBeads( "Vehicle", garage.garageSlot.price, garage.garageSlot.name );
@@ -202,13 +201,13 @@ public class GarageView : MonoBehaviour
 				{
 					coinsIcon.SetActive( false );
 					beadsIcon.SetActive( true );
-					buyButtonPriceText.text = branoren.NumberFormatter.format((long)( -carSlot.price ) ).ToString();
+					buyButtonPriceText.text = branoren.NumberFormatter.format( -carSlot.price );
 				}
 				else
 				{
 					coinsIcon.SetActive( true );
 					beadsIcon.SetActive( false );
-					buyButtonPriceText.text = branoren.NumberFormatter.format( (long)carSlot.price ).ToString();
+					buyButtonPriceText.text = branoren.NumberFormatter.format( carSlot.price );
 				}
 			}
 		}

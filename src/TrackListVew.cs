@@ -57,7 +57,7 @@ public class TrackListVew : galveLix.Panel {
 		for(int i=0; i< curCupInfo.tracks.Length; i++){
 			//show facebookLogin button
 			if(!FBLogin.isLoggedIn ){
-				if(CompaingControl.Instance.GetCupByNum(GameSaver.GameSave.progressCompaing, (int)GameSaver.GameSave.progressCup) == curCupInfo 
+				if(CompaingControl.Instance.GetCupByNum(GameSaver.GameSave.progressCompaing, GameSaver.GameSave.progressCup) == curCupInfo 
 					&& !CompaingControl.Instance.IsAllCupsWon()){
 					if(GameSaver.GameSave.progressTrack == i){// next track close and show facebook at pos = vurrentTrack
 						newObj = Instantiate(facebookViewPrefab)as GameObject;
@@ -93,7 +93,7 @@ public class TrackListVew : galveLix.Panel {
 			scrollRect = GetComponentInChildren<ScrollRect>();
 		scrollRect.verticalNormalizedPosition = 1;
 
-		if(CompaingControl.Instance.GetCupByNum(GameSaver.GameSave.progressCompaing,(int)GameSaver.GameSave.progressCup) == curCupInfo && !CompaingControl.Instance.IsAllCupsWon()){
+		if(CompaingControl.Instance.GetCupByNum(GameSaver.GameSave.progressCompaing,GameSaver.GameSave.progressCup) == curCupInfo && !CompaingControl.Instance.IsAllCupsWon()){
 			HighlightTrack(GameSaver.GameSave.progressTrack);
 			SetActiveTrack(GameSaver.GameSave.progressTrack);
 		}
