@@ -36,7 +36,7 @@ public class TrackView : MonoBehaviour
 			thumb = Resources.Load<Sprite>("thumbnail_default");
 		thumbnail.sprite = thumb;
 		trackName.text = LocaleManager.getString(track.name);
-		prize.text = NumberFormatter.format(track.cashPrize).ToString();
+		prize.text = NumberFormatter.format(track.cashPrize);
 		laps.text = track.lapsCount.ToString();
 
 		Sprite medalTexture = Resources.Load<Sprite>("medal_empty");

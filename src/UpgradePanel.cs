@@ -105,7 +105,7 @@ public class UpgradePanel : MonoBehaviour
 				{
 					if(carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price > 0)
 					{
-						upgradePrice = NumberFormatter.format(carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price);
 						if(carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price > SettingManager.data.coins )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -115,7 +115,7 @@ public class UpgradePanel : MonoBehaviour
 					}
 					else
 					{
-						upgradePrice = NumberFormatter.format(-carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(-carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price);
 						if(-carSlot.accelerationUpgrades[carSlot.curAccelerationUpgardePoint].price > SettingManager.data.beads )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -160,7 +160,7 @@ public class UpgradePanel : MonoBehaviour
 				{
 					if(carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price > 0)
 					{
-						upgradePrice = NumberFormatter.format(carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price);
 						if(carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price > SettingManager.data.coins )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -170,7 +170,7 @@ public class UpgradePanel : MonoBehaviour
 					}
 					else
 					{
-						upgradePrice = NumberFormatter.format(-carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(-carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price);
 						if(-carSlot.handlingUpgrades[carSlot.curHandlingUpgardePoint].price > SettingManager.data.beads )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -211,7 +211,7 @@ public class UpgradePanel : MonoBehaviour
 				{
 					if(carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price > 0)
 					{
-						upgradePrice = NumberFormatter.format(carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price);
 						if(carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price > SettingManager.data.coins )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -221,7 +221,7 @@ public class UpgradePanel : MonoBehaviour
 					}
 					else
 					{
-						upgradePrice = NumberFormatter.format(-carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(-carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price);
 						if(-carSlot.speedUpgrades[carSlot.curSpeedUpgradePoint].price > SettingManager.data.beads )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -263,7 +263,7 @@ public class UpgradePanel : MonoBehaviour
 				{
 					if(carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price > 0)
 					{
-						upgradePrice = NumberFormatter.format(carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price);
 						if(carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price > SettingManager.data.coins )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
@@ -273,7 +273,7 @@ public class UpgradePanel : MonoBehaviour
 					}
 					else
 					{
-						upgradePrice = NumberFormatter.format(-carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price).ToString();
+						upgradePrice = NumberFormatter.format(-carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price);
 						if(-carSlot.robustnessUpgrades[carSlot.curRobustnessUpgradePoint].price > SettingManager.data.beads )
 						{
 							upgradeButton.gameObject.GetComponent<Image>().sprite = redButtonSprite;
