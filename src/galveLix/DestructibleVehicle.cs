@@ -77,9 +77,9 @@ namespace galveLix
 					ParticleRigidController particleController = poolInstance.GetComponent<ParticleRigidController>();
 					particleController.particleTransform = particleData.transform;
 					VehicleParticleManager.instance.addParticle(poolInstance, particleData.position, particleData.rotation, Vector3.one);
-					var rgb = poolInstance.GetComponent<Rigidbody>();
-					rgb.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
-					rgb.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
+					var rigidbody = poolInstance.GetComponent<Rigidbody>();
+					rigidbody.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
+					rigidbody.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
 					particleData.isEnabled = false;
 					particleData.transform = null;
 				}
@@ -90,9 +90,9 @@ namespace galveLix
 				
 				var poolInstance = branoren.ObjectPool.getInstance(particleData.name);
 				VehicleParticleManager.instance.addSpare(poolInstance, particleData.position, particleData.rotation, Vector3.one);
-				var rgb = poolInstance.GetComponent<Rigidbody>();
-				rgb.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
-				rgb.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
+				var rigidbody = poolInstance.GetComponent<Rigidbody>();
+				rigidbody.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
+				rigidbody.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
 				
 				particleData.isEnabled = false;
 				particleData.rigidObject = poolInstance;
@@ -108,9 +108,9 @@ namespace galveLix
 					poolInstance = branoren.ObjectPool.getInstance(particleData.name);
 				}
 				VehicleParticleManager.instance.addSpare(poolInstance, particleData.position, particleData.rotation, particleData.localScale);
-				var rgb = poolInstance.GetComponent<Rigidbody>();
-				rgb.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
-				rgb.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
+				var rigidbody = poolInstance.GetComponent<Rigidbody>();
+				rigidbody.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
+				rigidbody.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
 				
 				particleData.isEnabled = false;
 				particleData.rigidObject = poolInstance;
@@ -140,23 +140,23 @@ namespace galveLix
 			
 			float hitRate = (float)count / (float)this._particleDataList.Count;
 			
-			float max = float.MaxValue;
-			float min = float.MinValue;
+			float nearest = float.MaxValue;
+			float farthest = float.MinValue;
 			
 			for (int i = 0; i < _particleDataList.Count; i++) {
 				var particleData = _particleDataList[i];
 				if (particleData.isEnabled) {
 					particleData.distance = Vector3.Distance(particleData.position, position);
-					if (max > particleData.distance) {
-						max = particleData.distance;
+					if (nearest > particleData.distance) {
+						nearest = particleData.distance;
 					}
-					if (min < particleData.distance) {
-						min = particleData.distance;
+					if (farthest < particleData.distance) {
+						farthest = particleData.distance;
 					}
 				}
 			}
 			
-			float hitRadius = (max + min) * (0.45f + 0.55f * hitRate);
+			float hitRadius = (nearest + farthest) * (0.45f + 0.55f * hitRate);
 			
 			direction += Vector3.up * 0.25f;
 			
@@ -170,9 +170,9 @@ namespace galveLix
 					ParticleRigidController particleController = poolInstance.GetComponent<ParticleRigidController>();
 					particleController.particleTransform = particleData.transform;
 					VehicleParticleManager.instance.addParticle(poolInstance, particleData.position, particleData.rotation, Vector3.one);
-					var rgb = poolInstance.GetComponent<Rigidbody>();
-					rgb.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
-					rgb.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
+					var rigidbody = poolInstance.GetComponent<Rigidbody>();
+					rigidbody.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
+					rigidbody.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
 					particleData.isEnabled = false;
 					particleData.transform = null;
 					count--;
@@ -189,9 +189,9 @@ namespace galveLix
 						ParticleRigidController particleController = poolInstance.GetComponent<ParticleRigidController>();
 						particleController.particleTransform = particleData.transform;
 						VehicleParticleManager.instance.addParticle(poolInstance, particleData.position, particleData.rotation, Vector3.one);
-						var rgb = poolInstance.GetComponent<Rigidbody>();
-						rgb.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
-						rgb.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
+						var rigidbody = poolInstance.GetComponent<Rigidbody>();
+						rigidbody.AddForce(direction * Random.Range(0.75f, 1.25f), ForceMode.Impulse);
+						rigidbody.AddRelativeTorque(direction * Random.Range(2.5f, 5f), ForceMode.Impulse);
 						particleData.isEnabled = false;
 						particleData.transform = null;
 						count--;
@@ -397,7 +397,7 @@ namespace galveLix
 		}
 		#endregion
 		
-		private static readonly Comparison<ParticleData> acc = (x, y) =>
+		private static readonly Comparison<ParticleData> neighborCountComparison = (x, y) =>
 		{
 			if (x.neighborCount < y.neighborCount) {
 				return -1;
@@ -409,7 +409,7 @@ namespace galveLix
 		
 		private void sortParticles()
 		{
-			this._particleDataList.Sort(acc);
+			this._particleDataList.Sort(neighborCountComparison);
 		}
 
 		public virtual void Awake()
@@ -509,9 +509,9 @@ namespace galveLix
 							var size = new Vector3(j, i, k) * 0.5f;
 							ParticleData itemData = this.getItemByPosition(size + Vector3.one * 0.25f);
 							if (itemData != null && itemData.isEnabled) {
-								var nCount = itemData.neighborCount * 0.05f;
+								var radius = itemData.neighborCount * 0.05f;
 								Gizmos.color = Color.cyan;
-								Gizmos.DrawSphere(itemData.position, nCount);
+								Gizmos.DrawSphere(itemData.position, radius);
 							}
 						}
 					}
