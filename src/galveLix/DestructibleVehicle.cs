@@ -138,7 +138,7 @@ namespace galveLix
 		{
 			count = Mathf.Clamp(count, 0, this._particleDataList.Count);
 			
-			float hitRate = (float)count / (float)this._particleDataList.Count;
+			float hitRate = (float)count / this._particleDataList.Count;
 			
 			float nearest = float.MaxValue;
 			float farthest = float.MinValue;
@@ -314,7 +314,7 @@ namespace galveLix
 			int xx = (int)position.x;
 			int yy = (int)position.y;
 			int zz = (int)position.z;
-			if (xx < 0 || xx >= 8 || yy < 0 || yy >= 6 || zz < 0 || zz >= DestructibleVehicle.ZDimension) {
+			if (xx < 0 || xx >= XDimension || yy < 0 || yy >= YDimension || zz < 0 || zz >= ZDimension) {
 				return null;
 			}
 			return this._matrix[yy, xx, zz];
