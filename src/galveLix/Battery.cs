@@ -22,7 +22,7 @@ namespace galveLix
             set
             {
                 _chargeText.text = string.Empty + value + "/" + 10;
-                float clrLerp = (float)value / 10.0f;
+                float clrLerp = value / 10.0f;
                 float hue = Mathf.Lerp(0, 120, clrLerp);
                 Color color = ColorUtils.HSVtoRGB(hue, 0.8f, 0.8f);
                 _stateImage.color = color;

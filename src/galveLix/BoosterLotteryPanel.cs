@@ -41,7 +41,7 @@ namespace galveLix
 
             foreach (KeyValuePair<string, int> pair in _actionProbabilityTable)
             {
-                for (int idx = 0; idx < (int)pair.Value; idx++)
+                for (int idx = 0; idx < pair.Value; idx++)
                 {
                     _actionProbabilityList.Add(pair.Key);
                 }

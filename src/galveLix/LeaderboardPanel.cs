@@ -133,7 +133,7 @@ namespace galveLix
 
             for (int i = 3; i < userList.Count; i++)
             {
-                GameObject go = (GameObject)Instantiate(_itemRendererPrefab.gameObject);
+                GameObject go = Instantiate(_itemRendererPrefab.gameObject);
                 go.transform.SetParent(_competitorContentTransform, false);
                 go.SetActive(true);
 

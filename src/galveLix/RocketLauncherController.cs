@@ -73,7 +73,7 @@ namespace galveLix
 			InvokeRepeating("updateInvoker", 1.0f, 0.5f);
 			_supportTransform.Rotate(Vector3.up, UnityEngine.Random.value*360.0f);
 
-			LevelRace levelRace = (Level.instance as GrandPrix).levelRace as LevelRace;
+			LevelRace levelRace = (Level.instance as GrandPrix).levelRace;
 			_racerList = levelRace.raceManager.racers;
 		}
 

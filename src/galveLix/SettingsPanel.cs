@@ -53,10 +53,10 @@ namespace galveLix
 
         public override void applyLocale()
         {
-            ((Text)_tabsTransform.Find("General").Find("Label").GetComponent<Text>()).text = LocaleManager.getString("tab_settings");
-            ((Text)_tabsTransform.Find("Controls").Find("Label").GetComponent<Text>()).text = LocaleManager.getString("tab_controls");
-            ((Text)_tabsTransform.Find("Languages").Find("Label").GetComponent<Text>()).text = LocaleManager.getString("tab_language");
-            ((Text)_tabsTransform.Find("About").Find("Label").GetComponent<Text>()).text = LocaleManager.getString("tab_about");
+            _tabsTransform.Find("General").Find("Label").GetComponent<Text>().text = LocaleManager.getString("tab_settings");
+            _tabsTransform.Find("Controls").Find("Label").GetComponent<Text>().text = LocaleManager.getString("tab_controls");
+            _tabsTransform.Find("Languages").Find("Label").GetComponent<Text>().text = LocaleManager.getString("tab_language");
+            _tabsTransform.Find("About").Find("Label").GetComponent<Text>().text = LocaleManager.getString("tab_about");
         }
 
         public void Awake()

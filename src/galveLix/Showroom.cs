@@ -234,12 +234,12 @@ namespace galveLix
 			{
 				showroomMenu.chargePanel.open();
 			}
-			((MonoBehaviourDispatcher)ScreenOverlay.instance).addEventListener("complete", new Function(onScreenFadeComplete));
+			ScreenOverlay.instance.addEventListener("complete", onScreenFadeComplete);
 		}
 
 		private void onScreenFadeComplete(CustomEvent customEvent)
 		{
-			((MonoBehaviourDispatcher)ScreenOverlay.instance).removeEventListener("complete", new Function(onScreenFadeComplete));
+			ScreenOverlay.instance.removeEventListener("complete", onScreenFadeComplete);
 			if (_winning > 0)
 			{
 				coins = SettingManager.data.coins;
