@@ -23,8 +23,6 @@ namespace galveLix
 	{
 		protected static Level _instance = null;
 
-		private static Dictionary<string, int> abv;
-
 		public Environment environment;
 
 		/// <summary>
@@ -238,15 +236,15 @@ namespace galveLix
 					{
 						if (commandArgs.Length > 4)
 						{
-							int coins = 0;
-							int beads = 0;
-							int beans = 0;
-							int lion = 0;
-							int.TryParse(commandArgs[1], out coins);
-							int.TryParse(commandArgs[2], out beads);
-							int.TryParse(commandArgs[3], out beans);
-							int.TryParse(commandArgs[4], out lion);
-							RequestService.instance.sendPostScore(FBDataManager.instance.userIdentifier, coins, beads, beans, lion);
+							int progress = 0;
+							int gold = 0;
+							int silver = 0;
+							int copper = 0;
+							int.TryParse(commandArgs[1], out progress);
+							int.TryParse(commandArgs[2], out gold);
+							int.TryParse(commandArgs[3], out silver);
+							int.TryParse(commandArgs[4], out copper);
+							RequestService.instance.sendPostScore(FBDataManager.instance.userIdentifier, progress, gold, silver, copper);
 						}
 					}
 					else
