@@ -53,16 +53,16 @@ namespace galveLix
                 int progress = 0;
                 int gold = 0;
                 int silver = 0;
-                int cuper = 0;
+                int copper = 0;
 
                 Track currentTrack = CompaingControl.Instance.GetTrackByNum(GameSaver.GameSave.progressCompaing, GameSaver.GameSave.progressCup, GameSaver.GameSave.progressTrack);
                 // Progress calculate
                 currentTrack = CompaingControl.Instance.GetTrackByName(currentTrack.name, out progress);
 
                 // Win Cups calculate
-                CompaingControl.Instance.GetWinCups(currentTrack.name, out gold, out silver, out cuper);
+                CompaingControl.Instance.GetWinCups(currentTrack.name, out gold, out silver, out copper);
 
-                UserProgressData userProgressData = new UserProgressData(FBDataManager.instance.userIdentifier, progress, gold, silver, cuper);
+                UserProgressData userProgressData = new UserProgressData(FBDataManager.instance.userIdentifier, progress, gold, silver, copper);
                 userList.Add(userProgressData);
 
                 userList.Sort(
@@ -77,7 +77,7 @@ namespace galveLix
                     }
                 );
 
-                Console.warning("player progress: " + progress + "    gold: " + gold + " silver: " + silver + " copper: " + cuper);
+                Console.warning("player progress: " + progress + "    gold: " + gold + " silver: " + silver + " copper: " + copper);
 
                 // Update winners
                 if (userList.Count > 0)
