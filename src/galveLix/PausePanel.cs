@@ -84,7 +84,7 @@ namespace galveLix
 
 		private void onQuitConfirmationEvent(ConfirmationPanel.ActionType actionType)
 		{
-			Console.trace(new object[]{"PausePanel::onQuitConfirmationEvent(): "+actionType});
+			Console.trace("PausePanel::onQuitConfirmationEvent(): "+actionType);
 			// DECLINE is the branch that leaves the race. Any other result shows the traffic
 			// lights again, which quitButtonClick had hidden.
 			if(actionType==ConfirmationPanel.ActionType.DECLINE)
@@ -102,7 +102,7 @@ namespace galveLix
 
 		private void onRetireConfirmationEvent(ConfirmationPanel.ActionType actionType)
 		{
-			Console.trace(new object[]{"PausePanel::onRetireConfirmationEvent(): "+actionType});
+			Console.trace("PausePanel::onRetireConfirmationEvent(): "+actionType);
 			if(actionType==ConfirmationPanel.ActionType.DECLINE)
 			{
 				ScreenOverlay.instance.addEventListener("complete", onScreenFadeRetireComplete);
@@ -120,7 +120,7 @@ namespace galveLix
 		{
 			if(invalidateEvent()==false)return;
 
-			Console.trace(new object[]{"quitButtonClick()"});
+			Console.trace("quitButtonClick()");
 
 			// The lights stay hidden while the confirmation is open and come back if the player
 			// stays in the race.
@@ -135,7 +135,7 @@ namespace galveLix
 		{
 			if(invalidateEvent()==false)return;
 
-			Console.trace(new object[]{"retireButtonClick()"});
+			Console.trace("retireButtonClick()");
 
 			_trafficLights.gameObject.SetActive(false);
 
@@ -155,7 +155,7 @@ namespace galveLix
 		/// </summary>
 		public void pauseButtonClick()
 		{
-			Console.trace(new object[]{"pauseButtonClick()"});
+			Console.trace("pauseButtonClick()");
 
 			(Level.instance as GrandPrix).pauseGame=true;
 
@@ -166,7 +166,7 @@ namespace galveLix
 		{
 			if(invalidateEvent()==false)return;
 
-			Console.trace(new object[]{"resumeButtonClick()"});
+			Console.trace("resumeButtonClick()");
 
 			(Level.instance as GrandPrix).pauseGame=false;
 
