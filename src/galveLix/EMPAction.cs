@@ -29,7 +29,7 @@ namespace galveLix
             {
                 Obstacle obstacle = neighbors[i];
                 Vector3 midpoint = obstacle.transform.position;
-                if (Vector3.Distance(position, midpoint) < 11.5f)
+                if (Vector3.Distance(position, midpoint) < GlobalSettings.BOOSTER_EMP_DISTANCE)
                 {
                     if (obstacle is ObstacleRigid)
                     {
