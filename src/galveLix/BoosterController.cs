@@ -69,9 +69,9 @@ namespace galveLix
             _haloMaterials = new HaloMaterial[4];
             for (int i = 0; i < _haloMaterials.Length; i++)
             {
-                Transform transform = this.transform.Find("Halo_" + (i + 1));
+                Transform haloTransform = transform.Find("Halo_" + (i + 1));
 
-                HaloMaterial haloMaterial = transform.GetComponent<HaloMaterial>();
+                HaloMaterial haloMaterial = haloTransform.GetComponent<HaloMaterial>();
                 haloMaterial.color = illumination;
                 _haloMaterials[i] = haloMaterial;
             }
