@@ -28,8 +28,7 @@ namespace galveLix
             base.activate(car);
             _fuseParticles.Play();
             _launchAudioSource.Play();
-            Vector3 p = Vector3.up + car.transform.position + car.transform.forward * -2.5f;
-            transform.position = p;
+            transform.position = Vector3.up + car.transform.position + car.transform.forward * -2.5f;
             _target = getTargetArc(-car.transform.forward, car.transform.position, DISTANCE, ANGLE);
             if (_target != null)
             {
@@ -113,8 +112,8 @@ namespace galveLix
         {
             if (collider.name == "Trigger" && _bodyTransform.gameObject.activeSelf == true)
             {
-                Transform transform = collider.transform.parent;
-                ObstacleRigid obstacle = transform.GetComponent<ObstacleRigid>();
+                Transform obstacleTransform = collider.transform.parent;
+                ObstacleRigid obstacle = obstacleTransform.GetComponent<ObstacleRigid>();
                 if (_car != obstacle)
                 {
                     if (IsInvoking("detonateInvoker"))
