@@ -35,12 +35,10 @@ namespace galveLix
             {
                 _delayText.gameObject.SetActive(SettingManager.data.charge < 10);
 
-                int delayNum = value;
-                if (delayNum > 0)
+                if (value > 0)
                 {
-                    TimeSpan span = TimeSpan.FromSeconds(delayNum);
-                    string str = String.Format(LocaleManager.getString("charge_next_delay"), span.Minutes, span.Seconds);
-                    _delayText.text = str;
+                    TimeSpan span = TimeSpan.FromSeconds(value);
+                    _delayText.text = String.Format(LocaleManager.getString("charge_next_delay"), span.Minutes, span.Seconds);
                 }
                 else
                 {
