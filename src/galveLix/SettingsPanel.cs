@@ -32,8 +32,8 @@ namespace galveLix
         {
             for (int i = 0; i < _contentsTransform.childCount; i++)
             {
-                Transform parent = _contentsTransform.GetChild(i);
-                parent.gameObject.SetActive(false);
+                Transform content = _contentsTransform.GetChild(i);
+                content.gameObject.SetActive(false);
             }
 
             for (int i = 0; i < _tabsTransform.childCount; i++)
@@ -42,8 +42,8 @@ namespace galveLix
                 Toggle toggle = child.GetComponent<Toggle>();
                 if (toggle.isOn)
                 {
-                    Transform parent = _contentsTransform.Find(toggle.name);
-                    parent.gameObject.SetActive(true);
+                    Transform content = _contentsTransform.Find(toggle.name);
+                    content.gameObject.SetActive(true);
                     break;
                 }
             }
