@@ -58,10 +58,10 @@ namespace galveLix
                 Obstacle obstacle = neighbors[i];
                 if (obstacle is ObstacleRigid && _car != obstacle)
                 {
-                    Vector3 midpoint = obstacle.transform.position;
-                    if (Vector3.Distance(position, midpoint) < EXPLOSION_DISTANCE)
+                    Vector3 obstaclePosition = obstacle.transform.position;
+                    if (Vector3.Distance(position, obstaclePosition) < EXPLOSION_DISTANCE)
                     {
-                        Vector3 direction = midpoint - position;
+                        Vector3 direction = obstaclePosition - position;
                         Rigidbody rigidbody = (obstacle as ObstacleRigid)._rigidbody;
                         rigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.VelocityChange);
                         if (obstacle is Car)

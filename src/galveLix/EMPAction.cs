@@ -28,8 +28,8 @@ namespace galveLix
             for (int i=0; i< neighbors.Count; ++i)
             {
                 Obstacle obstacle = neighbors[i];
-                Vector3 midpoint = obstacle.transform.position;
-                if (Vector3.Distance(position, midpoint) < GlobalSettings.BOOSTER_EMP_DISTANCE)
+                Vector3 obstaclePosition = obstacle.transform.position;
+                if (Vector3.Distance(position, obstaclePosition) < GlobalSettings.BOOSTER_EMP_DISTANCE)
                 {
                     if (obstacle is ObstacleRigid)
                     {
