@@ -22,7 +22,7 @@ namespace galveLix
             set
             {
                 _chargeText.text = string.Empty + value + "/" + 10;
-                float clrLerp = (float)value / 10.0f;
+                float clrLerp = value / 10.0f;
                 float hue = Mathf.Lerp(0, 120, clrLerp);
                 Color color = ColorUtils.HSVtoRGB(hue, 0.8f, 0.8f);
                 _stateImage.color = color;
@@ -35,12 +35,10 @@ namespace galveLix
             {
                 _delayText.gameObject.SetActive(SettingManager.data.charge < 10);
 
-                int delayNum = value;
-                if (delayNum > 0)
+                if (value > 0)
                 {
-                    TimeSpan span = TimeSpan.FromSeconds(delayNum);
-                    string str = String.Format(LocaleManager.getString("charge_next_delay"), span.Minutes, span.Seconds);
-                    _delayText.text = str;
+                    TimeSpan span = TimeSpan.FromSeconds(value);
+                    _delayText.text = String.Format(LocaleManager.getString("charge_next_delay"), span.Minutes, span.Seconds);
                 }
                 else
                 {

@@ -28,8 +28,7 @@ namespace galveLix
             base.activate(car);
             _fuseParticles.Play();
             _launchAudioSource.Play();
-            Vector3 p = Vector3.up + car.transform.position + car.transform.forward * -2.5f;
-            transform.position = p;
+            transform.position = Vector3.up + car.transform.position + car.transform.forward * -2.5f;
             _target = getTargetArc(-car.transform.forward, car.transform.position, DISTANCE, ANGLE);
             if (_target != null)
             {
@@ -59,10 +58,10 @@ namespace galveLix
                 Obstacle obstacle = neighbors[i];
                 if (obstacle is ObstacleRigid && _car != obstacle)
                 {
-                    Vector3 midpoint = obstacle.transform.position;
-                    if (Vector3.Distance(position, midpoint) < EXPLOSION_DISTANCE)
+                    Vector3 obstaclePosition = obstacle.transform.position;
+                    if (Vector3.Distance(position, obstaclePosition) < EXPLOSION_DISTANCE)
                     {
-                        Vector3 direction = midpoint - position;
+                        Vector3 direction = obstaclePosition - position;
                         Rigidbody rigidbody = (obstacle as ObstacleRigid)._rigidbody;
                         rigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.VelocityChange);
                         if (obstacle is Car)
@@ -113,8 +112,8 @@ namespace galveLix
         {
             if (collider.name == "Trigger" && _bodyTransform.gameObject.activeSelf == true)
             {
-                Transform transform = collider.transform.parent;
-                ObstacleRigid obstacle = transform.GetComponent<ObstacleRigid>();
+                Transform obstacleTransform = collider.transform.parent;
+                ObstacleRigid obstacle = obstacleTransform.GetComponent<ObstacleRigid>();
                 if (_car != obstacle)
                 {
                     if (IsInvoking("detonateInvoker"))
