@@ -58,8 +58,8 @@ namespace galveLix
         {
             List<Obstacle> neighbors = _car.racer.ai.neighbors;
 
-            ObstacleRigid _target = null;
-            float _targetAngle = angle;
+            ObstacleRigid target = null;
+            float targetAngle = angle;
             for (int i = 0; i < neighbors.Count; ++i)
             {
                 Obstacle neighbor = neighbors[i];
@@ -67,14 +67,14 @@ namespace galveLix
                 {
                     float d = Vector3.Distance(position, neighbor.transform.position);
                     float ca = Vector3.Angle(direction, neighbor.transform.position - position);
-                    if (ca < _targetAngle && d < distance)
+                    if (ca < targetAngle && d < distance)
                     {
-                        _target = neighbor as ObstacleRigid;
-                        _targetAngle = ca;
+                        target = neighbor as ObstacleRigid;
+                        targetAngle = ca;
                     }
                 }
             }
-            return _target;
+            return target;
         }
     }
 }

@@ -25,11 +25,11 @@ namespace galveLix {
 				// GET TRACK LENGTH
 				Transform levelRoot = level.transform.Find("Level");
 				GraphPath graphPath = levelRoot.Find("Path").GetComponent<GraphPath>();
-				TrackPath _pathBuilder = new TrackPath(graphPath.GetLapPath(false, true));
+				TrackPath trackPath = new TrackPath(graphPath.GetLapPath(false, true));
 				
 				var scene = SceneManager.GetActiveScene();
 				var track = _tracks[_trackIndex];
-				int length = Mathf.RoundToInt(_pathBuilder.GetLenghtPath());
+				int length = Mathf.RoundToInt(trackPath.GetLenghtPath());
 				_report += (string.Empty + track.name + "\t" + length + "\n");
 				
 				if(_trackIndex < _tracks.Length-1) {

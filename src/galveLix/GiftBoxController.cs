@@ -89,8 +89,8 @@ namespace galveLix
             {
                 case State.Reduction:
                     _lerp = Mathf.Clamp(_lerp + 1.0f * Time.deltaTime, 0.0f, 0.15f);
-                    float smn = Mathf.Pow((_lerp - 0.5f) * 1.6f, 4.0f) + 0.6f;
-                    _localScale = new Vector3(smn, smn, smn);
+                    float reductionScale = Mathf.Pow((_lerp - 0.5f) * 1.6f, 4.0f) + 0.6f;
+                    _localScale = new Vector3(reductionScale, reductionScale, reductionScale);
                     if (_lerp == 0.15f)
                     {
                         _state = State.Vibration;
@@ -107,8 +107,8 @@ namespace galveLix
                     break;
                 case State.Increase://Sharp increase.
                     _lerp = Mathf.Clamp(_lerp + 2.0f * Time.deltaTime, 0.85f, 1.05f);
-                    float smx = Mathf.Pow((_lerp - 0.5f) * 1.6f, 4.0f) + 0.6f;
-                    _localScale = new Vector3(smx, smx, smx);
+                    float increaseScale = Mathf.Pow((_lerp - 0.5f) * 1.6f, 4.0f) + 0.6f;
+                    _localScale = new Vector3(increaseScale, increaseScale, increaseScale);
                     if (_lerp == 1.05f)
                     {
                         _lerp = -1.0f;

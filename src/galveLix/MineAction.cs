@@ -77,9 +77,9 @@ namespace galveLix
         {
             Console.warning("detonateInvoker");
             Console.warning("Detonate on the attached car: " + _targetCar.transform.name);
-            Vector3 mineposition = transform.position;
+            Vector3 minePosition = transform.position;
             Vector3 carPosition = _targetCar.transform.position;
-            Vector3 point = carPosition - mineposition;
+            Vector3 point = carPosition - minePosition;
 
             Rigidbody carRigidbody = _targetCar._rigidbody;
             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
@@ -162,9 +162,9 @@ namespace galveLix
                         {
                             Console.warning("Detonate on the driven car");
 
-                            Vector3 mineposition = transform.position;
+                            Vector3 minePosition = transform.position;
                             Vector3 carPosition = car.transform.position;
-                            Vector3 point = carPosition - mineposition;
+                            Vector3 point = carPosition - minePosition;
 
                             Rigidbody carRigidbody = car._rigidbody;
                             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
@@ -196,9 +196,9 @@ namespace galveLix
                         _targetCar = car;
                         Console.warning("Attach to the car: " + _targetCar.transform.name);
 
-                        Vector3 mineposition = transform.position;
+                        Vector3 minePosition = transform.position;
                         Vector3 carPosition = _targetCar.transform.position;
-                        Vector3 point = carPosition - mineposition;
+                        Vector3 point = carPosition - minePosition;
 
                         transform.SetParent(_targetCar.transform, false);
                         transform.position = _targetCar.transform.position - point.normalized * attachRadius;

@@ -131,8 +131,8 @@ namespace galveLix
 		/// </summary>
 		public int getDailyBonusDelay()
 		{
-			DateTime currentDateTimeInMillis = DateTime.Now;
-			TimeSpan diffTimeSpan = currentDateTimeInMillis.Subtract(_dailyBonusCollectedDateTime);
+			DateTime currentDateTime = DateTime.Now;
+			TimeSpan diffTimeSpan = currentDateTime.Subtract(_dailyBonusCollectedDateTime);
 			int diffSeconds = (int)diffTimeSpan.TotalSeconds;
 			if (diffSeconds < 0) return -1;
 
@@ -149,9 +149,9 @@ namespace galveLix
 		public DateTime getFullChargeDateTime()
 		{
 			Console.trace("getFullChargeDateTime()");
-			DateTime currentDateTimeInMillis = DateTime.Now;
+			DateTime currentDateTime = DateTime.Now;
 			var seconds = (10 - data.charge) * chargeInterval;
-			return currentDateTimeInMillis.AddSeconds(seconds);
+			return currentDateTime.AddSeconds(seconds);
 		}
 
 		/// <summary>

@@ -48,8 +48,8 @@ namespace galveLix
 
             ShareItemRenderer itemRenderer = iconTransform.GetComponent<ShareItemRenderer>();
 
-            Transform rawImagetTransform = iconTransform.Find("RawImage");
-            RawImage shareImage = rawImagetTransform.GetComponent<RawImage>();
+            Transform rawImageTransform = iconTransform.Find("RawImage");
+            RawImage shareImage = rawImageTransform.GetComponent<RawImage>();
 
             string shareFileName = Application.persistentDataPath + "/ShareScreenShot.png";
             Texture2D shareTexture =  shareImage.texture as Texture2D;

@@ -39,8 +39,8 @@ namespace galveLix
             Quaternion wheelAxisAngle = Quaternion.AngleAxis(_wheelRotation, Vector3.left);
             for (int i = 0; i < wheelTransforms.Length; ++i)
             {
-                Transform transform = wheelTransforms[i];
-                transform.localRotation = wheelAxisAngle;
+                Transform wheelTransform = wheelTransforms[i];
+                wheelTransform.localRotation = wheelAxisAngle;
             }
             _trackBackMaterialOffset = Mathf.Repeat(_trackBackMaterialOffset - 1.25f * amount * Time.deltaTime, 1.0f);
             _trackBackMaterial.SetTextureOffset("_MainTex", new Vector2(_trackBackMaterialOffset, 0.0f));
