@@ -27,7 +27,6 @@ namespace galveLix {
 				GraphPath graphPath = levelRoot.Find("Path").GetComponent<GraphPath>();
 				TrackPath trackPath = new TrackPath(graphPath.GetLapPath(false, true));
 				
-				var scene = SceneManager.GetActiveScene();
 				var track = _tracks[_trackIndex];
 				int length = Mathf.RoundToInt(trackPath.GetLenghtPath());
 				_report += (string.Empty + track.name + "\t" + length + "\n");

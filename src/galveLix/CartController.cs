@@ -25,7 +25,7 @@ namespace galveLix
 			float lr = Mathf.Sin(Time.timeSinceLevelLoad*5.0f)*10.0f;
 			float deltaLr = Mathf.Cos(Time.timeSinceLevelLoad*5.0f)*10.0f;
 
-			transform.localRotation = Quaternion.AngleAxis(lr, Vector3.left); ;
+			transform.localRotation = Quaternion.AngleAxis(lr, Vector3.left);
 			avatarTransform.localPosition = avatarPosition + d;
 			avatarTransform.localRotation = Quaternion.AngleAxis(deltaLr, Vector3.left);
 		}

@@ -36,7 +36,7 @@ namespace galveLix
                 {
                     Image image = _progressImages[i];
 
-                    float clrLerp = (float)(value-1.0f) / 10.0f;
+                    float clrLerp = (value-1.0f) / 10.0f;
                     float hue = Mathf.Lerp(0, 120, clrLerp);
                     Color color = ColorUtils.HSVtoRGB(hue, 0.8f, 0.8f);
 
@@ -56,10 +56,9 @@ namespace galveLix
             { 
                 _delayText.gameObject.SetActive(SettingManager.data.charge < 10);
 
-                int delayNum = value;
-                if (delayNum > 0)
+                if (value > 0)
                 { 
-                    TimeSpan span = TimeSpan.FromSeconds(delayNum);
+                    TimeSpan span = TimeSpan.FromSeconds(value);
 
                     string label = LocaleManager.getString("charge_next");
                     string str = String.Format(LocaleManager.getString("charge_next_delay"), span.Minutes, span.Seconds);

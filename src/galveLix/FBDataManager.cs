@@ -88,7 +88,7 @@ namespace galveLix {
                     friendIdArray[i] = friendId.ToString();
                 }
             }
-            RequestService.instance.sendGetScore(friendIdArray, new System.Action(getScoreRequestCallback));
+            RequestService.instance.sendGetScore(friendIdArray, getScoreRequestCallback);
         }
 
         //--------------------------------------

@@ -84,7 +84,7 @@ namespace galveLix
             Rigidbody carRigidbody = _targetCar._rigidbody;
             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
 
-            _targetCar.Hit(transform.position, point.normalized * 25 * 1);
+            _targetCar.Hit(transform.position, point.normalized * 25);
             _targetCar.SlowDown();
 
             if (_car != null && _car.racer.playerID >= 0)
@@ -169,7 +169,7 @@ namespace galveLix
                             Rigidbody carRigidbody = car._rigidbody;
                             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
 
-                            car.Hit(transform.position, point.normalized * 25 * 1);
+                            car.Hit(transform.position, point.normalized * 25);
                             car.SlowDown();
 
                             if (_car != null && _car.racer.playerID >= 0)

@@ -76,8 +76,7 @@ namespace galveLix
 
 			for (int i = 0; i < _colorLineTransform.childCount; i++)
 			{
-				var itemTransform = _colorLineTransform.GetChild(i);
-				_lightTransforms[i] = itemTransform.GetComponent<Transform>();
+				_lightTransforms[i] = _colorLineTransform.GetChild(i);
 			}
 
 			_buttonTransforms = new Transform[_buttonLineTransform.childCount];
