@@ -13,7 +13,6 @@ namespace galveLix
 
         public void create(Sprite icon, string name, string description, int price)
         {
-            Transform cover = transform.Find("CoverState");
             Transform suit = transform.Find("SuitState");
 
             suit.Find("Label").GetComponent<Text>().text = name;
