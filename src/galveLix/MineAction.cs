@@ -77,14 +77,14 @@ namespace galveLix
         {
             Console.warning("detonateInvoker");
             Console.warning("Detonate on the attached car: " + _targetCar.transform.name);
-            Vector3 mineposition = transform.position;
+            Vector3 minePosition = transform.position;
             Vector3 carPosition = _targetCar.transform.position;
-            Vector3 point = carPosition - mineposition;
+            Vector3 point = carPosition - minePosition;
 
             Rigidbody carRigidbody = _targetCar._rigidbody;
             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
 
-            _targetCar.Hit(transform.position, point.normalized * 25 * 1);
+            _targetCar.Hit(transform.position, point.normalized * 25);
             _targetCar.SlowDown();
 
             if (_car != null && _car.racer.playerID >= 0)
@@ -162,14 +162,14 @@ namespace galveLix
                         {
                             Console.warning("Detonate on the driven car");
 
-                            Vector3 mineposition = transform.position;
+                            Vector3 minePosition = transform.position;
                             Vector3 carPosition = car.transform.position;
-                            Vector3 point = carPosition - mineposition;
+                            Vector3 point = carPosition - minePosition;
 
                             Rigidbody carRigidbody = car._rigidbody;
                             carRigidbody.AddForce(GlobalSettings.BOOSTER_FORCE, ForceMode.Impulse);
 
-                            car.Hit(transform.position, point.normalized * 25 * 1);
+                            car.Hit(transform.position, point.normalized * 25);
                             car.SlowDown();
 
                             if (_car != null && _car.racer.playerID >= 0)
@@ -196,9 +196,9 @@ namespace galveLix
                         _targetCar = car;
                         Console.warning("Attach to the car: " + _targetCar.transform.name);
 
-                        Vector3 mineposition = transform.position;
+                        Vector3 minePosition = transform.position;
                         Vector3 carPosition = _targetCar.transform.position;
-                        Vector3 point = carPosition - mineposition;
+                        Vector3 point = carPosition - minePosition;
 
                         transform.SetParent(_targetCar.transform, false);
                         transform.position = _targetCar.transform.position - point.normalized * attachRadius;
