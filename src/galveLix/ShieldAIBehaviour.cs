@@ -7,7 +7,7 @@ namespace galveLix
         protected override void updateInvoker()
         {
             float value = Random.value * 0.5f;
-            float value2 = getObstacleRadiusInfluence(transform.position, 15);
+            float value2 = getObstacleRadiusInfluence(transform.position, GlobalSettings.AI_BOOSTER_DISTANCE);
 
             if (value + value2 > 0.475f)
             {
