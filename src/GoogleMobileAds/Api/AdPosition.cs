@@ -1,6 +1,5 @@
 namespace GoogleMobileAds.Api
 {
-	#region interface AdPosition
 	public enum AdPosition
 	{
 		Top = 0,
@@ -11,5 +10,4 @@ namespace GoogleMobileAds.Api
 		BottomRight = 5,
 		Center = 6
 	}
-	#endregion
 }

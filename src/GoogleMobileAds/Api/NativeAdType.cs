@@ -1,9 +1,7 @@
 namespace GoogleMobileAds.Api
 {
-	#region interface NativeAdType
 	public enum NativeAdType
 	{
 		CustomTemplate
 	}
-	#endregion
 }

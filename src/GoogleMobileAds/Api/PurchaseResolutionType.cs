@@ -1,6 +1,5 @@
 namespace GoogleMobileAds.Api
 {
-	#region interface PurchaseResolutionType
 	public enum PurchaseResolutionType
 	{
 		/// <summary>
@@ -23,5 +22,4 @@ namespace GoogleMobileAds.Api
 		/// </summary>
 		InvalidProduct = 3
 		}
-	#endregion
 }
