@@ -6,10 +6,10 @@ namespace galveLix
     {
         protected override void updateInvoker()
         {
-            float value = Random.value * 0.5f;
-            float value2 = getObstacleRadiusInfluence(transform.position, GlobalSettings.BOOSTER_EMP_DISTANCE);
+            float chance = Random.value * 0.5f;
+            float obstacleInfluence = getObstacleRadiusInfluence(transform.position, GlobalSettings.BOOSTER_EMP_DISTANCE);
 
-            if (value + value2 > 0.475f)
+            if (chance + obstacleInfluence > 0.475f)
             {
                 _car.ActivateActionBooster();
             }

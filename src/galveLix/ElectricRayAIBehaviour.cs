@@ -6,10 +6,10 @@ namespace galveLix
     {
         protected override void updateInvoker()
         {
-            float value1 = Random.value * 0.5f;
-            float value2 = getObstacleRadiusInfluence(transform.position, GlobalSettings.AI_BOOSTER_DISTANCE);
+            float chance = Random.value * 0.5f;
+            float obstacleInfluence = getObstacleRadiusInfluence(transform.position, GlobalSettings.AI_BOOSTER_DISTANCE);
 
-            if (value1 + value2 > 0.475f)
+            if (chance + obstacleInfluence > 0.475f)
             {
                 _car.ActivateActionBooster();
             }

@@ -7,10 +7,10 @@ namespace galveLix
         protected override void updateInvoker()
         {
             Vector3 position = transform.position - transform.forward * 15;
-            float value = Random.value * 0.5f;
-            float value2 = getObstacleRadiusInfluence(position, GlobalSettings.AI_BOOSTER_DISTANCE);
+            float chance = Random.value * 0.5f;
+            float obstacleInfluence = getObstacleRadiusInfluence(position, GlobalSettings.AI_BOOSTER_DISTANCE);
 
-            if (value + value2 > 0.45f)
+            if (chance + obstacleInfluence > 0.45f)
             {
                 _car.ActivateActionBooster();
             }

@@ -6,10 +6,10 @@ namespace galveLix
     {
         protected override void updateInvoker()
         {
-            float value1 = Random.value * 0.5f;
-            float value2 = (float)_car.GetHealth() / _car.GetMaxHealth();
+            float chance = Random.value * 0.5f;
+            float health = (float)_car.GetHealth() / _car.GetMaxHealth();
 
-            if (value1 + (1f - value2) > 0.475f)
+            if (chance + (1f - health) > 0.475f)
             {
                 _car.ActivateActionBooster();
             }
