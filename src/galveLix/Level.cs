@@ -313,13 +313,13 @@ namespace galveLix
 				DateTime day3DateTime = day1DateTime.AddDays(3);
 				DateTime day7DateTime = day3DateTime.AddDays(7);
 
-				string string01 = LocaleManager.getString("reminder_free_gift_" + UnityEngine.Random.Range(1,6));
-				string string02 = LocaleManager.getString("reminder_return_" + UnityEngine.Random.Range(1,6));
-				string string03 = LocaleManager.getString("reminder_return_" + UnityEngine.Random.Range(1, 6));
+				string day1Message = LocaleManager.getString("reminder_free_gift_" + UnityEngine.Random.Range(1,6));
+				string day3Message = LocaleManager.getString("reminder_return_" + UnityEngine.Random.Range(1,6));
+				string day7Message = LocaleManager.getString("reminder_return_" + UnityEngine.Random.Range(1, 6));
 
-				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", string01, day1DateTime);
-				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", string02, day3DateTime);
-				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", string03, day7DateTime);
+				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", day1Message, day1DateTime);
+				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", day3Message, day3DateTime);
+				LocalNotificationDecorator.instance.scheduleNotification("Blocky Racing", day7Message, day7DateTime);
 
 				SettingManager.instance.flush();
 			}
